@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EnergyResurgentManager : MonoBehaviour {
+
+    static List<EnergyResurgent> m_lists = new List<EnergyResurgent>();
+    /// <summary>
+    /// Spawn points already handed out in the current round; cleared once every point has been
+    /// used.
+    /// </summary>
+    static List<EnergyResurgent> m_occupyLists = new List<EnergyResurgent>();
+
+ 
+
+    public static Vector3 GetRandomResurgent()
+    {
+        Vector3 ret = Vector3.zero;
+        if (m_lists.Count > 0)
+        {
+            // If the random pick is occupied, the first free point in list order is taken instead.
+            EnergyResurgent vEr = m_lists[Random.Range(0, m_lists.Count)];
+
+            if(m_occupyLists.Contains(vEr))
+            {
+                for(int i = 0;i<m_lists.Count;i++)
+                {
+                    var temp = m_lists[i];
+                    if(!m_occupyLists.Contains(temp))
+                    {
+                        vEr = temp;
+                        break;
+                    }
+                }
+            }
+            m_occupyLists.Add(vEr);
+            // Removing a point while it sits in the occupied list can keep the counts from
+            // matching, so the round may not reset.
+            if (m_lists.Count == m_occupyLists.Count)
+            {
+                m_occupyLists.Clear();
+            }
+            // Returns Vector3.zero when no spawn points are registered.
+            ret = vEr.m_position;
+        }
+        return ret;
+
+
+    }
+
+    public static void AddResurgent(EnergyResurgent _r)
+    {
+        if(!m_lists.Contains(_r))
+        {
+            m_lists.Add(_r);
+        }
+    
+    }
+
+    public static void Remove(EnergyResurgent _r)
+    {
+        if(m_lists.Contains(_r))
+        {
+            m_lists.Remove(_r);
+        }
+    }
+}

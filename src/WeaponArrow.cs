@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Bow that spawns one arrow along the owner's facing, refused while the weapon is at max heat.
+/// </summary>
+public class WeaponArrow : ItemInventory
+{
+    public override void WeaponAttack(GameObject owner)
+    {
+        if (!owner || IsMaxHot)
+        {
+            return;
+        }
+
+        base.WeaponAttack(owner);
+
+        if (Missle)
+        {
+            GameObject go = Instantiate(Missle, bulletInitPos, Quaternion.identity);            
+            go.transform.forward = owner.transform.forward;
+
+            ArrowBullet w = go.GetComponent<ArrowBullet>();
+            if (w != null)
+            {
+                w.damage = Damage;
+                w.InitData(owner, target);
+            }
+        }
+    }
+}
