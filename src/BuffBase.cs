@@ -355,7 +355,7 @@ public abstract class BuffBucketVal<T> : BuffBucketBase
     /// </summary>
     public T GetValidVal(ref bool valid, GetValEnum policy)
     {
-        if (policy == GetValEnum.First)
+        if (policy == GetValEnum.FirstValid)
         {
             return GetValidValFirstVal(ref valid);
         }

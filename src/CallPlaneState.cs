@@ -1,5 +1,4 @@
 using UnityEngine;
-using FullSerializer;
 
 public class CallPlaneState : NewAIState {
 

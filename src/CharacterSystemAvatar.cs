@@ -142,7 +142,7 @@ public class CharacterSystemAvatar : CharacterSystem
         }
         else
         {
-            ChangeBackToEnergyUp();
+            m_energy.ChangeBackToEnergyUp();
         }
         gameObject.GetComponent<CharacterSkillManager>().OnSwapOutSpecialAvatar();
     }
@@ -504,7 +504,7 @@ public class CharacterSystemAvatar : CharacterSystem
 
             if (activeAnimCtrl != null)
             {
-                Vector3? targetPos = this.cacheSkill.targetPos;
+                Vector3? targetPos = cacheSkill.targetPos;
                 if (targetPos.HasValue && activeAnimCtrl.SkillAnimPlaying)
                 {
                     // During a skill animation that has a target, facing snaps to the target and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ZFrame;
 
 /// <summary>
 /// Registry of edible objects and candy trees; callers add and remove entries themselves, nothing

@@ -7,7 +7,7 @@ using System;
 /// BottomPosition and stops there.
 /// </summary>
 public class EnergyUpPickUp : MonoBehaviour {
-    public EnergyType energyType = EnergyType.HP;
+    public EnergyType energyType = EnergyType.HPMax;
 	public float Speed = 6;
 	public float JumpRange = 2;
 	public float TopPosition = 5;
@@ -114,7 +114,7 @@ public class EnergyUpPickUp : MonoBehaviour {
 				{
 				// Raising HPmax and HP together keeps the current HP the same distance below the
 				// new maximum.
-				case EnergyType.HP:
+				case EnergyType.HPMax:
 					ci.characterSystem.characterStatus.HPmax += energyValue;
                     ci.characterSystem.characterStatus.HP += energyValue;
 					break;

@@ -7,7 +7,7 @@ public class Jumper : MonoBehaviour
 {
     public JumpInfo info { set { _info = value; } }
     bool jumping = false;
-    JumpInfo _info = null;
+    JumpInfo _info;
     CharacterMotor motor;
     float dt = 0;
     void Start()

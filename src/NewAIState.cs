@@ -1,7 +1,3 @@
-using Game.DM;
-using Pathfinding;
-using Pathfinding.RVO;
-using Kopio.JsonFx;
 using UnityEngine;
 
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pathfinding;
-using Pathfinding.RVO;
-using Kopio.JsonFx;
 
 using UnityEngine;
 /// <summary>

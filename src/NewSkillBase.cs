@@ -128,7 +128,7 @@ public abstract class NewSkillBase
     public virtual void OnStay()
     { }
 
-    public virtual void OnEvent(eventTp etp, List<object> paramAction, object paramPred)
+    public virtual void OnEvent(eventTp etp, List<object> paramAction = null, object paramPred = null)
     { }
 
     public virtual void OnEnd()

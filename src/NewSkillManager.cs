@@ -173,7 +173,7 @@ public class NewSkillManager : SingletonBehaviour<NewSkillManager>
     /// <summary>
     /// Returns null when no template has this name or when the name has no case in GenNewSkillBase.
     /// </summary>
-    public NewSkillBase GenerateSkill(string name, long id, string subAvatarNM, int instanceId, string subTag, SkillData skData, SkillLevel levelData, NewSkillTriggerType? tp, bool canSwap = false)
+    public NewSkillBase GenerateSkill(string name, long id, string subAvatarNM, int instanceId, string subTag = "", SkillData skData = null, SkillLevel levelData = null, NewSkillTriggerType? tp = null, bool canSwap = false)
     {
         foreach (SkillDesc data in skillPrefabTemplate)
         {

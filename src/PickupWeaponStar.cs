@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// Collectable that adds one energy star to the collector's current weapon and levels it up when

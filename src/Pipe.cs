@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.DM;
-using Pathfinding;
-using Pathfinding.RVO;
-using Kopio.JsonFx;
 using UnityEngine;
 /// <summary>
 /// One pipeline: a stack of states whose top is crtState, plus at most one global state that runs

@@ -10,4 +10,7 @@ public enum NewSkillTriggerType
     Anim,
     Trigger,
     AnimAndTrigger,
+    TouchMonster,
+    Passive,
+    TouchPlayer,
 };

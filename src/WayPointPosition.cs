@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FullSerializer;
 using System;
 
 /// <summary>
@@ -64,7 +63,7 @@ public class WayPointPosition : NewAIState {
       Vector3 deltaWp = wp;
       // In non-STATIC modes waypoints are offsets, e.g. (2,0,0) from a base at (10,0,5) gives
       // (12,0,5).
-      if(wpMode != WayPointMode.STATIC){
+      if(wpMode != WayPointMode.ABS){
         deltaWp = deltaWp + basePos;
       }
       Vector3 nxtArrivePos = Vector3.zero;

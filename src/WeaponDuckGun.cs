@@ -1,8 +1,6 @@
 using UnityEngine;
 using NorriLia;
 using System.Collections.Generic;
-using ZMonster;
-using TsKit;
 
 /// <summary>
 /// Spread gun: fires one bullet per list entry, fanned evenly across fireAreaAngle around the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TsKit;
 using NorriLia;
 
 // 枪子弹信息

@@ -5,6 +5,7 @@ using NorriLia;
 public class WeaponMP : MonoBehaviour {
 
 	public int[] WeaponArray;
+	public GameObject pickUpAnimationPrefab;
 
     //武器只能被吃掉一次
     private bool m_active = true;
@@ -50,7 +51,7 @@ public class WeaponMP : MonoBehaviour {
 		MainUI.Instance.m_hud.Add("Purchase success", Color.green, 2);
 		
 		//播放动画
-		GameObject _poolObject = NorriLia.SingletonMonoBehavior<NorriLia.ObjectPool>.Instance.GetGameObject(Vector3.zero,Quaternion.identity,false);
+		GameObject _poolObject = NorriLia.SingletonMonoBehavior<NorriLia.ObjectPool>.Instance.GetGameObject(pickUpAnimationPrefab, Vector3.zero,Quaternion.identity,false);
 		// Without a pooled object no item is added, yet the pickup is still destroyed.
 		if (_poolObject)
 		{

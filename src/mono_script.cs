@@ -903,7 +903,7 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
     }
 
 	//create eff
-	public GameObject GenEff(string name, Transform refTrans, bool isEff = true)
+	public GameObject GenEff(string name, Transform refTrans = null, bool isEff = true)
 	{
 		foreach(var v in effList)
 		{

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Switches its child hearts back on every TickTime once eaten, while the round time lies between
+/// StartTime and EndTime, as GoldCreator does for coins.
+/// </summary>
+public class HeartCreator : MonoBehaviour
+{
+    public float StartTime;
+    public float EndTime;
+    public float TickTime;
+    private float m_passTime;
+    private float m_sumTime;
+    private HeartMp[] hearts;
+
+    void Start()
+    {
+        m_passTime = TickTime;
+        hearts = GetComponentsInChildren<HeartMp>();
+        foreach (HeartMp t in hearts)
+        {
+            t.creator = this;
+        }
+    }
+
+    void Update()
+    {
+        if (TimeCountdown.Instance.isOver)
+        {
+            m_sumTime = 0;
+            return;
+        }
+        m_sumTime += Time.deltaTime;
+        if (m_sumTime >= EndTime || m_sumTime <= StartTime)
+        {
+            return;
+        }
+        m_passTime += Time.deltaTime;
+        if (m_passTime >= TickTime)
+        {
+            m_passTime = 0;
+            foreach (HeartMp t in hearts)
+            {
+                if (!t.isActive())
+                    t.Recover();
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether an NPC's store is open.
+/// </summary>
+public enum NPCState
+{
+    Close,
+    Open,
+}
