@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks the character whose HUD the player sees; PlayerManager switches it on.
+/// Marks the character whose HUD the player sees; PlayerManager requires it and switches it on.
 /// </summary>
 public class PlayerCharacterUI : MonoBehaviour
 {
