@@ -50,6 +50,7 @@ public static class Scene
         g.spawner = Add<CharacterSpawner>(gm); Add<PlayerCharacterController>(gm).orbit = orbit;
         Add<IntoGameStub>(Go("MainLoop")).uiSetting = UI(Plane(), candy[0]);
         Spawners(candy, hud, ghost, coin, star);
+        Floor(items, coin, star);
 
         foreach (var r in roots) r.SetActive(true);
     }
@@ -118,7 +119,7 @@ public static class Scene
             w.Name = name; w.Type = type; w.PrimaryType = pw; w.Missle = missile; w.Damage = 15;
             w.hotCoefficient = 0.15f; w.coolCoefficient = 0.3f; w.Distance = 10;
             w.furyArgs = new FuryArgs { duration = 6, attackSpeed = 2, ignoreHotValue = true, bulletSpeed = 25 };
-            var drop = Prefab(name + "Drop"); Add<Rigidbody>(drop);
+            var drop = Prefab(name + "Drop"); Add<Rigidbody>(drop); Add<BoxCollider>(drop);
             var dc = Go("Pickup", drop); var wp = Add<AliveWeaponPickUp>(dc); wp.IndexItem = items.Count;
             wp.rigi = drop.GetComponent<Rigidbody>(); wp.bodyCol = Trigger<SphereCollider>(dc, 1.5f);
             wp.r = Add<MeshRenderer>(Go("Model", drop)); wp.ui = Hide(Go("UI", drop));
@@ -335,10 +336,12 @@ public static class Scene
         return p;
     }
 
+    // A coin spot: its GoldCreator switches the coin back on once taken.
     static GameObject Coin()
     {
-        var p = Prefab("Coin"); Add<GoldMp>(p).m_value = 10; Trigger<SphereCollider>(p, 1.2f);
-        Add<Rotation>(p).RotationAxis = new Vector3(0, 90, 0);
+        var p = Prefab("Coin"); var gc = Add<GoldCreator>(p); gc.EndTime = 300; gc.TickTime = 10;
+        var c = Go("Gold", p); Add<GoldMp>(c).m_value = 10; Trigger<SphereCollider>(c, 1.2f);
+        Add<Rotation>(c).RotationAxis = new Vector3(0, 90, 0);
         return p;
     }
 
@@ -564,11 +567,19 @@ public static class Scene
         var tp = Go("Teleporter", null, V(-40, 40)); Trigger<BoxCollider>(tp, 2);
         Add<TeleporterHitEnter>(tp).Destination = Go("TeleporterExit", tp, new Vector3(40, 0, -35)).transform;
         var npc = Go("NPC", null, V(40, -40)); npc.tag = "NPC"; Add<NPC>(npc).ItemShop = new[] { 0, 1, 2, 3 }; Trigger<BoxCollider>(npc, 3);
+    }
 
-        // Things lying on the floor: a weapon, an item, weapon stars and coins.
+    // Things lying on the floor: weapons, an item, weapon stars and a coin. They wake after the match
+    // has spawned the player, whom their pickups look up at Start.
+    static void Floor(List<ItemCollector> items, GameObject coin, GameObject star)
+    {
         var floor = Go("Floor");
         foreach (var (prefab, at) in new[] { (items[1].ItemPrefabDrop, V(6, -6)), (items[2].ItemPrefabDrop, V(-6, 6)), (star, V(8, 8)), (star, V(-8, -8)), (coin, V(4, 10)) })
             Place(prefab, floor, at);
+        var item = Prefab("ItemDrop"); var ip = Add<AliveItemPickUp>(Go("Pickup", item)); ip.IndexItem = 4;
+        ip.rigi = Add<Rigidbody>(item); ip.parentCol = Add<BoxCollider>(item); ip.bodyCol = Trigger<SphereCollider>(ip.gameObject, 1.5f);
+        ip.r = Go("Model", item); ip.ui = Hide(Go("UI", item));
+        Place(item, floor, V(12, 12));
     }
 
 
@@ -598,6 +609,9 @@ public static class Scene
         var am = Add<AutoMonster>(s); am.mps.Add(monster); am.MaxLimit = 3;
         var asm = Add<AutoSmallMonster>(s); asm.mps.Add(small); asm.MaxLimit = 4;
         var ag = Add<AutoGold>(s); ag.mps.Add(coin); ag.MaxLimit = 10;
+        var bag = Prefab("GoldBag"); var gp = Add<GoldPickup>(Go("Pickup", bag)); gp.Gold = 20; ag.mps.Add(bag);
+        gp.rigi = Add<Rigidbody>(bag); gp.parentCol = Add<BoxCollider>(bag); gp.bodyCol = Trigger<SphereCollider>(gp.gameObject, 1.2f);
+        gp.r = Add<MeshRenderer>(Go("Model", bag)); gp.ui = Hide(Go("UI", bag));
         var ae = Add<AutoEnergy>(s); ae.mps.AddRange(new[] { energy, morph, box }); ae.MaxLimit = 2;
         // Spots that keep one bot of each other AI, and one monster, alive.
         var names = new[] { "Bob", "Nav", "Tree" };

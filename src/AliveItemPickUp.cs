@@ -30,6 +30,7 @@ public class AliveItemPickUp : MonoBehaviour
     void Start()
     {
         From = MainUI.Instance.Center;
+        To = MainUI.Instance.m_primaryWeapon;
         player = MainUI.Instance.playerManager;
     }
 
