@@ -238,12 +238,13 @@ public static class Scene
         return p;
     }
 
+    // Per level: the EXP that ends it, its HPmax, and the hints and weapon levels of the level-up that ends it.
     static List<LevelUpAttr> LevelTable()
     {
         var l = new List<LevelUpAttr>();
         for (int i = 1; i <= 10; i++)
             l.Add(new LevelUpAttr { exp = i < 10 ? 20 * i * (i + 1) : 999999, Hp = 100 + 40 * (i - 1), camera_length = 0.5f,
-                hpInfo = i > 1 ? "HP上限提升到" + (100 + 40 * (i - 1)) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
+                hpInfo = i < 10 ? "HP上限提升到" + (100 + 40 * i) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
         return l;
     }
 
@@ -281,7 +282,7 @@ public static class Scene
         eu.NormalCharacter = model; eu.EnergyCharacter = energy; eu.BeginSFX = Fx("EnergyUpBegin", 2); eu.characterStatus = st;
         var fat = Add<FatEffect>(p);
         fat.FatSFX = fatSfx; fat.FatHitSFX = Fx("FatHitSFX"); fat.Bubble = bubble; fat.C = model; fat.EC = energy;
-        var le = Add<CharacterLevelEffect>(p); le.m_levelEffectLight = light; le.m_hud = h;
+        var le = st.m_levelEffect = Add<CharacterLevelEffect>(p); le.m_levelEffectLight = light; le.m_hud = h;
         Add<AvatarBuild>(p).subAvatarManifest = subAvatars;
         return p;
     }
