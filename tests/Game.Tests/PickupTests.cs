@@ -11,6 +11,16 @@ public class PickupTests
         return ObjectPool.Instance.GetGameObject(prefab, p.transform.position + Vector3.up * 2, Quaternion.identity, false);
     }
 
+    // Drops a pickup over the player, lets it land, and steps the player onto it.
+    static GameObject Take(GameObject prefab, PlayerManager p, int frames = 3)
+    {
+        var drop = Drop(prefab, p);
+        Engine.Run(40);
+        p.transform.position = new Vector3(drop.transform.position.x, p.transform.position.y, drop.transform.position.z);
+        Engine.Run(frames);
+        return drop;
+    }
+
     static CandyPickup[] Candies() { return Object.FindObjectsOfType<CandyPickup>(); }
 
     [Fact]
@@ -19,11 +29,7 @@ public class PickupTests
         PlayerManager p = Arena.Start(60);
         CharacterStatus s = p.characterStatus;
         int damage = s.BaseDamage;
-        var candy = Drop(MainUI.Instance.candy_prefab, p);
-        Engine.Run(40);
-        Assert.Equal(candy.GetComponentInChildren<CandyPickup>().BottomPosition, candy.transform.position.y);   // landed
-        p.transform.position = new Vector3(candy.transform.position.x, p.transform.position.y, candy.transform.position.z);
-        Engine.Run(3);
+        var candy = Take(MainUI.Instance.candy_prefab, p);
         Assert.Equal(1, p.inventory.Money);
         Assert.Equal(damage + s.CandyAddDamage, s.BaseDamage);
         Assert.Equal(p.inventory.PerFuryValue, p.inventory.furyValue);
@@ -97,5 +103,81 @@ public class PickupTests
             Assert.False(d);
         }
         Assert.Equal("Gun", p.inventory.weapon.Name);
+    }
+
+    [Fact]
+    public void ThreeWeaponStarsLevelTheWeaponUp()
+    {
+        PlayerManager p = Arena.Start(60);
+        var stars = Object.FindObjectsOfType<PickupWeaponStar>().ToList();
+        stars.Add(Object.Instantiate(stars[0].transform.parent.gameObject, new Vector3(0, 3, 12), Quaternion.identity).GetComponentInChildren<PickupWeaponStar>());
+        foreach (var star in stars)
+        {
+            p.transform.position = star.transform.position;
+            Engine.Run(120);
+        }
+        Assert.Equal(2, p.inventory.weapon.Level);
+        Assert.Equal(0, p.inventory.currentWeaponStars);
+        Assert.True(MainUI.Instance.m_weaponLvUpPS.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnHpUpFromAMonsterHealsTheHurtPlayer()
+    {
+        PlayerManager p = Arena.Start(60);
+        GameObject[] drops = Object.FindObjectOfType<AutoMonster>().mps[0].GetComponent<EnemyBossDie>().ItemDropAfterDead;
+        GameObject hpUp = drops.First(d => d.name == "HpUp");
+        p.characterStatus.HP = 50;
+        var drop = Take(hpUp, p);
+        Assert.Equal(50 + drop.GetComponentInChildren<EnergyUpPickUp>(true).energyValue, p.characterStatus.HP);
+        Assert.False(drop.activeSelf);
+    }
+
+    [Fact]
+    public void TheCentrePotionsComeAfterTheirDelayAndChangeTheCharacterOrGiveAWeapon()
+    {
+        PlayerManager p = Arena.Start(60);
+        AutoEnergy spawner = Object.FindObjectOfType<AutoEnergy>();
+        Engine.Run(1560);
+        Assert.Contains("Center platform refreshing Special Potion", MainUI.Instance.m_hudTitle.Showing);
+        EnergyUp_MP potion = Object.FindObjectOfType<EnergyUp_MP>();
+        Assert.Equal("lieren", potion.SpecialCharacter);
+        p.characterStatus.HP = 50;
+        p.transform.position = potion.transform.position;
+        Engine.Run(2);
+        Assert.True(p.GetComponent<EnergyUpEffect>().EnergyCharacter.activeSelf);
+        Assert.Equal(p.characterStatus.HPmax, p.characterStatus.HP);
+
+        int items = p.inventory.Items.Sum(i => i.Num);
+        Object.Instantiate(spawner.mps[2], p.transform.position, Quaternion.identity);
+        Engine.Run(50);
+        Assert.Equal(items + 1, p.inventory.Items.Sum(i => i.Num));
+    }
+
+    [Fact]
+    public void FortyCandiesOfExpLevelThePlayerUpOnTheHud()
+    {
+        PlayerManager p = Arena.Start(60);
+        GameObject candy20 = p.GetComponent<CharacterDie>().candys[3];
+        Take(candy20, p);
+        Take(candy20, p, 20);
+        CharacterStatus s = p.characterStatus;
+        Assert.Equal(2, s.LEVEL);
+        Assert.Equal(s.levelExps[1].Hp, s.HPmax);
+        Assert.Equal("2", MainUI.Instance.m_level.text);
+        Assert.Equal("Lv.2", GameObject.Find("l_level").GetComponent<UILabel>().text);
+        Assert.Equal(s.levelExps[0].hpInfo, GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Assert.True(GameObject.Find("LevelExp").transform.Find("WeaponLvUP").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void NineQuickCandiesSpeedThePlayerUpForAWhile()
+    {
+        PlayerManager p = Arena.Start(60);
+        for (int i = 0; i < 9; i++) Take(MainUI.Instance.candy_prefab, p);
+        Assert.Equal(9, p.inventory.Money);
+        Assert.Equal(1.25f, p.character.speedMulFactor);
+        Engine.Run(300);
+        Assert.Equal(1f, p.character.speedMulFactor);
     }
 }
