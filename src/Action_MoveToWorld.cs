@@ -18,7 +18,7 @@ public class Action_MoveToWorld : BTAction
         if (arrivePoint == null)
         {
             // Looks up the nearest flee point once and keeps it for later ticks.
-            arrivePoint = FleePointMgr.GetInst().GetNearestFleePoint(BTNode.self);
+            arrivePoint = FleePointMgr.GetInst().GetNearestFleePoint(self);
         }
 
         // Always Running, so a selector parent stays on this child.

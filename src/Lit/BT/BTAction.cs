@@ -5,9 +5,9 @@ namespace Lit.BT
     public abstract class BTAction : BTNode
     {
         /// <summary>
-        /// This field is private to BTAction and separate from the static BTNode.self.
+        /// The action's own GameObject; it hides the static BTNode.self.
         /// </summary>
-        private GameObject self; 
+        protected GameObject self; 
 
         public BTAction(GameObject self)
         {
