@@ -6,15 +6,23 @@ public class MonsterCast : MonoBehaviour
 {
     private MonsterCreator m_creator;
 
+    void Awake()
+    {
+        MonsterArray.AddMonsterCast(this);
+    }
+
     void Start()
     {
-        // BindCreator must run before Start and before destruction, or m_creator is null here.
-        m_creator.m_exist = true;
+        // Only a MonsterCreator binds itself; the waves' monsters have no creator.
+        if (m_creator)
+            m_creator.m_exist = true;
     }
 
     void OnDestroy()
     {
-        m_creator.m_exist = false;
+        MonsterArray.RemoveMonsterCast(this);
+        if (m_creator)
+            m_creator.m_exist = false;
     }
 
 
