@@ -307,7 +307,7 @@ public static class Scene
         switch (brain)
         {
             case Brain.StateMachine:
-                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL",
+                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL", round = 1,
                     wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero } } };
                 break;
             case Brain.Classic:

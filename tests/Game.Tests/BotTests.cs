@@ -1,0 +1,109 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class BotTests
+{
+    static T Bot<T>(string name = null) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().First(c => name == null || c.GetComponent<CharacterStatus>().Name == name);
+    }
+
+    static object Field(object o, string name)
+    {
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return f.GetValue(o);
+        }
+        return null;
+    }
+
+    [Fact]
+    public void TheClassicBotTargetsAndHitsThePlayerInReach()
+    {
+        PlayerManager player = Arena.Start(50 * 12);   // Bob has come out of its AICreator and reached its map point
+        var bob = Bot<AICharacterController>("Bob");
+        Assert.False(bob.goToCenter);
+        player.transform.position = bob.transform.position + new Vector3(1.5f, 0, 0);
+        Engine.Run(50 * 3);
+        Assert.Equal(player.gameObject, bob.ObjectTarget);
+        Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
+    }
+
+    [Fact]
+    public void TheNavAgentBotTargetsAndHitsThePlayerInReach()
+    {
+        PlayerManager player = Arena.Start(50 * 4);
+        var nav = Bot<AINavAgentCharacterController>("Nav");
+        player.transform.position = nav.transform.position + new Vector3(2, 0, 0);
+        Engine.Run(50 * 4);
+        Assert.Equal(player.gameObject, nav.ObjectTarget);
+        Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
+    }
+
+    [Fact]
+    public void TheStateMachineBotAttacksThePlayerNearbyAndFleesWhenBadlyHurt()
+    {
+        PlayerManager player = Arena.Start(50 * 12);   // AutoMP's first bot is out, patrolling
+        var sm = Bot<NewAIStateMachine>();
+        player.transform.position = sm.transform.position + new Vector3(3, 0, 0);
+        for (int i = 0; i < 50 * 5 && player.characterStatus.HP == player.characterStatus.HPmax; i++) Engine.Run(1);
+        Assert.IsType<AttackEnemy>(sm.crtPipe.crtState);
+        Assert.Equal(player.gameObject, sm.crtPipe.crtState.target);
+        Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
+
+        // Its victim still strong, the bot hit down below a third of its HP runs to a flee point.
+        sm.GetComponent<CharacterStatus>().ApplayDamage(80, Vector3.zero, player.gameObject);
+        Engine.Run(5);
+        var flee = (NewAIState)Field(sm.crtPipe, "globalState");
+        Assert.Equal(NewAIDesc.TAG_SM_MOVE_FLEE, flee.tag);
+        Assert.Contains(Object.FindObjectsOfType<FleePoint>(), p => p.Point == ((ArrivePosition)flee).pos);
+    }
+
+    [Fact]
+    public void TheBehaviourTreeBotFindsItsNearestFleePoint()
+    {
+        Arena.Start(50 * 5);
+        var tree = Bot<AIRoot>("Tree");
+        var move = ((Lit.BT.BTNode)Field(tree, "_root")).children[0];
+        Assert.Equal("FleePoints4", ((GameObject)Field(move, "arrivePoint")).name);
+    }
+
+    [Fact]
+    public void OnlyABotFarFromThePlayerIsGivenCandyAndFury()
+    {
+        Arena.Start(50 * 4);   // Bob (far) and Nav (within minDist) are out
+        var far = Bot<CharacterInventory>("Bob");
+        var near = Bot<CharacterInventory>("Nav");
+        Assert.True(far.Money > 0 && far.furyValue > 0);
+        Assert.Equal(0, near.Money);
+    }
+
+    [Fact]
+    public void AutoMPSpawnsBotsNamedAlexUntilItsLimit()
+    {
+        Arena.Start(50 * 12);
+        var alex = Bot<NewAIStateMachine>().GetComponent<CharacterCast>();
+        Assert.StartsWith("Alex", alex.m_name);
+        Assert.Equal(alex.m_name, alex.GetComponent<CharacterStatus>().Name);
+        int priority = alex.GetComponent<NavMeshAgent>().avoidancePriority;
+        Assert.InRange(priority, 20, 79);
+        Assert.Equal(priority, alex.GetComponent<AIBlackBoard>().oriAvoPriority);
+        int most = 0;
+        for (int i = 0; i < 30; i++) { Engine.Run(50); most = Mathf.Max(most, CharacterArray.count()); }
+        Assert.Equal(Object.FindObjectOfType<AutoMP>().MaxLimit, most);
+    }
+
+    [Fact]
+    public void MonsterWavesAreAnnouncedAndStopAtTheirLimit()
+    {
+        Arena.Start(50 * 32);
+        Assert.Contains("Zombie Attack", MainUI.Instance.m_hudTitle.Showing);
+        int most = 0;
+        for (int i = 0; i < 35; i++) { Engine.Run(50); most = Mathf.Max(most, MonsterArray.Count()); }
+        Assert.Equal(Object.FindObjectOfType<AutoSmallMonster>().MaxLimit, most);
+    }
+}
