@@ -73,13 +73,17 @@ public class BotTests
     }
 
     [Fact]
-    public void OnlyABotFarFromThePlayerIsGivenCandyAndFury()
+    public void OnlyABotFarFromThePlayerIsGivenCandyAndFuryThenCandyBankedOnThePlane()
     {
-        Arena.Start(50 * 4);   // Bob (far) and Nav (within minDist) are out
+        PlayerManager player = Arena.Start(50 * 4);   // Bob (far) and Nav (within minDist) are out
         var far = Bot<CharacterInventory>("Bob");
         var near = Bot<CharacterInventory>("Nav");
         Assert.True(far.Money > 0 && far.furyValue > 0);
         Assert.Equal(0, near.Money);
+
+        player.transform.position = new Vector3(55, 3, 55);   // the far corner: every bot is far now
+        Engine.Run(50 * 20);
+        Assert.True(near.Money >= 50 && PlaneMgr.Inst.GetCandyCount(near.gameObject) > 0);
     }
 
     [Fact]
