@@ -558,9 +558,12 @@ public static class Scene
         var ring = Go("Ring", tree); Add<CandyBoxTrigger>(ring).candyBox = cb; Trigger<SphereCollider>(ring, 4);
 
         var safe = Go("SafeArea", null, V(30, 30)); Add<SafeArea>(safe).AbleTag = new[] { "Player", "Enemy" }; Trigger<BoxCollider>(safe, 6);
+        // The jump pad stands on a dock (not GroundCol) past the west edge and throws over a gap onto an island.
+        Add<BoxCollider>(Go("Dock", null, new Vector3(-64, 2.5f, 0))).size = new Vector3(8, 1, 12);
+        var island = Go("Island", null, new Vector3(-82, 2.5f, 0)); island.tag = "GroundCol"; Add<BoxCollider>(island).size = new Vector3(8, 1, 8);
         var jumps = Go("JumpTriggers");
-        var jt = Add<JumpTrigger>(jumps, "JumpPad", V(-30, 0)); Trigger<BoxCollider>(jt.gameObject, 2);
-        jt.target = Go("JumpTarget", jumps, V(-45, 0)).transform;
+        var jt = Add<JumpTrigger>(jumps, "JumpPad", V(-65, 0)); Trigger<BoxCollider>(jt.gameObject, 2);
+        jt.target = Go("JumpTarget", jumps, V(-82, 0)).transform;
         var tp = Go("Teleporter", null, V(-40, 40)); Trigger<BoxCollider>(tp, 2);
         Add<TeleporterHitEnter>(tp).Destination = Go("TeleporterExit", tp, new Vector3(40, 0, -35)).transform;
         var npc = Go("NPC", null, V(40, -40)); npc.tag = "NPC"; Add<NPC>(npc).ItemShop = new[] { 0, 1, 2, 3 }; Trigger<BoxCollider>(npc, 3);

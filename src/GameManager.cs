@@ -46,15 +46,15 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Distinct random indices of weapon items in itemManager.Items, one per gun slot of the death
-    /// panel (fewer when there are fewer weapons).
+    /// Distinct random indices of the levelled guns in itemManager.Items (the weapons whose level
+    /// args InitDeadFace shows), one per gun slot of the death panel (fewer when there are fewer).
     /// </summary>
     public int[] GetRandomWeaponIndex()
     {
         var weapons = new System.Collections.Generic.List<int>();
         for (int i = 0; i < itemManager.Items.Length; i++)
         {
-            if (itemManager.Items[i].ItemType == ItemType.Weapon)
+            if (itemManager.Items[i].ItemType == ItemType.Weapon && itemManager.Items[i].ItemPrefab.GetComponent<ItemInventory>() is WeaponGun or WeaponDuckGun or WeaponMineGun)
                 weapons.Add(i);
         }
         weapons.Shuffle();
