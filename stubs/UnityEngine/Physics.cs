@@ -94,7 +94,7 @@ namespace UnityEngine
                 float m = motion[axis], want = m;
                 if (m == 0f && axis != 1) continue;
                 Vector3 step = Vector3.zero; step[axis] = m;
-                Bounds swept = box; swept.Encapsulate(box.min + step); swept.Encapsulate(box.max + step);
+                Bounds swept = box; swept.center += step * 0.5f; swept.extents[axis] += Math.Abs(m) * 0.5f;   // other axes kept exact
                 var limits = new List<(Collider c, float lim)>();
                 foreach (var (c, b) in solids)
                     if (Overlap(swept, b) && !Overlap(box, b))

@@ -125,6 +125,9 @@ public class PlayerTests
         Assert.Equal(ui.m_gunItems[1].name.text, again.inventory.weapon.Name);
         Assert.False(ui.m_deadFace.activeSelf);
         Assert.Null(ui.pcc.Ghost);
+        Input.SetAxis("Horizontal", 1);   // and walks on
+        Engine.Run(100);
+        Assert.InRange(again.transform.position.x - at.x, 10f, 16f);
     }
 
     [Fact]
