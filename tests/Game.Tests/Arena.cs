@@ -10,7 +10,7 @@ public static class Arena
     {
         Engine.Reset();
         Random.InitState(1);
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "arena-test-prefs.txt");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "arena-test-prefs-" + System.Environment.ProcessId + ".txt");
         PlayerPrefs.DeleteAll();
         Scene.Build();
         Engine.Run(frames);
