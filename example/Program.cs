@@ -63,6 +63,10 @@ public static class Program
             Console.WriteLine("player " + s.Name + " at " + pm.transform.position + " HP " + s.HP + "/" + s.HPmax + " Lv " + s.LEVEL
                 + " EXP " + s.EXP + " Money " + inv.Money + " fury " + inv.furyValue + " weapon " + (inv.weapon != null ? inv.weapon.Name : "-")
                 + (pm.character.IsDead ? " dead" : ""));
+            CharacterSystem c = pm.character;
+            Console.WriteLine("form " + c.subAvatarNM + (c.bEnergyUpStatus ? " energy-up" : "") + (c.bFatStatus ? " bubble" : "")
+                + (pm.GetComponent<DamageManager>().bInvincible ? " invincible" : "") + (c.speedFrozen ? " frozen" : "") + " speed " + (c.speedMulFactor * c.Speed + c.speedInc).ToString("0.00")
+                + " skills " + string.Join(",", NewSkillManager.GetInst().GetSkillBaseById(pm.gameObject.GetInstanceID()).Select(k => k.GetType().Name.Replace("NewSkill", ""))));
         }
         else Console.WriteLine("player none");
         GameObject root = GameObject.Find("UI Root(Clone)") ?? GameObject.Find("UI Root");

@@ -97,8 +97,8 @@ public abstract class NewSkillGeneral : NewSkillBase
 
     public override void OnTrigger(AnimStage stage  = AnimStage.apply)
     {
-        // Only Anim and AnimAndTrigger skills react to animation stages.
-        if (skillTriggerType != NewSkillTriggerType.Anim && skillTriggerType != NewSkillTriggerType.AnimAndTrigger)
+        // Trigger and Passive skills don't react to animation stages; the cast skills (Anim, AnimAndTrigger, TouchMonster, TouchPlayer) do.
+        if (skillTriggerType == NewSkillTriggerType.Trigger || skillTriggerType == NewSkillTriggerType.Passive)
         {
             return;
         }
@@ -161,8 +161,8 @@ public abstract class NewSkillGeneral : NewSkillBase
     //swap是不会调用该回调函数--实验性质引入
     public override void OnEvent(eventTp etp, List<object> paramAction, object paramPred)
     {
-        // Only Trigger and AnimAndTrigger skills receive events.
-        if (skillTriggerType != NewSkillTriggerType.Trigger && skillTriggerType != NewSkillTriggerType.AnimAndTrigger)
+        // All but Anim skills receive events (Spell, AttackInput, OnMapTrigger...).
+        if (skillTriggerType == NewSkillTriggerType.Anim)
         {
             return;
         }
