@@ -38,4 +38,74 @@ public class SkillTests
         Assert.False(dm.bInvincible);
         Assert.Empty(NewSkillManager.GetInst().GetSkillBaseByTag(player.character.selfTag));
     }
+
+    [Fact]
+    public void KeyLShutsThePlayerInTheIceBoxUntilItsFirstAttack()
+    {
+        PlayerManager player = Arena.Start(30);
+        Tap(KeyCode.L, 60);
+        Assert.Equal("yangmei", player.character.subAvatarNM);
+        Assert.True(player.character.speedFrozen);
+        Assert.True(player.GetComponent<DamageManager>().bInvincible);
+        Input.SetButton("Fire1", true); Engine.Run(40); Input.SetButton("Fire1", false);
+        Assert.False(player.character.speedFrozen);
+        Assert.False(player.GetComponent<DamageManager>().bInvincible);
+    }
+
+    [Fact]
+    public void KeyRCastsTheGoldenBellAndKeyTEndsIt()
+    {
+        PlayerManager player = Arena.Start(30);
+        DamageManager dm = player.GetComponent<DamageManager>();
+        Tap(KeyCode.R, 5);
+        Assert.True(dm.bInvincible);
+        Tap(KeyCode.T, 5);
+        Assert.False(dm.bInvincible);
+        Assert.Empty(NewSkillManager.GetInst().GetSkillBaseByTag(player.character.selfTag));
+    }
+
+    [Fact]
+    public void TheEnergyPotionSwapsInTheEnergyModelThatSpinsOnAttack()
+    {
+        PlayerManager player = Arena.Start(30);
+        EnergyUpEffect eu = player.GetComponent<EnergyUpEffect>();
+        GameObject potion = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoEnergy>().mps[0]);
+        potion.transform.position = player.transform.position;
+        Engine.Run(2);
+        Assert.True(player.character.bEnergyUpStatus);
+        Assert.True(eu.EnergyCharacter.activeSelf);
+        Assert.False(eu.NormalCharacter.activeSelf);
+        Input.SetButton("Fire1", true); Engine.Run(5); Input.SetButton("Fire1", false);
+        Assert.True(eu.m_energyAnimator.GetCurrentAnimatorStateInfo(0).IsName("SpinAttack"));
+    }
+
+    // Steers the player by the axes towards target for frames frames.
+    static void Chase(PlayerManager player, GameObject target, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Vector3 d = target.transform.position - player.transform.position;
+            d.y = 0;
+            d = d.magnitude > 1f ? d.normalized : Vector3.zero;
+            Input.SetAxis("Horizontal", d.x); Input.SetAxis("Vertical", d.z);
+            Engine.Run(1);
+        }
+        Input.SetAxis("Horizontal", 0); Input.SetAxis("Vertical", 0);
+    }
+
+    [Fact]
+    public void TheFireArmorBubblesABotAndTouchingTheBubbleBurstsIt()
+    {
+        PlayerManager player = Arena.Start(500);
+        Tap(KeyCode.I, 10);
+        CharacterStatus bot = Object.FindObjectsOfType<CharacterStatus>().First(c => c.CompareTag("Enemy"));
+        FatEffect fat = bot.GetComponent<FatEffect>();
+        for (int i = 0; i < 40 && !bot.fatSwitch.isFatting; i++) Chase(player, bot.gameObject, 10);
+        Assert.True(bot.fatSwitch.isFatting);
+        Assert.Equal(0, bot.HP);
+        Assert.True(fat.Bubble.activeSelf);
+        Assert.False(fat.C.activeSelf);
+        Chase(player, bot.gameObject, 40);
+        Assert.True(bot.character.IsDead);
+    }
 }
