@@ -18,6 +18,7 @@ public class CharacterAttack : MonoBehaviour
     public int attackCount = 0;
     private List<GameObject> hitObjects = new List<GameObject>();
     private CharacterSystem system;
+    private bool attacking;
 
     void Awake()
     {
@@ -31,6 +32,7 @@ public class CharacterAttack : MonoBehaviour
     {
         if (system.IsDead)
             return;
+        attacking = true;
 
         if (system.bNearAttack)
         {
@@ -65,6 +67,10 @@ public class CharacterAttack : MonoBehaviour
     /// </summary>
     public void StartDamage()
     {
+        // A special avatar's end event reaches both its AvatarAnimCtrl and its SubAvatarManager: one attack ends once.
+        if (!attacking)
+            return;
+        attacking = false;
         attackCount++;
         system.SendSkillEvent(NewSkillBase.eventTp.AttackInput,
             new List<object> { attackCount, new List<GameObject>(hitObjects) });

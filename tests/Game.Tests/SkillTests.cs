@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -107,5 +108,32 @@ public class SkillTests
         Assert.False(fat.C.activeSelf);
         Chase(player, bot.gameObject, 40);
         Assert.True(bot.character.IsDead);
+    }
+
+    static float AttackBuff(PlayerManager player)
+    {
+        var bucket = BuffMgr.GetInst().GetBuffBucket(player.character.selfTag + BuffTargetDesc.attackBuf) as BuffBucketFloat;
+        bool found = false;
+        return bucket == null ? 0f : bucket.GetValidVal(ref found, GetValEnum.Sum);
+    }
+
+    [Fact]
+    public void KeyJChangesIntoXiongdaWhoseEveryThirdAttackIsBuffed()
+    {
+        PlayerManager player = Arena.Start(30);
+        CharacterAttack attack = player.GetComponent<CharacterAttack>();
+        Tap(KeyCode.J, 5);
+        Input.SetButton("Fire1", true);
+        var counts = new List<int>();
+        var buffedDuring = new List<int>();
+        for (int i = 0; i < 400 && attack.attackCount < 6; i++)
+        {
+            Engine.Run(1);
+            if (!counts.Contains(attack.attackCount)) counts.Add(attack.attackCount);
+            if (AttackBuff(player) > 0 && !buffedDuring.Contains(attack.attackCount)) buffedDuring.Add(attack.attackCount);
+        }
+        Input.SetButton("Fire1", false);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, counts);
+        Assert.Equal(new[] { 2, 5 }, buffedDuring);
     }
 }
