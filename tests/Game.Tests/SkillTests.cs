@@ -68,7 +68,7 @@ public class SkillTests
     [Fact]
     public void TheEnergyPotionSwapsInTheEnergyModelThatSpinsOnAttack()
     {
-        PlayerManager player = Arena.Start(30);
+        PlayerManager player = Arena.Start(60);
         EnergyUpEffect eu = player.GetComponent<EnergyUpEffect>();
         GameObject potion = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoEnergy>().mps[0]);
         potion.transform.position = player.transform.position;
@@ -76,8 +76,12 @@ public class SkillTests
         Assert.True(player.character.bEnergyUpStatus);
         Assert.True(eu.EnergyCharacter.activeSelf);
         Assert.False(eu.NormalCharacter.activeSelf);
+        Input.SetAxis("Horizontal", 1); Engine.Run(10); Input.SetAxis("Horizontal", 0);
+        Assert.True(eu.m_energyAnimator.GetCurrentAnimatorStateInfo(0).IsName("Walk"));
         Input.SetButton("Fire1", true); Engine.Run(5); Input.SetButton("Fire1", false);
         Assert.True(eu.m_energyAnimator.GetCurrentAnimatorStateInfo(0).IsName("SpinAttack"));
+        Engine.Run(40);
+        Assert.Equal(1, player.GetComponent<CharacterAttack>().attackCount);
     }
 
     // Steers the player by the axes towards target for frames frames.
