@@ -303,13 +303,13 @@ public static class Scene
     {
         var p = Character(name, tag, candy, hud, ghost, die);
         var agent = Add<NavMeshAgent>(p); agent.speed = 6;
-        Add<AIBlackBoard>(p);
+        Add<AIBlackBoard>(p); Add<NetworkView>(p);
         if (tag == "Enemy") Add<CheatSystem>(p);
         if (brain != Brain.NavAgent) { agent.enabled = false; Add<NavCtrl>(p); }
         switch (brain)
         {
             case Brain.StateMachine:
-                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL",
+                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL", round = 1,
                     wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero } } };
                 break;
             case Brain.Classic:
@@ -562,9 +562,12 @@ public static class Scene
         var ring = Go("Ring", tree); Add<CandyBoxTrigger>(ring).candyBox = cb; Trigger<SphereCollider>(ring, 4);
 
         var safe = Go("SafeArea", null, V(30, 30)); Add<SafeArea>(safe).AbleTag = new[] { "Player", "Enemy" }; Trigger<BoxCollider>(safe, 6);
+        // The jump pad stands on a dock (not GroundCol) past the west edge and throws over a gap onto an island.
+        Add<BoxCollider>(Go("Dock", null, new Vector3(-64, 2.5f, 0))).size = new Vector3(8, 1, 12);
+        var island = Go("Island", null, new Vector3(-82, 2.5f, 0)); island.tag = "GroundCol"; Add<BoxCollider>(island).size = new Vector3(8, 1, 8);
         var jumps = Go("JumpTriggers");
-        var jt = Add<JumpTrigger>(jumps, "JumpPad", V(-30, 0)); Trigger<BoxCollider>(jt.gameObject, 2);
-        jt.target = Go("JumpTarget", jumps, V(-45, 0)).transform;
+        var jt = Add<JumpTrigger>(jumps, "JumpPad", V(-65, 0)); Trigger<BoxCollider>(jt.gameObject, 2);
+        jt.target = Go("JumpTarget", jumps, V(-82, 0)).transform;
         var tp = Go("Teleporter", null, V(-40, 40)); Trigger<BoxCollider>(tp, 2);
         Add<TeleporterHitEnter>(tp).Destination = Go("TeleporterExit", tp, new Vector3(40, 0, -35)).transform;
         var npc = Go("NPC", null, V(40, -40)); npc.tag = "NPC"; Add<NPC>(npc).ItemShop = new[] { 0, 1, 2, 3 }; Trigger<BoxCollider>(npc, 3);
