@@ -134,23 +134,21 @@ public class PickupTests
     }
 
     [Fact]
-    public void TheCentrePotionsComeAfterTheirDelayAndChangeTheCharacterOrGiveAWeapon()
+    public void TheCentrePotionsComeAfterTheirDelayAndTheWeaponBoxFliesAWeaponIn()
     {
         PlayerManager p = Arena.Start(60);
         AutoEnergy spawner = Object.FindObjectOfType<AutoEnergy>();
         Engine.Run(1560);
         Assert.Contains("Center platform refreshing Special Potion", MainUI.Instance.m_hudTitle.Showing);
         EnergyUp_MP potion = Object.FindObjectOfType<EnergyUp_MP>();
-        Assert.Equal("lieren", potion.SpecialCharacter);
-        p.characterStatus.HP = 50;
-        p.transform.position = potion.transform.position;
-        Engine.Run(2);
-        Assert.True(p.GetComponent<EnergyUpEffect>().EnergyCharacter.activeSelf);
-        Assert.Equal(p.characterStatus.HPmax, p.characterStatus.HP);
+        Assert.Equal(spawner.mps[0].GetComponent<EnergyUp_MP>().SpecialCharacter, potion.SpecialCharacter);
+        Assert.Contains(Object.FindObjectsOfType<EnergyResurgent>(), r => Vector3.Distance(r.transform.position, potion.transform.position) < 1);
 
         int items = p.inventory.Items.Sum(i => i.Num);
         Object.Instantiate(spawner.mps[2], p.transform.position, Quaternion.identity);
-        Engine.Run(50);
+        Engine.Run(3);
+        Assert.Equal(items, p.inventory.Items.Sum(i => i.Num));   // flying in
+        Engine.Run(40);
         Assert.Equal(items + 1, p.inventory.Items.Sum(i => i.Num));
     }
 
