@@ -67,6 +67,7 @@ public static class Program
             Console.WriteLine("form " + c.subAvatarNM + (c.bEnergyUpStatus ? " energy-up" : "") + (c.bFatStatus ? " bubble" : "")
                 + (pm.GetComponent<DamageManager>().bInvincible ? " invincible" : "") + (c.speedFrozen ? " frozen" : "") + " speed " + (c.speedMulFactor * c.Speed + c.speedInc).ToString("0.00")
                 + " skills " + string.Join(",", NewSkillManager.GetInst().GetSkillBaseById(pm.gameObject.GetInstanceID()).Select(k => k.GetType().Name.Replace("NewSkill", ""))));
+            Console.WriteLine("items " + string.Join(",", inv.Items.Select(i => i.Index + "x" + i.Num)) + " weapon Lv " + (inv.weapon != null ? inv.weapon.Level : 0) + " stars " + inv.currentWeaponStars);
         }
         else Console.WriteLine("player none");
         GameObject root = GameObject.Find("UI Root(Clone)") ?? GameObject.Find("UI Root");
