@@ -138,18 +138,18 @@ public class PickupTests
     {
         PlayerManager p = Arena.Start(60);
         AutoEnergy spawner = Object.FindObjectOfType<AutoEnergy>();
-        Engine.Run(1560);
-        Assert.Contains("Center platform refreshing Special Potion", MainUI.Instance.m_hudTitle.Showing);
-        EnergyUp_MP potion = Object.FindObjectOfType<EnergyUp_MP>();
-        Assert.Equal(spawner.mps[0].GetComponent<EnergyUp_MP>().SpecialCharacter, potion.SpecialCharacter);
-        Assert.Contains(Object.FindObjectsOfType<EnergyResurgent>(), r => Vector3.Distance(r.transform.position, potion.transform.position) < 1);
-
         int items = p.inventory.Items.Sum(i => i.Num);
         Object.Instantiate(spawner.mps[2], p.transform.position, Quaternion.identity);
         Engine.Run(3);
         Assert.Equal(items, p.inventory.Items.Sum(i => i.Num));   // flying in
         Engine.Run(40);
         Assert.Equal(items + 1, p.inventory.Items.Sum(i => i.Num));
+
+        Engine.Run(1520);
+        Assert.Contains("Center platform refreshing Special Potion", MainUI.Instance.m_hudTitle.Showing);
+        EnergyUp_MP potion = Object.FindObjectOfType<EnergyUp_MP>();
+        Assert.Equal(spawner.mps[0].GetComponent<EnergyUp_MP>().SpecialCharacter, potion.SpecialCharacter);
+        Assert.Contains(Object.FindObjectsOfType<EnergyResurgent>(), r => Vector3.Distance(r.transform.position, potion.transform.position) < 1);
     }
 
     [Fact]
