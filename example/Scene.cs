@@ -48,7 +48,7 @@ public static class Scene
         Add<LevelEffectConfig>(gm).m_levelEffects = LevelEffects();
         var g = Add<GameManager>(gm); g.PlayerPrefab = player; g.itemManager = im;
         g.spawner = Add<CharacterSpawner>(gm); Add<PlayerCharacterController>(gm).orbit = orbit;
-        Add<IntoGameStub>(Go("MainLoop")).uiSetting = UI(Plane(), candy[0]);
+        Add<IntoGameStub>(Go("MainLoop")).uiSetting = UI(Plane(), Prefab("FlyCandy"));
         Spawners(candy, hud, ghost, coin, star);
 
         foreach (var r in roots) r.SetActive(true);
