@@ -308,7 +308,7 @@ public static class Scene
         {
             case Brain.StateMachine:
                 Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL",
-                    wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero } } };
+                    wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero }, round = 1 } };
                 break;
             case Brain.Classic:
                 var ai = Add<AICharacterController>(p); ai.TargetTag = new[] { "Player", "Enemy" }; Add<AIInstance>(p);

@@ -12,6 +12,15 @@ public class PlaneTests
             c.transform.position = to.transform.position;
     }
 
+    // A bot as AutoMP brings one in, with the arena's coins at its feet.
+    static GameObject BotWithMoney(Vector3 at)
+    {
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);
+        bot.transform.position = at;
+        GiveCoins(bot);
+        return bot;
+    }
+
     // Once the match runs, the player with 30 Money presses the call button as soon as it has slid
     // in (cost 20: 10 stay).
     static PlaneController CallPlane(out PlayerManager player)
@@ -86,5 +95,22 @@ public class PlaneTests
         Engine.Run(25);
         Assert.True(box.OccupyBg.activeSelf);
         Assert.Equal(0, box.progress.fillAmount);
+    }
+
+    [Fact]
+    public void AStateMachineBotWithMoneyEndsItsPatrolByCallingAPlaneAndWaitsWhileItUploads()
+    {
+        Arena.Start(100);
+        GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
+        Engine.Run(250);
+        PlaneController plane = PlaneOf(bot);
+        Assert.Equal(10, bot.GetComponent<CharacterInventory>().Money);
+        Vector3 spot = bot.transform.position;
+        int banked = PlaneMgr.Inst.GetCandyCount(bot);
+        Engine.Run(175);
+        Assert.Equal(NewAIDesc.TAG_AI_CALLPLANE, bot.GetComponent<NewAIStateMachine>().crtPipe.crtState.tag);
+        Assert.Equal(spot, bot.transform.position);
+        Assert.True(PlaneMgr.Inst.GetCandyCount(bot) > banked);
+        Assert.True(bot.GetComponent<CharacterInventory>().Money < 10);
     }
 }
