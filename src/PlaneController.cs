@@ -202,6 +202,7 @@ public class PlaneController : LitBehaviour
         ci.Money -= ci.Cal_Consume();
         perUploadCount = (int)Mathf.Round(ci.Money * PerUpload_factor);
         isBegin = false;
+        OnPlaneReturn = null;
         curOutTime = 0;
         curStayTime = 0;
         curUploadInterval = 0;

@@ -97,6 +97,34 @@ public class PlaneTests
         Assert.Equal(0, box.progress.fillAmount);
     }
 
+    // Out of the ring longer than maxOutTime; the pooled plane, reused by a bot, no longer carries
+    // the player's button's return call.
+    [Fact]
+    public void ThePlaneFliesBackAfterTheOutTimeAndTheButtonCoolsDownBeforeItIsReady()
+    {
+        PlaneController plane = CallPlane(out PlayerManager player);
+        Transform moving = GameObject.Find("btn_moving").transform;
+        Engine.Run(100);
+        Input.SetAxis("Horizontal", 1);
+        Engine.Run(60);
+        Input.SetAxis("Horizontal", 0);
+        Engine.Run(520);
+        Assert.Null(plane.target);
+        Assert.False(player.characterStatus.isMovingCandy);
+        Assert.False(plane.transform.Find("CandyBox").gameObject.activeSelf);
+        Engine.Run(160);
+        Assert.False(plane.gameObject.activeSelf);
+        Assert.Equal(152f, moving.localPosition.x, 2);
+
+        GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
+        Engine.Run(250);
+        Assert.Same(plane, PlaneOf(bot));
+        Assert.Null(plane.OnPlaneReturn);
+
+        Engine.Run(1200);
+        Assert.Equal(-374f, moving.localPosition.x, 2);
+    }
+
     [Fact]
     public void AStateMachineBotWithMoneyEndsItsPatrolByCallingAPlaneAndWaitsWhileItUploads()
     {
