@@ -37,6 +37,7 @@ public class PlaneController : LitBehaviour
     private UILabel l_amount, l_time;
     // 飞机返回时
     public Lit.Unity._D_Void OnPlaneReturn;
+    private Coroutine arrival; // 飞机到达
     private int PerUploadCount { get { return perUploadCount; } }
     private int perUploadCount;
     private Vector3 amountOldLocalScale = Vector3.one;
@@ -218,7 +219,7 @@ public class PlaneController : LitBehaviour
         target.GetComponent<CharacterStatus>().isMovingCandy = true;
         this.Show();
         // Until PlaneArrive runs after fly_time, isBegin is false and Update does nothing.
-        WaitFor(fly_time, delegate()
+        arrival = WaitFor(fly_time, delegate()
         {
             PlaneArrive();
         });
@@ -245,6 +246,8 @@ public class PlaneController : LitBehaviour
     //回收飞机
     public void ReturnPlane()
     {
+        // A plane sent back during its flight does not arrive any more.
+        StopCoroutine(arrival);
         if (target != null && target.GetComponent<CharacterStatus> () != null) {
             target.GetComponent<CharacterStatus> ().isMovingCandy = false;
         }

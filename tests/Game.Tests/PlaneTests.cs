@@ -125,6 +125,29 @@ public class PlaneTests
         Assert.Equal(-374f, moving.localPosition.x, 2);
     }
 
+    // A caller that dies during the flight sends the plane back before it arrives; the arrival
+    // must not run on the returned plane any more.
+    [Fact]
+    public void APlaneWhoseCallerDiesDuringTheFlightTurnsBackWithoutArriving()
+    {
+        Arena.Start(100);
+        GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
+        Engine.Run(220);
+        PlaneController plane = PlaneOf(bot);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            bot.GetComponent<CharacterStatus>().Dead();
+            Engine.Run(200);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Null(plane.target);
+        Assert.False(plane.transform.Find("CandyBox").gameObject.activeSelf);
+        Assert.DoesNotContain("PlaneController", log.ToString());
+    }
+
     [Fact]
     public void AStateMachineBotWithMoneyEndsItsPatrolByCallingAPlaneAndWaitsWhileItUploads()
     {

@@ -8,9 +8,9 @@ namespace Lit.Unity
     /// </summary>
     public class LitBehaviour : MonoBehaviour
     {
-        protected void WaitFor(float seconds, _D_Void callback)
+        protected Coroutine WaitFor(float seconds, _D_Void callback)
         {
-            StartCoroutine(WaitForRoutine(seconds, callback));
+            return StartCoroutine(WaitForRoutine(seconds, callback));
         }
 
         /// <summary>
