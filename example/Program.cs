@@ -71,6 +71,8 @@ public static class Program
                 if (!string.IsNullOrEmpty(l.text)) Console.WriteLine("label " + l.name + ": " + l.text.Replace("\n", " | "));
         foreach (HUDText h in UnityEngine.Object.FindObjectsOfType<HUDText>())
             foreach (string t in h.Showing) Console.WriteLine("hud " + h.name + ": " + t);
+        foreach (PlaneController p in UnityEngine.Object.FindObjectsOfType<PlaneController>())
+            if (p.target) Console.WriteLine("plane of " + p.target.name + ": " + string.Join(" ", p.GetComponentsInChildren<UILabel>().Select(l => l.name + " " + l.text)));
         foreach (CharacterRank r in CharacterArray.GetPrefixRankCast(10))
             Console.WriteLine("rank " + r.rank + " " + r.m_name + " Lv " + r.level + " candy " + r.Score);
     }
