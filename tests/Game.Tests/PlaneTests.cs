@@ -154,7 +154,7 @@ public class PlaneTests
         Arena.Start(100);
         GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
         Engine.Run(250);
-        PlaneController plane = PlaneOf(bot);
+        Assert.True(PlaneOf(bot).gameObject.activeSelf);
         Assert.Equal(10, bot.GetComponent<CharacterInventory>().Money);
         Vector3 spot = bot.transform.position;
         int banked = PlaneMgr.Inst.GetCandyCount(bot);
