@@ -301,14 +301,14 @@ public static class Scene
     {
         var p = Character(name, tag, candy, hud, ghost, die);
         var agent = Add<NavMeshAgent>(p); agent.speed = 6;
-        Add<AIBlackBoard>(p);
+        Add<AIBlackBoard>(p); Add<NetworkView>(p);
         if (tag == "Enemy") Add<CheatSystem>(p);
         if (brain != Brain.NavAgent) { agent.enabled = false; Add<NavCtrl>(p); }
         switch (brain)
         {
             case Brain.StateMachine:
-                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL",
-                    wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero }, round = 1 } };
+                Add<NewAIStateMachine>(p).mPipeLineData = new List<PipeLineMetaData> { new PipeLineMetaData { tag = "patrol", baseStateTag = "TAG_SM_MOVE_PATROL", round = 1,
+                    wps = new List<Vector3> { new Vector3(6, 0, 0), new Vector3(6, 0, 6), new Vector3(0, 0, 6), Vector3.zero } } };
                 break;
             case Brain.Classic:
                 var ai = Add<AICharacterController>(p); ai.TargetTag = new[] { "Player", "Enemy" }; Add<AIInstance>(p);
