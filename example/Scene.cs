@@ -285,12 +285,11 @@ public static class Scene
         return p;
     }
 
-    // The player: the character with PlayerManager (and the PlayerInstance, PlayerCharacterUI and PlayerSave it
-    // requires); the keys of AvatarBuild change its form.
+    // The player: the character to which CharacterSpawner adds PlayerManager (and the PlayerInstance, PlayerCharacterUI
+    // and PlayerSave it requires); the keys of AvatarBuild change its form.
     static GameObject Player(List<GameObject> candy, GameObject hud, GameObject ghost)
     {
         var p = Character("Player", "Player", candy, hud, ghost);
-        Add<PlayerManager>(p);
         p.GetComponent<AvatarBuild>().canChangeAvatar = true;
         return p;
     }

@@ -314,5 +314,18 @@ public class MainUI : MonoBehaviour
         //刷新排行信息
         List<CharacterRank> m_rankLst = CharacterArray.GetPrefixRankCast(5);
         CharacterCast m_player = CharacterArray.GetPlayer();
+        UILabel[] names = { rName1, rName2, rName3, rName4, rName5 };
+        UILabel[] counts = { rCount1, rCount2, rCount3, rCount4, rCount5 };
+        for (int i = 0; i < names.Length; i++)
+        {
+            names[i].text = i < m_rankLst.Count ? m_rankLst[i].m_name : string.Empty;
+            counts[i].text = i < m_rankLst.Count ? m_rankLst[i].Score.ToString() : string.Empty;
+        }
+        CharacterRank me = m_player != null ? CharacterArray._GetRankInfo(m_player.m_name) : null;
+        if (me != null)
+        {
+            pName.text = (me.rank + 1) + ". " + me.m_name;
+            pCount.text = me.Score.ToString();
+        }
     }
 }
