@@ -33,7 +33,7 @@ public static class Scene
         var coin = Coin();
         var star = Pickup<PickupWeaponStar>("WeaponStar"); Add<Rotation>(star).RotationAxis = new Vector3(0, 90, 0);
         var hud = Hud();
-        var ghost = Prefab("Ghost"); Add<CharacterController>(ghost).center = new Vector3(0, 1, 0);
+        var ghost = Prefab("Ghost"); var gcc = Add<CharacterController>(ghost); gcc.center = new Vector3(0, 1, 0); Add<CharacterControllerIgnore>(ghost).cc = gcc;
         var player = Player(candy, hud, ghost);
 
         // The scene, in the order it wakes up: pool, managers, camera, arena, the match, then what starts the program.
@@ -41,6 +41,8 @@ public static class Scene
         Managers();
         var cam = Go("Main Camera", null, new Vector3(0, 15, -12)); cam.tag = "MainCamera";
         Add<Camera>(cam); Add<ShakeCamera>(cam);
+        var mm = Go("MiniMapCamera", null, new Vector3(0, 60, 0)); Add<MiniMapScaler>(mm).MiniMapCamera = Add<Camera>(mm);
+        var nt = Add<NavTestCtrl>(Go("NavTest")); nt.roadSign = Fx("RoadSign"); nt.navRoadSign = Fx("NavRoadSign"); nt.nxtPosSign = Fx("NxtPosSign");
         var orbit = Add<OrbitGameObject>(cam); orbit.Data = new SphericalVector(14, 0.9f, -1.57f); orbit.imageEffect = Off(Add<BleedBehavior>(cam));
         Arena(candy, items, coin, star);
         var gm = Go("GameManager");
@@ -281,7 +283,7 @@ public static class Scene
         var fat = Add<FatEffect>(p);
         fat.FatSFX = fatSfx; fat.FatHitSFX = Fx("FatHitSFX"); fat.Bubble = bubble; fat.C = model; fat.EC = energy;
         var le = Add<CharacterLevelEffect>(p); le.m_levelEffectLight = light; le.m_hud = h;
-        Add<AvatarBuild>(p).subAvatarManifest = subAvatars;
+        Add<AvatarBuild>(p).subAvatarManifest = subAvatars; Add<MiniMapPoint>(p);
         return p;
     }
 
@@ -290,6 +292,7 @@ public static class Scene
     static GameObject Player(List<GameObject> candy, GameObject hud, GameObject ghost)
     {
         var p = Character("Player", "Player", candy, hud, ghost);
+        Add<NavMeshAgent>(p).enabled = false; Add<NavCtrl>(p);   // the nav test (NavTestCtrl) walks it
         p.GetComponent<AvatarBuild>().canChangeAvatar = true;
         return p;
     }
@@ -568,6 +571,24 @@ public static class Scene
         var floor = Go("Floor");
         foreach (var (prefab, at) in new[] { (items[1].ItemPrefabDrop, V(6, -6)), (items[2].ItemPrefabDrop, V(-6, 6)), (star, V(8, 8)), (star, V(-8, -8)), (coin, V(4, 10)) })
             Place(prefab, floor, at);
+
+        // Props: a drifting cloud, wind-blown smoke, a flip-book sign, a campfire, a crate that bursts into coins, a flash, a falling
+        // leaf, a water surface, a disabled enemy spawner, the debug overlays (kept across loads), an NGUI viewport and the FPS rig.
+        var props = Go("Props");
+        Add<AlwaysForward>(props, "Cloud", new Vector3(0, 20, -50)).Speed = 0.02f;
+        var smoke = Go("Smoke", props, V(20, 0)); Add<PigeonCoopToolkit.Effects.Trails.SmokePlume>(smoke); Add<ConstForce>(smoke).speed = 2;
+        var book = Sprite(props, "FlipBook"); book.atlas = Add<UIAtlas>(book.gameObject); Add<SequenceFrame>(book.gameObject).m_TickTime = 0.1f;
+        for (int i = 1; i <= 4; i++) book.atlas.spriteList.Add(new UISpriteData { name = "frame" + i });
+        var fire = Go("Campfire", props, V(-20, 20));
+        Add<ParticleSystem>(Go("Flames", fire)).startSize = 1; Add<ParticleScale>(fire).ScaleSize = 2;
+        var crate = Add<ItemsDroperPack>(props, "Crate", V(10, 0)); crate.Item = coin; crate.Number = 3;
+        Add<AutoInactive>(props, "Flash").delay = 1; Add<AutoDeath>(props, "Leaf").expireTime = 2;
+        Add<MeshRenderer>(props, "Water").sharedMaterial = new Material(); Add<SZUIRenderQueue>(props.transform.Find("Water").gameObject);
+        Add<EnemySpawner>(props, "EnemySpawner").Enemies = new[] { coin }; Add<DisableSpawner>(props);
+        var dbg = Go("Debug"); Add<DontDestroy>(dbg); Add<FpsCounter>(dbg); Add<Reporter>(dbg); Add<ReporterGUI>(dbg); Add<FPSManager>(dbg); Add<TimerManager>(dbg);
+        var vp = Add<UIViewport>(props, "ViewportCamera"); vp.topLeft = Go("ViewTL", props, V(-5, 5)).transform; vp.bottomRight = Go("ViewBR", props, V(5, -5)).transform;
+        var fps = Add<FPSController>(props, "FPSRig", V(0, -30)); fps.moveSpeed = 5;
+        fps.CamAnimator = Add<Animator>(fps.gameObject); fps.WeaponAnimator = Add<Animator>(Go("Weapon", fps.gameObject));
     }
 
 

@@ -30,7 +30,8 @@ public class GameManager : MonoBehaviour
         {
             UIEventListener.Get(button.gameObject).onClick = OnDeadWeapon;
         }
-        SpawnPlayer();
+        // A player kept from the last scene (AvatarBuild keeps the characters across loads) stays the player.
+        SpawnPlayer(FindObjectOfType<PlayerManager>());
     }
 
     /// <summary>
@@ -77,9 +78,9 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    GameObject SpawnPlayer()
+    GameObject SpawnPlayer(PlayerManager kept = null)
     {
-        GameObject player = spawner.Spawn(PlayerPrefab);
+        GameObject player = kept ? kept.gameObject : spawner.Spawn(PlayerPrefab);
         if (player == null)
             return null;
         MainUI ui = MainUI.Instance;

@@ -26,4 +26,177 @@ public class HudTests
         Assert.Equal(311f, panel.localPosition.y, 1);
         Assert.Equal("Player", L(panel, "Rank10/PlayerLabel").text);
     }
+
+    // The match's end, as a short match (its inspector's m_maxTime) reaches it.
+    static TimeCountdown ShortMatch(int seconds)
+    {
+        Arena.Start(5);
+        TimeCountdown.Instance.m_maxTime = seconds;
+        return TimeCountdown.Instance;
+    }
+
+    static string Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); return entry; }
+
+    [Fact]
+    public void TheOverheadHudShowsNameSteppedHpCandyAndHidesOnDeath()
+    {
+        PlayerManager player = Arena.Start(200);
+        Transform hud = player.transform.Find("CharacterHUD(Clone)");
+        Assert.Equal("Player", L(hud, "Name").text);
+        Assert.Equal(90, hud.Find("HP").GetComponent<UISprite>().width);
+        Assert.Equal(1f, hud.Find("HPSlider").GetComponent<UISlider>().value);
+        Assert.Equal(player.inventory.Money.ToString(), L(hud, "s_icon/l_amount").text);
+        CharacterHUD bot = Object.FindObjectsOfType<CharacterHUD>().First(h => h.CompareTag("Enemy"));
+        Assert.Equal("Lv.1 " + bot.GetComponent<CharacterStatus>().Name, bot.m_name.text);
+
+        player.characterStatus.HP = 50;
+        Engine.Run(1);
+        Assert.Equal(0.5f, hud.Find("HPSlider").GetComponent<UISlider>().value);
+        player.characterStatus.HP = 0;
+        Engine.Run(5);
+        Assert.False(hud.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheTimerCountsDownShowsTheRedSecondsAndEndsTheMatchWithTheExitPanel()
+    {
+        TimeCountdown tc = ShortMatch(4);
+        Engine.Run(60);
+        Assert.Equal("0:03", tc.m_label.text);
+        Assert.True(tc.redTime.activeSelf);
+        Assert.Equal("3s", L(tc.redTime.transform, "Label (2)").text);
+        Engine.Run(150);
+        Assert.True(tc.isOver);
+        Assert.Equal("0:00", tc.m_label.text);
+        Assert.True(MainUI.Instance.ExitGame.activeSelf);
+        Assert.False(MainUI.Instance.playerManager.transform.Find("CharacterHUD(Clone)").gameObject.activeSelf);
+
+        PlayerPrefs.SetInt("Probe", 1);
+        UIEventListener.Press(GameObject.Find("btn_exit"));
+        Engine.Run(10);
+        Assert.Equal(0, PlayerPrefs.GetInt("Probe"));
+        Assert.NotSame(tc, TimeCountdown.Instance);
+        Assert.False(TimeCountdown.Instance.isOver && TimeCountdown.Instance.m_passTime > 0);
+        Assert.NotNull(MainUI.Instance.playerManager);
+        Assert.Equal(2, Object.FindObjectsOfType<FpsCounter>().Length);   // the debug overlay is kept (DontDestroy)
+    }
+
+    [Fact]
+    public void TheResultsListTheRankingWithThePlayerHighlightedAndTheReward()
+    {
+        ShortMatch(2);
+        Engine.Run(200);
+        Transform exit = MainUI.Instance.ExitGame.transform;
+        CharacterRank me = CharacterArray._GetRankInfo("Player");
+        Transform row = exit.Find("RankInfo/Rank" + (me.rank + 1));
+        Assert.Equal("Player", L(row, "PlayerLabel").text);
+        Assert.Equal("Lv.1", L(row, "Lv").text);
+        Assert.Equal(Color.yellow, L(row, "PlayerLabel").color);
+        Assert.True(row.Find("s_me").gameObject.activeSelf);
+        Assert.False(MainUI.Instance.m_rank.activeSelf);
+        Assert.False(GameObject.Find("Top"));
+        int reward = new[] { 500, 400, 300, 200, 100 }[Mathf.Min(me.rank, 4)];
+        Assert.Equal("你名列第[DCFF00FF]" + (me.rank + 1) + "[-]，获得了[DCFF00FF]" + reward + "[-]积分！", L(exit, "RewardsInfo/l_rankInfo").text);
+        Assert.Equal(reward / 2000f, exit.Find("RewardsInfo/progress").GetComponent<UIProgressBar>().value, 1);
+    }
+
+    [Fact]
+    public void TheNpcOpensTheStoreAndAPressOnItClosesIt()
+    {
+        PlayerManager player = Arena.Start(20);
+        NPC npc = Object.FindObjectOfType<NPC>();
+        npc.transform.position = player.transform.position;   // the shop stands where the player is
+        Engine.Run(2);
+        Assert.Equal((int)NPCState.Open, npc.npcState);
+        Assert.True(MainUI.Instance.m_storeBg.activeSelf);
+        Assert.False(MainUI.Instance.m_primaryWeapon.activeSelf);
+
+        UIEventListener.Press(MainUI.Instance.m_storeBg);
+        Engine.Run(1);
+        Assert.Equal((int)NPCState.Close, npc.npcState);
+        Assert.False(npc.itemRenderer.Show);
+        Assert.False(MainUI.Instance.m_storeBg.activeSelf);
+        Assert.True(MainUI.Instance.m_primaryWeapon.activeSelf);
+    }
+
+    [Fact]
+    public void TheMinimapMarksCharactersAndTheCameraFollowsAndShakes()
+    {
+        PlayerManager player = Arena.Start(5);
+        OrbitGameObject orbit = GameManager.orbit;
+        Assert.NotEqual(0f, orbit.ShakeVal.y);
+        Assert.Equal(player.transform.position + orbit.Data.Position + orbit.ShakeVal, orbit.transform.position);
+        Engine.Run(60);
+        Assert.Null(orbit.GetComponent<ShakeCamera>());
+        Transform marker = player.transform.Cast<Transform>().First(t => t.gameObject.layer == 8);
+        Assert.Equal(player.transform.position.y + 10, marker.position.y, 3);
+        MiniMapScaler mm = Object.FindObjectOfType<MiniMapScaler>();
+        Assert.Equal(new Rect(10, Screen.height - 210, 200, 200).ToString(), mm.MiniMapCamera.pixelRect.ToString());
+        Assert.Same(Object.FindObjectOfType<StyleManager>().GetSkin(0), mm.Skin);
+    }
+
+    [Fact]
+    public void TheEditorMenuEntriesDoWhatTheySay()
+    {
+        PlayerManager player = Arena.Start(20);
+        Menu("Player(Clone)", "TestLevelUp");
+        Assert.Equal(2, player.characterStatus.LEVEL);
+        Menu("Player(Clone)", "TestDialogLong");
+        Transform bubble = player.transform.Find("CharacterHUD(Clone)/text_bubble");
+        Assert.True(bubble.gameObject.activeSelf);
+        Assert.Equal(new string('x', 47), L(bubble, "l_info").text);
+        Engine.Run(300);
+        Assert.False(bubble.gameObject.activeSelf);
+        Menu("LevelExp", "TestShoeHpInfo");
+        Assert.Equal("HP上限提升到140", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Menu("NavTest", "IntoNavTest");
+        Engine.Run(50);
+        Assert.True(GameManager.orbit.bNavTestMode);
+        Assert.Equal(player.transform.position.x + 7.57f, GameManager.orbit.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void TheSceneMoversMove()
+    {
+        Arena.Start(5);
+        Vector3 cloud = GameObject.Find("Cloud").transform.position, fps = GameObject.Find("FPSRig").transform.position;
+        UISprite book = GameObject.Find("FlipBook").GetComponent<UISprite>();
+        Input.SetKey(KeyCode.W, true); Input.SetKey(KeyCode.Space, true);
+        Engine.Run(50);
+        Input.SetKey(KeyCode.W, false); Input.SetKey(KeyCode.Space, false);
+        Assert.Equal(cloud.z + 1f, GameObject.Find("Cloud").transform.position.z, 2);
+        Assert.Equal(fps.z + 5f, GameObject.Find("FPSRig").transform.position.z, 1);
+        Assert.True(GameObject.Find("FPSRig").GetComponent<Animator>().GetBool("Running"));
+        Assert.StartsWith("frame", book.spriteName);
+        Assert.Equal(new Vector3(0, 0, 2), GameObject.Find("Smoke").GetComponent<PigeonCoopToolkit.Effects.Trails.SmokePlume>().ConstantForce);
+        Assert.Equal(2f * Mathf.Sqrt(3), GameObject.Find("Flames").GetComponent<ParticleSystem>().startSize, 3);
+        Assert.Equal(3000, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial.renderQueue);
+        Assert.NotEqual(new Rect(0, 0, 1, 1), GameObject.Find("ViewportCamera").GetComponent<Camera>().rect);
+    }
+
+    [Fact]
+    public void TheSceneDestroyersRemoveTheirObjects()
+    {
+        Arena.Start(5);
+        Assert.Null(GameObject.Find("Crate"));
+        Assert.True(Object.FindObjectsOfType<GoldMp>().Count(g => Vector3.Distance(g.transform.position, new Vector3(15, 4, 0)) < 8) >= 3);
+        Assert.False(GameObject.Find("EnemySpawner"));
+        Engine.Run(150);
+        Assert.False(GameObject.Find("Flash"));
+        Assert.False(GameObject.Find("Leaf"));
+    }
+}
+
+
+public class HudProbe
+{
+    [Fact]
+    public void Probe()
+    {
+        PlayerManager player = Arena.Start(200);
+        var msgs = new System.Collections.Generic.List<string>();
+        foreach (var h in Object.FindObjectsOfType<CharacterHUD>()) msgs.Add(h.name + " " + h.tag + " " + h.m_name.text);
+        Assert.Fail(string.Join("\n", msgs));
+    }
+    static string Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); return entry; }
 }
