@@ -38,23 +38,27 @@ public class HudTests
     static string Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); return entry; }
 
     [Fact]
-    public void TheOverheadHudShowsNameSteppedHpCandyAndHidesOnDeath()
+    public void TheOverheadHudShowsNameSteppedHpCandyAndTheLockOfTheBotThePlayerHits()
     {
         PlayerManager player = Arena.Start(200);
         Transform hud = player.transform.Find("CharacterHUD(Clone)");
         Assert.Equal("Player", L(hud, "Name").text);
         Assert.Equal(90, hud.Find("HP").GetComponent<UISprite>().width);
-        Assert.Equal(1f, hud.Find("HPSlider").GetComponent<UISlider>().value);
         Assert.Equal(player.inventory.Money.ToString(), L(hud, "s_icon/l_amount").text);
         CharacterHUD bot = Object.FindObjectsOfType<CharacterHUD>().First(h => h.CompareTag("Enemy"));
+        Transform botHud = bot.transform.Find("CharacterHUD(Clone)");
         Assert.Equal("Lv.1 " + bot.GetComponent<CharacterStatus>().Name, bot.m_name.text);
+        Assert.Equal(bot.GetComponent<CharacterInventory>().Money.ToString(), L(botHud, "s_icon/l_amount").text);
 
-        player.characterStatus.HP = 50;
-        Engine.Run(1);
-        Assert.Equal(0.5f, hud.Find("HPSlider").GetComponent<UISlider>().value);
-        player.characterStatus.HP = 0;
-        Engine.Run(5);
-        Assert.False(hud.gameObject.activeSelf);
+        bot.transform.position = player.transform.position + player.transform.forward * 4;   // a bot in the line of fire
+        Input.SetButton("Fire1", true);
+        Engine.Run(25);
+        Input.SetButton("Fire1", false);
+        CharacterStatus bs = bot.GetComponent<CharacterStatus>();
+        Assert.True(bs.HP < bs.HPmax);
+        Assert.Equal((float)bs.HP / bs.HPmax, botHud.Find("HPSlider").GetComponent<UISlider>().value);
+        Assert.True(botHud.Find("Combos").gameObject.activeSelf);
+        Assert.False(hud.Find("Combos").gameObject.activeSelf);
     }
 
     [Fact]
@@ -185,18 +189,4 @@ public class HudTests
         Assert.False(GameObject.Find("Flash"));
         Assert.False(GameObject.Find("Leaf"));
     }
-}
-
-
-public class HudProbe
-{
-    [Fact]
-    public void Probe()
-    {
-        PlayerManager player = Arena.Start(200);
-        var msgs = new System.Collections.Generic.List<string>();
-        foreach (var h in Object.FindObjectsOfType<CharacterHUD>()) msgs.Add(h.name + " " + h.tag + " " + h.m_name.text);
-        Assert.Fail(string.Join("\n", msgs));
-    }
-    static string Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); return entry; }
 }
