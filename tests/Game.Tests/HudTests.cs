@@ -59,6 +59,9 @@ public class HudTests
         Assert.Equal((float)bs.HP / bs.HPmax, botHud.Find("HPSlider").GetComponent<UISlider>().value);
         Assert.True(botHud.Find("Combos").gameObject.activeSelf);
         Assert.False(hud.Find("Combos").gameObject.activeSelf);
+        Assert.False(hud.Find("Fury").gameObject.activeSelf);
+        Input.SetKey(KeyCode.I, true); Engine.Run(2); Input.SetKey(KeyCode.I, false); Engine.Run(2);
+        Assert.True(hud.Find("Fury").gameObject.activeSelf);
     }
 
     [Fact]
@@ -189,4 +192,5 @@ public class HudTests
         Assert.False(GameObject.Find("Flash"));
         Assert.False(GameObject.Find("Leaf"));
     }
+
 }
