@@ -573,7 +573,7 @@ public static class Scene
             Place(prefab, floor, at);
 
         // Props: a drifting cloud, wind-blown smoke, a flip-book sign, a campfire, a crate that bursts into coins, a flash, a falling
-        // leaf, a water surface, a disabled enemy spawner, the debug overlays (kept across loads), an NGUI viewport and the FPS rig.
+        // leaf, a water surface, the debug overlays (kept across loads), an NGUI viewport and the FPS rig.
         var props = Go("Props");
         Add<AlwaysForward>(props, "Cloud", new Vector3(0, 20, -50)).Speed = 0.02f;
         var smoke = Go("Smoke", props, V(20, 0)); Add<PigeonCoopToolkit.Effects.Trails.SmokePlume>(smoke); Add<ConstForce>(smoke).speed = 2;
@@ -584,7 +584,6 @@ public static class Scene
         var crate = Add<ItemsDroperPack>(props, "Crate", V(10, 0)); crate.Item = coin; crate.Number = 3;
         Add<AutoInactive>(props, "Flash").delay = 1; Add<AutoDeath>(props, "Leaf").expireTime = 2;
         Add<MeshRenderer>(props, "Water").sharedMaterial = new Material(); Add<SZUIRenderQueue>(props.transform.Find("Water").gameObject);
-        Add<EnemySpawner>(props, "EnemySpawner").Enemies = new[] { coin }; Add<DisableSpawner>(props);
         var dbg = Go("Debug"); Add<DontDestroy>(dbg); Add<FpsCounter>(dbg); Add<Reporter>(dbg); Add<ReporterGUI>(dbg); Add<FPSManager>(dbg); Add<TimerManager>(dbg);
         var vp = Add<UIViewport>(props, "ViewportCamera"); vp.topLeft = Go("ViewTL", props, V(-5, 5)).transform; vp.bottomRight = Go("ViewBR", props, V(5, -5)).transform;
         var fps = Add<FPSController>(props, "FPSRig", V(0, -30)); fps.moveSpeed = 5;
@@ -628,6 +627,7 @@ public static class Scene
             c.AIName = names[i]; c.RespawnTime = 2 + i; c.Prefab = Bot(names[i] + "Bot", "Enemy", brains[i], candy, hud, ghost);
         }
         var mc = Add<MonsterCreator>(s, "MonsterCreator", V(0, 45)); mc.Prefab = monster; mc.RespawnTime = 20;
+        Add<EnemySpawner>(s, "EnemySpawner", V(0, -45)).Enemies = new[] { small }; Add<DisableSpawner>(s);   // an old spawner, switched off
     }
 
     // ---- helpers ----

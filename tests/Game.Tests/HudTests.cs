@@ -168,6 +168,7 @@ public class HudTests
         Arena.Start(5);
         Vector3 cloud = GameObject.Find("Cloud").transform.position, fps = GameObject.Find("FPSRig").transform.position;
         UISprite book = GameObject.Find("FlipBook").GetComponent<UISprite>();
+        Transform coin = GameObject.Find("Floor/Coin").transform; float turn = coin.eulerAngles.y;
         Input.SetKey(KeyCode.W, true); Input.SetKey(KeyCode.Space, true);
         Engine.Run(50);
         Input.SetKey(KeyCode.W, false); Input.SetKey(KeyCode.Space, false);
@@ -175,6 +176,7 @@ public class HudTests
         Assert.Equal(fps.z + 5f, GameObject.Find("FPSRig").transform.position.z, 1);
         Assert.True(GameObject.Find("FPSRig").GetComponent<Animator>().GetBool("Running"));
         Assert.StartsWith("frame", book.spriteName);
+        Assert.Equal(90f, Mathf.DeltaAngle(turn, coin.eulerAngles.y), 1);
         Assert.Equal(new Vector3(0, 0, 2), GameObject.Find("Smoke").GetComponent<PigeonCoopToolkit.Effects.Trails.SmokePlume>().ConstantForce);
         Assert.Equal(2f * Mathf.Sqrt(3), GameObject.Find("Flames").GetComponent<ParticleSystem>().startSize, 3);
         Assert.Equal(3000, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial.renderQueue);
