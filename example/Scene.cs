@@ -573,7 +573,7 @@ public static class Scene
             Place(prefab, floor, at);
 
         // Props: a drifting cloud, wind-blown smoke, a flip-book sign, a campfire, a crate that bursts into coins, a flash, a falling
-        // leaf, a water surface, the debug overlays (kept across loads), an NGUI viewport and the FPS rig.
+        // leaf, a water surface, the debug overlays (kept across loads), an NGUI viewport, the FPS rig and the animation test rig.
         var props = Go("Props");
         Add<AlwaysForward>(props, "Cloud", new Vector3(0, 20, -50)).Speed = 0.02f;
         var smoke = Go("Smoke", props, V(20, 0)); Add<PigeonCoopToolkit.Effects.Trails.SmokePlume>(smoke); Add<ConstForce>(smoke).speed = 2;
@@ -588,6 +588,7 @@ public static class Scene
         var vp = Add<UIViewport>(props, "ViewportCamera"); vp.topLeft = Go("ViewTL", props, V(-5, 5)).transform; vp.bottomRight = Go("ViewBR", props, V(5, -5)).transform;
         var fps = Add<FPSController>(props, "FPSRig", V(0, -30)); fps.moveSpeed = 5;
         fps.CamAnimator = Add<Animator>(fps.gameObject); fps.WeaponAnimator = Add<Animator>(Go("Weapon", fps.gameObject));
+        var rig = Avatar<AvatarAnimCtrlTest>(Go("AnimTest", props, V(0, -60)), avatarCtl); rig.oldClipName = "atk_gun"; rig.clip = new AnimationClip { name = "atk_fast", length = 0.25f }; rig.speed = 2; rig.attackTimeValid = 0.2f;
     }
 
 

@@ -156,6 +156,12 @@ public class HudTests
         Assert.False(bubble.gameObject.activeSelf);
         Menu("LevelExp", "TestShoeHpInfo");
         Assert.Equal("HP上限提升到140", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Menu("AnimTest", "ATTACK");
+        Engine.Run(2);
+        Animator anim = GameObject.Find("AnimTest").GetComponent<Animator>();
+        Assert.True(anim.GetCurrentAnimatorStateInfo(1).IsName("Attack"));
+        Menu("AnimTest", "ChangeSpeed");
+        Assert.Equal(120f, ((AnimatorOverrideController)anim.runtimeAnimatorController)["atk_gun"].frameRate);
         Menu("NavTest", "IntoNavTest");
         Engine.Run(50);
         Assert.True(GameManager.orbit.bNavTestMode);
