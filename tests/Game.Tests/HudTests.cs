@@ -171,7 +171,9 @@ public class HudTests
     [Fact]
     public void TheSceneMoversMove()
     {
-        Arena.Start(5);
+        PlayerManager player = Arena.Start(5);
+        Transform tp = GameObject.Find("Teleporter").transform;
+        tp.position = player.transform.position;   // the teleporter where the player stands
         Vector3 cloud = GameObject.Find("Cloud").transform.position, fps = GameObject.Find("FPSRig").transform.position;
         UISprite book = GameObject.Find("FlipBook").GetComponent<UISprite>();
         Transform coin = GameObject.Find("Floor/Coin").transform; float turn = coin.eulerAngles.y;
@@ -183,6 +185,7 @@ public class HudTests
         Assert.True(GameObject.Find("FPSRig").GetComponent<Animator>().GetBool("Running"));
         Assert.StartsWith("frame", book.spriteName);
         Assert.Equal(90f, Mathf.DeltaAngle(turn, coin.eulerAngles.y), 1);
+        Assert.Equal(tp.Find("TeleporterExit").position, player.transform.position);
         Assert.Equal(new Vector3(0, 0, 2), GameObject.Find("Smoke").GetComponent<PigeonCoopToolkit.Effects.Trails.SmokePlume>().ConstantForce);
         Assert.Equal(2f * Mathf.Sqrt(3), GameObject.Find("Flames").GetComponent<ParticleSystem>().startSize, 3);
         Assert.Equal(3000, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial.renderQueue);
