@@ -35,7 +35,7 @@ public class HudTests
         return TimeCountdown.Instance;
     }
 
-    static string Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); return entry; }
+    static void Menu(string obj, string entry) { Program.Do(new[] { "menu", obj, entry }); }
 
     [Fact]
     public void TheOverheadHudShowsNameSteppedHpCandyAndTheLockOfTheBotThePlayerHits()
@@ -189,7 +189,8 @@ public class HudTests
         Assert.Equal(new Vector3(0, 0, 2), GameObject.Find("Smoke").GetComponent<PigeonCoopToolkit.Effects.Trails.SmokePlume>().ConstantForce);
         Assert.Equal(2f * Mathf.Sqrt(3), GameObject.Find("Flames").GetComponent<ParticleSystem>().startSize, 3);
         Assert.Equal(3000, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial.renderQueue);
-        Assert.NotEqual(new Rect(0, 0, 1, 1), GameObject.Find("ViewportCamera").GetComponent<Camera>().rect);
+        Rect view = GameObject.Find("ViewportCamera").GetComponent<Camera>().rect;
+        Assert.True(view.width > 0 && view.height > 0 && view.width < 1);
     }
 
     [Fact]
@@ -197,11 +198,12 @@ public class HudTests
     {
         Arena.Start(5);
         Assert.Null(GameObject.Find("Crate"));
-        Assert.True(Object.FindObjectsOfType<GoldMp>().Count(g => Vector3.Distance(g.transform.position, new Vector3(15, 4, 0)) < 8) >= 3);
+        System.Func<int> dropped = () => Object.FindObjectsOfType<GoldMp>().Count(g => Vector3.Distance(g.transform.position, new Vector3(15, 4, 0)) < 8);
+        Assert.Equal(3, dropped());
         Assert.False(GameObject.Find("EnemySpawner"));
         Engine.Run(150);
+        Assert.Equal(0, dropped());
         Assert.False(GameObject.Find("Flash"));
         Assert.False(GameObject.Find("Leaf"));
     }
-
 }
