@@ -77,6 +77,11 @@ public class HudTests
         Assert.Equal("0:00", tc.m_label.text);
         Assert.True(MainUI.Instance.ExitGame.activeSelf);
         Assert.False(MainUI.Instance.playerManager.transform.Find("CharacterHUD(Clone)").gameObject.activeSelf);
+        var bots = Object.FindObjectsOfType<AIBlackBoard>().Select(b => b.transform).ToList();
+        Assert.NotEmpty(bots);
+        var at = bots.Select(b => b.position).ToList();
+        Engine.Run(25);
+        Assert.Equal(at, bots.Select(b => b.position));   // the bots stand still
 
         PlayerPrefs.SetInt("Probe", 1);
         UIEventListener.Press(GameObject.Find("btn_exit"));
