@@ -33,7 +33,7 @@ public static class Scene
         var coin = Coin();
         var star = Pickup<PickupWeaponStar>("WeaponStar"); Add<Rotation>(star).RotationAxis = new Vector3(0, 90, 0);
         var hud = Hud();
-        var ghost = Prefab("Ghost"); Add<CharacterController>(ghost).center = new Vector3(0, 1, 0);
+        var ghost = Prefab("Ghost"); var gcc = Add<CharacterController>(ghost); gcc.center = new Vector3(0, 1, 0); Add<CharacterControllerIgnore>(ghost).cc = gcc;
         var player = Player(candy, hud, ghost);
 
         // The scene, in the order it wakes up: pool, managers, camera, arena, the match, then what starts the program.
@@ -41,6 +41,8 @@ public static class Scene
         Managers();
         var cam = Go("Main Camera", null, new Vector3(0, 15, -12)); cam.tag = "MainCamera";
         Add<Camera>(cam); Add<ShakeCamera>(cam);
+        var mm = Go("MiniMapCamera", null, new Vector3(0, 60, 0)); Add<MiniMapScaler>(mm).MiniMapCamera = Add<Camera>(mm);
+        var nt = Add<NavTestCtrl>(Go("NavTest")); nt.roadSign = Fx("RoadSign"); nt.navRoadSign = Fx("NavRoadSign"); nt.nxtPosSign = Fx("NxtPosSign");
         var orbit = Add<OrbitGameObject>(cam); orbit.Data = new SphericalVector(14, 0.9f, -1.57f); orbit.imageEffect = Off(Add<BleedBehavior>(cam));
         Arena(candy, items, coin, star);
         var gm = Go("GameManager");
@@ -48,7 +50,7 @@ public static class Scene
         Add<LevelEffectConfig>(gm).m_levelEffects = LevelEffects();
         var g = Add<GameManager>(gm); g.PlayerPrefab = player; g.itemManager = im;
         g.spawner = Add<CharacterSpawner>(gm); Add<PlayerCharacterController>(gm).orbit = orbit;
-        Add<IntoGameStub>(Go("MainLoop")).uiSetting = UI(Plane(), candy[0]);
+        Add<IntoGameStub>(Go("MainLoop")).uiSetting = UI(Plane(), Prefab("FlyCandy"));
         Spawners(candy, hud, ghost, coin, star);
         Floor(items, coin, star);
 
@@ -238,13 +240,12 @@ public static class Scene
         return p;
     }
 
-    // Per level: the EXP that ends it, its HPmax, and the hints and weapon levels of the level-up that ends it.
     static List<LevelUpAttr> LevelTable()
     {
         var l = new List<LevelUpAttr>();
         for (int i = 1; i <= 10; i++)
             l.Add(new LevelUpAttr { exp = i < 10 ? 20 * i * (i + 1) : 999999, Hp = 100 + 40 * (i - 1), camera_length = 0.5f,
-                hpInfo = i < 10 ? "HP上限提升到" + (100 + 40 * i) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
+                hpInfo = i > 1 ? "HP上限提升到" + (100 + 40 * (i - 1)) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
         return l;
     }
 
@@ -283,16 +284,16 @@ public static class Scene
         var fat = Add<FatEffect>(p);
         fat.FatSFX = fatSfx; fat.FatHitSFX = Fx("FatHitSFX"); fat.Bubble = bubble; fat.C = model; fat.EC = energy;
         var le = st.m_levelEffect = Add<CharacterLevelEffect>(p); le.m_levelEffectLight = light; le.m_hud = h;
-        Add<AvatarBuild>(p).subAvatarManifest = subAvatars;
+        Add<AvatarBuild>(p).subAvatarManifest = subAvatars; Add<MiniMapPoint>(p);
         return p;
     }
 
-    // The player: the character with PlayerManager (and the PlayerInstance, PlayerCharacterUI and PlayerSave it
-    // requires); the keys of AvatarBuild change its form.
+    // The player: the character to which CharacterSpawner adds PlayerManager (and the PlayerInstance, PlayerCharacterUI
+    // and PlayerSave it requires); the keys of AvatarBuild change its form.
     static GameObject Player(List<GameObject> candy, GameObject hud, GameObject ghost)
     {
         var p = Character("Player", "Player", candy, hud, ghost);
-        Add<PlayerManager>(p);
+        Add<NavMeshAgent>(p).enabled = false; Add<NavCtrl>(p);   // the nav test (NavTestCtrl) walks it
         p.GetComponent<AvatarBuild>().canChangeAvatar = true;
         return p;
     }
@@ -342,7 +343,7 @@ public static class Scene
     {
         var p = Prefab("Coin"); var gc = Add<GoldCreator>(p); gc.EndTime = 300; gc.TickTime = 10;
         var c = Go("Gold", p); Add<GoldMp>(c).m_value = 10; Trigger<SphereCollider>(c, 1.2f);
-        Add<Rotation>(c).RotationAxis = new Vector3(0, 90, 0);
+        Add<Rotation>(p).RotationAxis = new Vector3(0, 90, 0);
         return p;
     }
 
@@ -571,6 +572,24 @@ public static class Scene
         var tp = Go("Teleporter", null, V(-40, 40)); Trigger<BoxCollider>(tp, 2);
         Add<TeleporterHitEnter>(tp).Destination = Go("TeleporterExit", tp, new Vector3(40, 0, -35)).transform;
         var npc = Go("NPC", null, V(40, -40)); npc.tag = "NPC"; Add<NPC>(npc).ItemShop = new[] { 0, 1, 2, 3 }; Trigger<BoxCollider>(npc, 3);
+
+        // Props: a drifting cloud, wind-blown smoke, a flip-book sign, a campfire, a crate that bursts into coins, a flash, a falling
+        // leaf, a water surface, the debug overlays (kept across loads), an NGUI viewport, the FPS rig and the animation test rig.
+        var props = Go("Props");
+        Add<AlwaysForward>(props, "Cloud", new Vector3(0, 20, -50)).Speed = 0.02f;
+        var smoke = Go("Smoke", props, V(20, 0)); Add<PigeonCoopToolkit.Effects.Trails.SmokePlume>(smoke); Add<ConstForce>(smoke).speed = 2;
+        var book = Sprite(props, "FlipBook"); book.atlas = Add<UIAtlas>(book.gameObject); Add<SequenceFrame>(book.gameObject).m_TickTime = 0.1f;
+        for (int i = 1; i <= 4; i++) book.atlas.spriteList.Add(new UISpriteData { name = "frame" + i });
+        var fire = Go("Campfire", props, V(-20, 20));
+        Add<ParticleSystem>(Go("Flames", fire)).startSize = 1; Add<ParticleScale>(fire).ScaleSize = 2;
+        var crate = Add<ItemsDroperPack>(props, "Crate", V(10, 0)); crate.Item = coin; crate.Number = 3;
+        Add<AutoInactive>(props, "Flash").delay = 1; Add<AutoDeath>(props, "Leaf").expireTime = 2;
+        Add<MeshRenderer>(props, "Water").sharedMaterial = new Material(); Add<SZUIRenderQueue>(props.transform.Find("Water").gameObject);
+        var dbg = Go("Debug"); Add<DontDestroy>(dbg); Add<FpsCounter>(dbg); Add<Reporter>(dbg); Add<ReporterGUI>(dbg); Add<FPSManager>(dbg); Add<TimerManager>(dbg);
+        var vp = Add<UIViewport>(props, "ViewportCamera"); vp.topLeft = Go("ViewTL", props, V(-5, 5)).transform; vp.bottomRight = Go("ViewBR", props, V(5, -5)).transform;
+        var fps = Add<FPSController>(props, "FPSRig", V(0, -30)); fps.moveSpeed = 5;
+        fps.CamAnimator = Add<Animator>(fps.gameObject); fps.WeaponAnimator = Add<Animator>(Go("Weapon", fps.gameObject));
+        var rig = Avatar<AvatarAnimCtrlTest>(Go("AnimTest", props, V(0, -60)), avatarCtl); rig.oldClipName = "atk_gun"; rig.clip = new AnimationClip { name = "atk_fast", length = 0.25f }; rig.speed = 2; rig.attackTimeValid = 0.2f;
     }
 
     // Things lying on the floor: weapons, an item, weapon stars and a coin. They wake after the match
@@ -626,6 +645,7 @@ public static class Scene
             c.AIName = names[i]; c.RespawnTime = 2 + i; c.Prefab = Bot(names[i] + "Bot", "Enemy", brains[i], candy, hud, ghost);
         }
         var mc = Add<MonsterCreator>(s, "MonsterCreator", V(0, 45)); mc.Prefab = monster; mc.RespawnTime = 20;
+        Add<EnemySpawner>(s, "EnemySpawner", V(0, -45)).Enemies = new[] { small }; Add<DisableSpawner>(s);   // an old spawner, switched off
     }
 
     // ---- helpers ----

@@ -29,7 +29,7 @@ public class PickupTests
         PlayerManager p = Arena.Start(60);
         CharacterStatus s = p.characterStatus;
         int damage = s.BaseDamage;
-        var candy = Take(MainUI.Instance.candy_prefab, p);
+        var candy = Take(p.GetComponent<CharacterDie>().candys[0], p);
         Assert.Equal(1, p.inventory.Money);
         Assert.Equal(damage + s.CandyAddDamage, s.BaseDamage);
         Assert.Equal(p.inventory.PerFuryValue, p.inventory.furyValue);
@@ -164,7 +164,7 @@ public class PickupTests
         Assert.Equal(s.levelExps[1].Hp, s.HPmax);
         Assert.Equal("2", MainUI.Instance.m_level.text);
         Assert.Equal("Lv.2", GameObject.Find("l_level").GetComponent<UILabel>().text);
-        Assert.Equal(s.levelExps[0].hpInfo, GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Assert.Equal("gun Lv.2", GameObject.Find("l_weaponInfo").GetComponent<UILabel>().text);
         Assert.True(GameObject.Find("LevelExp").transform.Find("WeaponLvUP").gameObject.activeSelf);
     }
 
@@ -172,7 +172,7 @@ public class PickupTests
     public void NineQuickCandiesSpeedThePlayerUpForAWhile()
     {
         PlayerManager p = Arena.Start(60);
-        for (int i = 0; i < 9; i++) Take(MainUI.Instance.candy_prefab, p);
+        for (int i = 0; i < 9; i++) Take(p.GetComponent<CharacterDie>().candys[0], p);
         Assert.Equal(9, p.inventory.Money);
         Assert.Equal(1.25f, p.character.speedMulFactor);
         Engine.Run(300);
