@@ -57,7 +57,7 @@ public static class Scene
     }
 
     // The data folder (src/Resources) found above the program's folder or the current one.
-    static string DataFolder()
+    public static string DataFolder()
     {
         foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
             for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
