@@ -75,7 +75,9 @@ public class BotTests
     [Fact]
     public void OnlyABotFarFromThePlayerIsGivenCandyAndFuryThenCandyBankedOnThePlane()
     {
-        PlayerManager player = Arena.Start(50 * 4);   // Bob (far) and Nav (within minDist) are out
+        PlayerManager player = Arena.Start(1);
+        player.transform.position = new Vector3(15, 3, 15);
+        Engine.Run(50 * 4);   // Bob (far) and Nav (within minDist) are out
         var far = Bot<CharacterInventory>("Bob");
         var near = Bot<CharacterInventory>("Nav");
         Assert.True(far.Money > 0 && far.furyValue > 0);

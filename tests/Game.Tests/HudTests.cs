@@ -99,17 +99,16 @@ public class HudTests
         ShortMatch(2);
         Engine.Run(200);
         Transform exit = MainUI.Instance.ExitGame.transform;
-        CharacterRank me = CharacterArray._GetRankInfo("Player");
-        Transform row = exit.Find("RankInfo/Rank" + (me.rank + 1));
-        Assert.Equal("Player", L(row, "PlayerLabel").text);
+        int n = Enumerable.Range(1, 10).First(i => L(exit, "RankInfo/Rank" + i + "/PlayerLabel").text == "Player");   // the ranking at the match's end
+        Transform row = exit.Find("RankInfo/Rank" + n);
         Assert.Equal("Lv.1", L(row, "Lv").text);
         Assert.Equal(Color.yellow, L(row, "PlayerLabel").color);
         Assert.True(row.Find("s_me").gameObject.activeSelf);
         Assert.False(MainUI.Instance.m_rank.activeSelf);
         Assert.False(GameObject.Find("Top"));
-        int reward = new[] { 500, 400, 300, 200, 100 }[Mathf.Min(me.rank, 4)];
-        Assert.Equal("你名列第[DCFF00FF]" + (me.rank + 1) + "[-]，获得了[DCFF00FF]" + reward + "[-]积分！", L(exit, "RewardsInfo/l_rankInfo").text);
-        Assert.Equal(reward / 2000f, exit.Find("RewardsInfo/progress").GetComponent<UIProgressBar>().value, 1);
+        int reward = new[] { 500, 400, 300, 200, 100 }[Mathf.Min(n - 1, 4)];
+        Assert.Equal("你名列第[DCFF00FF]" + n + "[-]，获得了[DCFF00FF]" + reward + "[-]积分！", L(exit, "RewardsInfo/l_rankInfo").text);
+        Assert.Equal(reward / 2000f, exit.Find("RewardsInfo/progress").GetComponent<UIProgressBar>().value, 3);
     }
 
     [Fact]

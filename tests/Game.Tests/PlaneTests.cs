@@ -151,8 +151,8 @@ public class PlaneTests
     [Fact]
     public void AStateMachineBotWithMoneyEndsItsPatrolByCallingAPlaneAndWaitsWhileItUploads()
     {
-        Arena.Start(100);
-        GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
+        PlayerManager player = Arena.Start(100);
+        GameObject bot = BotWithMoney(player.transform.position + new Vector3(25, 0, 25));   // within the rubber-banding's reach
         Engine.Run(250);
         Assert.True(PlaneOf(bot).gameObject.activeSelf);
         Assert.Equal(10, bot.GetComponent<CharacterInventory>().Money);

@@ -27,15 +27,16 @@ public class SkillTests
     {
         PlayerManager player = Arena.Start(30);
         DamageManager dm = player.GetComponent<DamageManager>();
-        Input.SetAxis("Horizontal", 1); Input.SetAxis("Vertical", 0.63f);
-        Engine.Run(160);
+        Vector3 d = GameObject.Find("SafeArea").transform.position - player.transform.position; d.y = 0;
+        Input.SetAxis("Horizontal", d.normalized.x); Input.SetAxis("Vertical", d.normalized.z);
+        Engine.Run((int)(d.magnitude / 8 * 50) + 5);
         Input.SetAxis("Horizontal", 0); Input.SetAxis("Vertical", 0);
         Engine.Run(10);
         Assert.True(dm.bInvincible);
         Assert.Contains(NewSkillManager.GetInst().GetSkillBaseByTag(player.character.selfTag), s => s.subTag.StartsWith("SafeArea"));
-        Input.SetAxis("Horizontal", -1);
+        Input.SetAxis("Horizontal", -d.normalized.x); Input.SetAxis("Vertical", -d.normalized.z);
         Engine.Run(60);
-        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Horizontal", 0); Input.SetAxis("Vertical", 0);
         Assert.False(dm.bInvincible);
         Assert.Empty(NewSkillManager.GetInst().GetSkillBaseByTag(player.character.selfTag));
     }
