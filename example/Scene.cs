@@ -138,7 +138,7 @@ public static class Scene
         }
         Add<MineBase>(mine);
         var mg = W<WeaponMineGun>("MineGun", WeaponType.MineGun, PrimaryWeaponType.GUN, mine);
-        mg.enemyMissle = mine; mg.LevelArgs = Levels<MineGunLevelArgs>(3, "mine", (a, i) => { a.speed = 6; a.lifetime = 5; a.explosionRange = 3 + i; });
+        mg.enemyMissle = mine; mg.ColloderSize = 1; mg.LevelArgs = Levels<MineGunLevelArgs>(3, "mine", (a, i) => { a.speed = 6; a.lifetime = 5; a.explosionRange = 3 + i; });
         var pellet = Bullet<MissileBase>("Pellet"); pellet.GetComponent<MissileBase>().Explosive = hit;
         W<WeaponShotgun>("Shotgun", WeaponType.Shotgun, PrimaryWeaponType.GUN, pellet);
         var arrow = Bullet<ArrowBullet>("Arrow"); arrow.GetComponent<ArrowBullet>().explosive = hit;

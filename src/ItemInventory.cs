@@ -320,17 +320,15 @@ public class ItemInventory : MonoBehaviour
     }
 
     /// <summary>
-    /// Subclasses must override both of these; the base versions throw.
+    /// Weapons with levels override both of these; the others have no level args (null).
     /// </summary>
     public virtual WeaponLevelArgs GetLevelArgs(int? lv = null)
     {
-        Debug.Log(gameObject.name);
-        throw new System.NotImplementedException("Override Me!!");
+        return null;
     }
 
     public virtual WeaponLevelArgs GetFuryArgs()
     {
-        Debug.Log(gameObject.name);
-        throw new System.NotImplementedException("Override Me!!");
+        return null;
     }
 }

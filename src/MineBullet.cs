@@ -137,7 +137,7 @@ public class MineBullet : BulletBase
        }
         // Mines are pooled, so the marker is released alongside and shownCircle is reset for
         // reuse.
-        ObjectPool.Instance.ReleaseGameObject(gameObject,false);
+        ObjectPool.Instance.ReleaseGameObject(transform.parent.gameObject,false);
         if (circle)
         {
             ObjectPool.Instance.ReleaseGameObject(circle,false);
