@@ -116,7 +116,7 @@ public static class Scene
             for (int i = 1; i <= 3; i++) { var l = Go("level" + i, p); if (i > 1) Hide(l); }
             var w = Add<T>(p);
             w.Name = name; w.Type = type; w.PrimaryType = pw; w.Missle = missile; w.Damage = 15;
-            w.hotCoefficient = 0.15f; w.coolCoefficient = 0.3f; w.Distance = 10;
+            w.hotCoefficient = 0.25f; w.coolCoefficient = 0.3f; w.Distance = 10;
             w.furyArgs = new FuryArgs { duration = 6, attackSpeed = 2, ignoreHotValue = true, bulletSpeed = 25 };
             var drop = Prefab(name + "Drop"); Add<Rigidbody>(drop);
             var dc = Go("Pickup", drop); var wp = Add<AliveWeaponPickUp>(dc); wp.IndexItem = items.Count;
@@ -138,7 +138,7 @@ public static class Scene
         }
         Add<MineBase>(mine);
         var mg = W<WeaponMineGun>("MineGun", WeaponType.MineGun, PrimaryWeaponType.GUN, mine);
-        mg.enemyMissle = mine; mg.ColloderSize = 1; mg.LevelArgs = Levels<MineGunLevelArgs>(3, "mine", (a, i) => { a.speed = 6; a.lifetime = 5; a.explosionRange = 3 + i; });
+        mg.enemyMissle = mine; mg.ColloderSize = 1; mg.bullet_offset = 1; mg.LevelArgs = Levels<MineGunLevelArgs>(3, "mine", (a, i) => { a.speed = 6; a.lifetime = 5; a.explosionRange = 3 + i; });
         var pellet = Bullet<MissileBase>("Pellet"); pellet.GetComponent<MissileBase>().Explosive = hit;
         W<WeaponShotgun>("Shotgun", WeaponType.Shotgun, PrimaryWeaponType.GUN, pellet);
         var arrow = Bullet<ArrowBullet>("Arrow"); arrow.GetComponent<ArrowBullet>().explosive = hit;
