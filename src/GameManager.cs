@@ -46,15 +46,15 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Distinct random indices of weapon items in itemManager.Items, one per gun slot of the death
-    /// panel (fewer when there are fewer weapons).
+    /// Distinct random indices of weapon items in itemManager.Items that have levels (the panel shows
+    /// the level's picture), one per gun slot of the death panel (fewer when there are fewer weapons).
     /// </summary>
     public int[] GetRandomWeaponIndex()
     {
         var weapons = new System.Collections.Generic.List<int>();
         for (int i = 0; i < itemManager.Items.Length; i++)
         {
-            if (itemManager.Items[i].ItemType == ItemType.Weapon)
+            if (itemManager.Items[i].ItemType == ItemType.Weapon && itemManager.Items[i].ItemPrefab.GetComponent<ItemInventory>().GetLevelArgs(1) != null)
                 weapons.Add(i);
         }
         weapons.Shuffle();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,9 +16,10 @@ public class CombatTests
     }
 
     // A character from a spawner's prefab, put where a spawner would put it, ahead of the player.
-    static CharacterStatus Spawn<T>(PlayerManager player, float ahead) where T : AutoMP
+    static CharacterStatus Spawn(System.Type spawner, PlayerManager player, float ahead)
     {
-        GameObject prefab = Object.FindObjectsOfType<T>().First(s => s.GetType() == typeof(T)).mps[0];
+        MonoBehaviour s = Object.FindObjectsOfType<MonoBehaviour>().First(b => b.GetType() == spawner);
+        GameObject prefab = ((List<GameObject>)spawner.GetField("mps").GetValue(s))[0];
         Vector3 at = player.transform.position + player.transform.forward * ahead;
         return ((GameObject)Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<CharacterStatus>();
     }
@@ -26,7 +28,7 @@ public class CombatTests
     public void HoldingFireShootsTheBotInFrontThroughTheAttackAnimation()
     {
         PlayerManager player = StartWith(0);
-        CharacterStatus bot = Spawn<AutoMP>(player, 5);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 5);
         Input.SetButton("Fire1", true);
         Engine.Run(60);
         Input.SetButton("Fire1", false);
@@ -42,7 +44,7 @@ public class CombatTests
     public void EveryWeaponFiresAndHitsABot(int weapon, float ahead)
     {
         PlayerManager player = StartWith(weapon);
-        CharacterStatus bot = Spawn<AutoMP>(player, ahead);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, ahead);
         Input.SetButton("Fire1", true);
         Engine.Run(30);
         Input.SetButton("Fire1", false);
@@ -63,11 +65,107 @@ public class CombatTests
         Engine.Run(238);
         Assert.True(Vector3.Distance(mine.transform.position, player.transform.position) > 8);
 
-        CharacterStatus bot = Spawn<AutoMP>(player, 0);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
         bot.transform.position = mine.transform.position;
         Engine.Run(20);
 
         Assert.True(bot.HP < 100);
         Assert.False(mine.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EachShotHeatsTheGunAndAnOverheatedGunStopsAttackingUntilItHasCooled()
+    {
+        PlayerManager player = StartWith(0);
+        ItemInventory gun = player.inventory.weapon;
+        CharacterAttack attack = player.GetComponent<CharacterAttack>();
+        Input.SetButton("Fire1", true);
+        for (int i = 0; i < 600 && gun.bWeaponUse; i++) Engine.Run(1);
+        Assert.False(gun.bWeaponUse);
+        Assert.True(attack.attackCount >= 5);
+
+        Engine.Run(15);
+        int shots = attack.attackCount;
+        Engine.Run(20);
+        Assert.False(gun.bWeaponUse);
+        Assert.Equal(shots, attack.attackCount);
+        Engine.Run(45);
+        Assert.True(gun.bWeaponUse);
+        Assert.True(attack.attackCount > shots);
+    }
+
+    [Fact]
+    public void FullFuryFiresTheMineGunsRingOfMinesAndShowsTheFuryOnTheHud()
+    {
+        Arena.Start(0);
+        PlayerPrefs.SetInt("PlayerSelectWeaponId", 2);
+        PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the fury kept from the last life
+        Engine.Run(10);
+        PlayerManager player = MainUI.Instance.playerManager;
+
+        Assert.Equal(0, player.inventory.furyValue);
+        Assert.True(player.inventory.weapon.bFury);
+        Assert.Equal(((WeaponMineGun)player.inventory.weapon).FuryCount, Object.FindObjectsOfType<MineBullet>().Length);
+        Assert.True(MainUI.Instance.furyBG.activeSelf);
+        Assert.Equal("6", MainUI.Instance.furyCount.text);
+
+        Engine.Run(6 * 50);
+        Assert.False(player.inventory.weapon.bFury);
+        Assert.False(MainUI.Instance.furyBG.activeSelf);
+    }
+
+    [Fact]
+    public void AHitCostsTheBotTheBulletsDamageAndGivesComboAndFuryToBothSides()
+    {
+        PlayerManager player = StartWith(0);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 5);
+        Input.SetButton("Fire1", true);
+        Engine.Run(50);
+        Input.SetButton("Fire1", false);
+
+        int damage = ((WeaponGun)player.inventory.weapon).LevelArgs[0].damage;
+        int hits = (100 - bot.HP) / damage;
+        Assert.True(hits > 0);
+        Assert.Equal(100 - hits * damage, bot.HP);
+        Assert.Equal(hits, player.inventory.furyValue);
+        Assert.Equal(hits, bot.GetComponent<CharacterInventory>().furyValue);
+        Assert.True(bot.GetComboRecord(player.gameObject.GetInstanceID()) > 0);
+        Assert.True(bot.comboDelayCounter > 0);
+        Assert.Same(bot.gameObject, player.characterStatus.ObjectOfAttack);
+    }
+
+    static int Drops()
+    {
+        return Object.FindObjectsOfType<CandyPickup>().Length + Object.FindObjectsOfType<PickupWeaponStar>().Length + Object.FindObjectsOfType<EnergyUpPickUp>().Length;
+    }
+
+    // Shot into its bubble, then bumped by the player: the victim dies, drops what its kind drops,
+    // scores for a monster and gives its experience to the player.
+    [Theory]
+    [InlineData(typeof(AutoSmallMonster), 1, true)]   // EnemyDie
+    [InlineData(typeof(AutoMonster), 1, true)]        // EnemyBossDie
+    [InlineData(typeof(AutoMP), 0, false)]            // HeroDie of a bot with no candy
+    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops)
+    {
+        Arena.Start(0);
+        PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the gun's fury: a fan of fast bullets
+        Engine.Run(10);
+        PlayerManager player = MainUI.Instance.playerManager;
+        CharacterStatus victim = Spawn(spawner, player, 2);
+        CharacterSystem body = victim.GetComponent<CharacterSystem>();
+        int before = Drops();
+        Input.SetButton("Fire1", true);
+        for (int i = 0; i < 400 && !body.IsDead; i++)
+        {
+            Vector3 to = (victim.transform.position - player.transform.position).normalized;
+            Input.SetAxis("Horizontal", to.x); Input.SetAxis("Vertical", to.z);
+            Engine.Run(1);
+        }
+        Input.SetButton("Fire1", false); Input.SetAxis("Horizontal", 0); Input.SetAxis("Vertical", 0);
+
+        Assert.True(body.IsDead);
+        Assert.Equal(score, MainUI.Instance.gameManager.Score);
+        Assert.Equal(drops, Drops() > before);
+        Assert.Equal(victim.EXPgive * victim.LEVEL, player.characterStatus.EXP);
     }
 }
