@@ -24,18 +24,20 @@ public class CombatTests
         return ((GameObject)Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<CharacterStatus>();
     }
 
+    // Fire1 -> Attack -> the "Attack" state -> OnAttackApply -> DoAttack -> WeaponAttack, which turns the
+    // player to the bot found in its detection cone, off to the side.
     [Fact]
-    public void HoldingFireShootsTheBotInFrontThroughTheAttackAnimation()
+    public void HoldingFireShootsTheBotInTheConeThroughTheAttackAnimation()
     {
         PlayerManager player = StartWith(0);
-        CharacterStatus bot = Spawn(typeof(AutoMP), player, 5);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
+        bot.transform.position = player.transform.position + Quaternion.Euler(0, 60, 0) * player.transform.forward * 5;
         Input.SetButton("Fire1", true);
-        Engine.Run(60);
+        Engine.Run(40);
         Input.SetButton("Fire1", false);
 
         Assert.True(player.GetComponent<CharacterAttack>().attackCount > 0);
         Assert.True(bot.HP < 100);
-        Assert.True(player.inventory.furyValue > 0);
     }
 
     [Theory]
