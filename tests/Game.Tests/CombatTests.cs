@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests
+{
+    // The match with the player holding item k of ItemManager.Items: the weapon the death panel saved
+    // under "PlayerSelectWeaponId", read when the character spawns.
+    static PlayerManager StartWith(int weapon)
+    {
+        Arena.Start(0);
+        PlayerPrefs.SetInt("PlayerSelectWeaponId", weapon);
+        Engine.Run(10);
+        return MainUI.Instance.playerManager;
+    }
+
+    // A character from a spawner's prefab, put where a spawner would put it, ahead of the player.
+    static CharacterStatus Spawn(System.Type spawner, PlayerManager player, float ahead)
+    {
+        MonoBehaviour s = Object.FindObjectsOfType<MonoBehaviour>().First(b => b.GetType() == spawner);
+        GameObject prefab = ((List<GameObject>)spawner.GetField("mps").GetValue(s))[0];
+        Vector3 at = player.transform.position + player.transform.forward * ahead;
+        return ((GameObject)Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<CharacterStatus>();
+    }
+
+    // Fire1 -> Attack -> the "Attack" state -> OnAttackApply -> DoAttack -> WeaponAttack, which turns the
+    // player to the bot found in its detection cone, off to the side.
+    [Fact]
+    public void HoldingFireShootsTheBotInTheConeThroughTheAttackAnimation()
+    {
+        PlayerManager player = StartWith(0);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
+        bot.transform.position = player.transform.position + Quaternion.Euler(0, 60, 0) * player.transform.forward * 5;
+        Input.SetButton("Fire1", true);
+        Engine.Run(40);
+        Input.SetButton("Fire1", false);
+
+        Assert.True(player.GetComponent<CharacterAttack>().attackCount > 0);
+        Assert.True(bot.HP < 100);
+    }
+
+    [Theory]
+    [InlineData(0, 5)] [InlineData(1, 5)] [InlineData(3, 5)] [InlineData(4, 3)]
+    [InlineData(5, 5)] [InlineData(6, 5)] [InlineData(7, 3)]
+    public void EveryWeaponFiresAndHitsABot(int weapon, float ahead)
+    {
+        PlayerManager player = StartWith(weapon);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, ahead);
+        Input.SetButton("Fire1", true);
+        Engine.Run(30);
+        Input.SetButton("Fire1", false);
+        Engine.Run(300);
+
+        Assert.Equal(weapon, player.inventory.weapon.index);
+        Assert.True(bot.HP < 100, player.inventory.weapon.Name + " left the bot at " + bot.HP);
+    }
+
+    [Fact]
+    public void AMineLiesWhereItLandsAndItsBlastHitsABotThereWhenItsLifetimeEnds()
+    {
+        PlayerManager player = StartWith(2);
+        Input.SetButton("Fire1", true);
+        Engine.Run(12);
+        Input.SetButton("Fire1", false);
+        MineBullet mine = Object.FindObjectOfType<MineBullet>();
+        Engine.Run(238);
+        Assert.True(Vector3.Distance(mine.transform.position, player.transform.position) > 8);
+
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
+        bot.transform.position = mine.transform.position;
+        Engine.Run(20);
+
+        Assert.True(bot.HP < 100);
+        Assert.False(mine.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EachShotHeatsTheGunAndAnOverheatedGunStopsAttackingUntilItHasCooled()
+    {
+        PlayerManager player = StartWith(0);
+        ItemInventory gun = player.inventory.weapon;
+        CharacterAttack attack = player.GetComponent<CharacterAttack>();
+        Input.SetButton("Fire1", true);
+        for (int i = 0; i < 600 && gun.bWeaponUse; i++) Engine.Run(1);
+        Assert.False(gun.bWeaponUse);
+        Assert.True(attack.attackCount >= 5);
+
+        Engine.Run(15);
+        int shots = attack.attackCount;
+        Engine.Run(20);
+        Assert.False(gun.bWeaponUse);
+        Assert.Equal(shots, attack.attackCount);
+        Engine.Run(45);
+        Assert.True(gun.bWeaponUse);
+        Assert.True(attack.attackCount > shots);
+    }
+
+    [Fact]
+    public void FullFuryFiresTheMineGunsRingOfMinesAndShowsTheFuryOnTheHud()
+    {
+        Arena.Start(0);
+        PlayerPrefs.SetInt("PlayerSelectWeaponId", 2);
+        PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the fury kept from the last life
+        Engine.Run(10);
+        PlayerManager player = MainUI.Instance.playerManager;
+
+        Assert.Equal(0, player.inventory.furyValue);
+        Assert.True(player.inventory.weapon.bFury);
+        Assert.Equal(((WeaponMineGun)player.inventory.weapon).FuryCount, Object.FindObjectsOfType<MineBullet>().Length);
+        Assert.True(MainUI.Instance.furyBG.activeSelf);
+        Assert.Equal("6", MainUI.Instance.furyCount.text);
+
+        Engine.Run(6 * 50);
+        Assert.False(player.inventory.weapon.bFury);
+        Assert.False(MainUI.Instance.furyBG.activeSelf);
+    }
+
+    [Fact]
+    public void AHitCostsTheBotTheBulletsDamageAndGivesComboAndFuryToBothSides()
+    {
+        PlayerManager player = StartWith(0);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 5);
+        Input.SetButton("Fire1", true);
+        Engine.Run(50);
+        Input.SetButton("Fire1", false);
+
+        int damage = ((WeaponGun)player.inventory.weapon).LevelArgs[0].damage;
+        int hits = (100 - bot.HP) / damage;
+        Assert.True(hits > 0);
+        Assert.Equal(100 - hits * damage, bot.HP);
+        Assert.Equal(hits, player.inventory.furyValue);
+        Assert.Equal(hits, bot.GetComponent<CharacterInventory>().furyValue);
+        Assert.True(bot.GetComboRecord(player.gameObject.GetInstanceID()) > 0);
+        Assert.True(bot.comboDelayCounter > 0);
+        Assert.Same(bot.gameObject, player.characterStatus.ObjectOfAttack);
+    }
+
+    static int Drops()
+    {
+        return Object.FindObjectsOfType<CandyPickup>().Length + Object.FindObjectsOfType<PickupWeaponStar>().Length + Object.FindObjectsOfType<EnergyUpPickUp>().Length;
+    }
+
+    // Shot into its bubble, then bumped by the player: the victim dies, drops what its kind drops,
+    // scores for a monster and gives its experience to the player.
+    [Theory]
+    [InlineData(typeof(AutoSmallMonster), 1, true)]   // EnemyDie
+    [InlineData(typeof(AutoMonster), 1, true)]        // EnemyBossDie
+    [InlineData(typeof(AutoMP), 0, false)]            // HeroDie of a bot with no candy
+    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops)
+    {
+        Arena.Start(0);
+        PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the gun's fury: a fan of fast bullets
+        Engine.Run(10);
+        PlayerManager player = MainUI.Instance.playerManager;
+        CharacterStatus victim = Spawn(spawner, player, 2);
+        CharacterSystem body = victim.GetComponent<CharacterSystem>();
+        int before = Drops();
+        Input.SetButton("Fire1", true);
+        for (int i = 0; i < 400 && !body.IsDead; i++)
+        {
+            Vector3 to = (victim.transform.position - player.transform.position).normalized;
+            Input.SetAxis("Horizontal", to.x); Input.SetAxis("Vertical", to.z);
+            Engine.Run(1);
+        }
+        Input.SetButton("Fire1", false); Input.SetAxis("Horizontal", 0); Input.SetAxis("Vertical", 0);
+
+        Assert.True(body.IsDead);
+        Assert.Equal(score, MainUI.Instance.gameManager.Score);
+        Assert.Equal(drops, Drops() > before);
+        Assert.Equal(victim.EXPgive * victim.LEVEL, player.characterStatus.EXP);
+    }
+}
