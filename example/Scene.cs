@@ -341,7 +341,7 @@ public static class Scene
     // A coin spot: its GoldCreator switches the coin back on once taken.
     static GameObject Coin()
     {
-        var p = Prefab("Coin"); var gc = Add<GoldCreator>(p); gc.EndTime = 300; gc.TickTime = 10;
+        var p = Prefab("Coin"); var gc = Add<GoldCreator>(p); gc.EndTime = 300; gc.TickTime = 30;
         var c = Go("Gold", p); Add<GoldMp>(c).m_value = 10; Trigger<SphereCollider>(c, 1.2f);
         Add<Rotation>(p).RotationAxis = new Vector3(0, 90, 0);
         return p;
@@ -592,7 +592,7 @@ public static class Scene
         var rig = Avatar<AvatarAnimCtrlTest>(Go("AnimTest", props, V(0, -60)), avatarCtl); rig.oldClipName = "atk_gun"; rig.clip = new AnimationClip { name = "atk_fast", length = 0.25f }; rig.speed = 2; rig.attackTimeValid = 0.2f;
     }
 
-    // Things lying on the floor: weapons, an item, weapon stars and a coin. They wake after the match
+    // Things lying on the floor: weapons, an item, weapon stars, a coin and a gold bag. They wake after the match
     // has spawned the player, whom their pickups look up at Start.
     static void Floor(List<ItemCollector> items, GameObject coin, GameObject star)
     {
@@ -603,6 +603,10 @@ public static class Scene
         ip.rigi = Add<Rigidbody>(item); ip.parentCol = Add<BoxCollider>(item); ip.bodyCol = Trigger<SphereCollider>(ip.gameObject, 1.5f);
         ip.r = Go("Model", item); ip.ui = Hide(Go("UI", item));
         Place(item, floor, V(12, 12));
+        var bag = Prefab("GoldBag"); var gp = Add<GoldPickup>(Go("Pickup", bag)); gp.Gold = 20;
+        gp.rigi = Add<Rigidbody>(bag); gp.parentCol = Add<BoxCollider>(bag); gp.bodyCol = Trigger<SphereCollider>(gp.gameObject, 1.2f);
+        gp.r = Add<MeshRenderer>(Go("Model", bag)); gp.ui = Hide(Go("UI", bag));
+        Place(bag, floor, V(14, 18));
     }
 
 
@@ -632,9 +636,6 @@ public static class Scene
         var am = Add<AutoMonster>(s); am.mps.Add(monster); am.MaxLimit = 3;
         var asm = Add<AutoSmallMonster>(s); asm.mps.Add(small); asm.MaxLimit = 4;
         var ag = Add<AutoGold>(s); ag.mps.Add(coin); ag.MaxLimit = 10;
-        var bag = Prefab("GoldBag"); var gp = Add<GoldPickup>(Go("Pickup", bag)); gp.Gold = 20; ag.mps.Add(bag);
-        gp.rigi = Add<Rigidbody>(bag); gp.parentCol = Add<BoxCollider>(bag); gp.bodyCol = Trigger<SphereCollider>(gp.gameObject, 1.2f);
-        gp.r = Add<MeshRenderer>(Go("Model", bag)); gp.ui = Hide(Go("UI", bag));
         var ae = Add<AutoEnergy>(s); ae.mps.AddRange(new[] { energy, morph, box }); ae.MaxLimit = 2;
         // Spots that keep one bot of each other AI, and one monster, alive.
         var names = new[] { "Bob", "Nav", "Tree" };

@@ -51,24 +51,24 @@ public class PickupTests
     }
 
     [Fact]
-    public void CoinsPayAndComeBackAndTheGoldBagFliesToTheMoneyLabel()
+    public void TheGoldBagFliesToTheMoneyLabelAndCoinsPayAndComeBack()
     {
         PlayerManager p = Arena.Start(60);
+        GoldPickup bag = Object.FindObjectOfType<GoldPickup>();
+        p.transform.position = bag.transform.position;
+        Engine.Run(3);
+        Assert.Equal(0, p.inventory.Money);                  // flying to the HUD's money
+        Engine.Run(60);
+        Assert.Equal(bag.Gold, p.inventory.Money);
+
         GoldMp coin = GameObject.Find("Floor").GetComponentInChildren<GoldMp>();
         p.transform.position = coin.transform.position;
         Engine.Run(3);
-        Assert.Equal(coin.m_value, p.inventory.Money);
+        Assert.Equal(bag.Gold + coin.m_value, p.inventory.Money);
         Assert.False(coin.gameObject.activeSelf);
         p.transform.position += new Vector3(0, 0, 5);
-        Engine.Run(520);                                     // its GoldCreator's TickTime
+        Engine.Run((int)(coin.creator.TickTime * 50) + 10);  // its GoldCreator's tick
         Assert.True(coin.gameObject.activeSelf);
-
-        int money = p.inventory.Money;
-        GoldPickup bag = Object.Instantiate(Object.FindObjectOfType<AutoGold>().mps[1], p.transform.position, Quaternion.identity).GetComponentInChildren<GoldPickup>();
-        Engine.Run(3);
-        Assert.Equal(money, p.inventory.Money);              // flying to the HUD's money
-        Engine.Run(60);
-        Assert.Equal(money + bag.Gold, p.inventory.Money);
     }
 
     [Fact]
