@@ -141,4 +141,20 @@ public class SkillTests
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, counts);
         Assert.Equal(new[] { 2, 5 }, buffedDuring);
     }
+
+    [Fact]
+    public void DyingAsEmelieshouRemovesTheBodyAndTheDeathPanelBringsTheNormalFormBack()
+    {
+        PlayerManager player = Arena.Start(30);
+        Tap(KeyCode.I, 10);
+        Input.SetAxis("Vertical", -1);   // off the south edge
+        for (int i = 0; i < 600 && !player.character.IsDead; i++) Engine.Run(1);
+        Input.SetAxis("Vertical", 0);
+        Engine.Run(100);
+        Assert.False(player);
+        Assert.Null(Object.FindObjectOfType<FireArmor>());
+        UIEventListener.Press(MainUI.Instance.m_deadWeapons[0].gameObject);
+        Engine.Run(2);
+        Assert.Equal("player", MainUI.Instance.playerManager.character.subAvatarNM);
+    }
 }
