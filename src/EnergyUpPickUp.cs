@@ -106,7 +106,7 @@ public class EnergyUpPickUp : MonoBehaviour {
     void OnTriggerStay(Collider other)
     {
         CharacterInventory tempCi = other.gameObject.GetComponent<CharacterInventory>();
-        if (tempCi && !other.gameObject.CompareTag("NPC"))
+        if (tempCi && !other.gameObject.CompareTag("NPC") && (CanPickByAI || !tempCi.characterSystem.cast.IsAI))
         {
             ci = tempCi;
 			{
