@@ -47,15 +47,15 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Distinct random indices of the levelled guns in itemManager.Items (the weapons whose level
-    /// args InitDeadFace shows), one per gun slot of the death panel (fewer when there are fewer).
+    /// Distinct random indices of the weapons in itemManager.Items that have level args (which
+    /// InitDeadFace shows), one per gun slot of the death panel (fewer when there are fewer).
     /// </summary>
     public int[] GetRandomWeaponIndex()
     {
         var weapons = new System.Collections.Generic.List<int>();
         for (int i = 0; i < itemManager.Items.Length; i++)
         {
-            if (itemManager.Items[i].ItemType == ItemType.Weapon && itemManager.Items[i].ItemPrefab.GetComponent<ItemInventory>() is WeaponGun or WeaponDuckGun or WeaponMineGun)
+            if (itemManager.Items[i].ItemType == ItemType.Weapon && itemManager.Items[i].ItemPrefab.GetComponent<ItemInventory>().GetLevelArgs(1) != null)
                 weapons.Add(i);
         }
         weapons.Shuffle();
