@@ -973,7 +973,7 @@ public class CharacterStatus : DamageManager
         ItemCollector[] collectors = gameManager.itemManager.Items;
         int index = 0;
         // Assumes the random index array is no longer than gunItems; the highlighted slot defaults
-        // to 0 when the current weapon is not among the choices.
+        // to 0 when the current weapon is not among the choices or a weaponless avatar died.
         int[] nums = gameManager.GetRandomWeaponIndex();
         for (int i = 0; i < nums.Length; i++)
         {
@@ -984,7 +984,7 @@ public class CharacterStatus : DamageManager
             gunItems[i].level.text = "Lv.1";
             gunItems[i].image.spriteName = levelLogic.background.name;
             gunItems[i].index = nums[i];
-            if (MainUI.Instance.playerManager.inventory.weapon.index == nums[i])
+            if (MainUI.Instance.playerManager.inventory.weapon && MainUI.Instance.playerManager.inventory.weapon.index == nums[i])
             {
                 index = i;
             }

@@ -142,11 +142,13 @@ public class SkillTests
         Assert.Equal(new[] { 2, 5 }, buffedDuring);
     }
 
-    [Fact]
-    public void DyingAsEmelieshouRemovesTheBodyAndTheDeathPanelBringsTheNormalFormBack()
+    // Emelieshou holds a bow; xiongda holds no weapon.
+    [Theory]
+    [InlineData(KeyCode.I)] [InlineData(KeyCode.J)]
+    public void DyingAsASpecialAvatarRemovesTheBodyAndTheDeathPanelBringsTheNormalFormBack(KeyCode key)
     {
         PlayerManager player = Arena.Start(30);
-        Tap(KeyCode.I, 10);
+        Tap(key, 10);
         Input.SetAxis("Vertical", -1);   // off the south edge
         for (int i = 0; i < 600 && !player.character.IsDead; i++) Engine.Run(1);
         Input.SetAxis("Vertical", 0);
