@@ -51,7 +51,12 @@ public static class Program
         Console.WriteLine("no menu entry " + entry + " on " + objectName);
     }
 
-    // What the player sees: the character, the HUD's labels and floating texts, the ranking.
+    static string Skills(CharacterSystem c)
+    {
+        return string.Join(",", NewSkillManager.GetInst().GetSkillBaseById(c.gameObject.GetInstanceID()).Select(k => k.GetType().Name.Replace("NewSkill", "")));
+    }
+
+    // What the player sees: the character, each other character (HP, form, skills), the HUD's labels and floating texts, the ranking.
     public static void Status()
     {
         Console.WriteLine("time " + Time.time.ToString("0.00"));
@@ -66,10 +71,14 @@ public static class Program
             CharacterSystem c = pm.character;
             Console.WriteLine("form " + c.subAvatarNM + (c.bEnergyUpStatus ? " energy-up" : "") + (c.bFatStatus ? " bubble" : "")
                 + (pm.GetComponent<DamageManager>().bInvincible ? " invincible" : "") + (c.speedFrozen ? " frozen" : "") + " speed " + (c.speedMulFactor * c.Speed + c.speedInc).ToString("0.00")
-                + " skills " + string.Join(",", NewSkillManager.GetInst().GetSkillBaseById(pm.gameObject.GetInstanceID()).Select(k => k.GetType().Name.Replace("NewSkill", ""))));
+                + " skills " + Skills(c));
             Console.WriteLine("items " + string.Join(",", inv.Items.Select(i => i.Index + "x" + i.Num)) + " weapon Lv " + (inv.weapon != null ? inv.weapon.Level : 0) + " stars " + inv.currentWeaponStars);
         }
         else Console.WriteLine("player none");
+        foreach (CharacterSystem b in UnityEngine.Object.FindObjectsOfType<CharacterSystem>())
+            if (!pm || b != pm.character)
+                Console.WriteLine("bot " + b.characterStatus.Name + " at " + b.transform.position + " HP " + b.characterStatus.HP + "/" + b.characterStatus.HPmax
+                    + " form " + b.subAvatarNM + (b.IsDead ? " dead" : "") + " skills " + Skills(b));
         GameObject root = GameObject.Find("UI Root(Clone)") ?? GameObject.Find("UI Root");
         if (root)
             foreach (UILabel l in root.GetComponentsInChildren<UILabel>())

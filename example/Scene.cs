@@ -319,7 +319,6 @@ public static class Scene
                 break;
             case Brain.NavAgent:
                 Add<AINavAgentCharacterController>(p).TargetTag = new[] { "Player", "Enemy" };
-                p.GetComponent<CharacterSkillManager>().skillId = Array.IndexOf(skillNames, "YunXuan");
                 break;
             case Brain.Tree:
                 Add<AIRoot>(p);
@@ -632,18 +631,20 @@ public static class Scene
         var box = Potion("WeaponBox"); var wm = Add<WeaponMP>(box); wm.WeaponArray = new[] { 0, 1, 2, 3, 4, 5, 6, 7 }; wm.pickUpAnimationPrefab = fly;
 
         var s = Go("Spawners");
-        var mp = Add<AutoMP>(s); mp.mps.Add(Bot("Bot", "Enemy", Brain.StateMachine, candy, hud, ghost)); mp.MaxLimit = 6;
+        var mp = Add<AutoMP>(s); mp.mps.Add(Bot("Bot", "Enemy", Brain.StateMachine, candy, hud, ghost)); mp.MaxLimit = 9;
         var am = Add<AutoMonster>(s); am.mps.Add(monster); am.MaxLimit = 3;
         var asm = Add<AutoSmallMonster>(s); asm.mps.Add(small); asm.MaxLimit = 4;
         var ag = Add<AutoGold>(s); ag.mps.Add(coin); ag.MaxLimit = 10;
         var ae = Add<AutoEnergy>(s); ae.mps.AddRange(new[] { energy, morph, box }); ae.MaxLimit = 2;
-        // Spots that keep one bot of each other AI, and one monster, alive.
-        var names = new[] { "Bob", "Nav", "Tree" };
-        var brains = new[] { Brain.Classic, Brain.NavAgent, Brain.Tree };
-        for (int i = 0; i < 3; i++)
+        // Spots that keep one bot of each other AI, and one monster, alive; the nav-agent bots cast their skill.
+        var names = new[] { "Bob", "Nav", "Tree", "Medic", "Mage", "Batty" };
+        var brains = new[] { Brain.Classic, Brain.NavAgent, Brain.Tree, Brain.NavAgent, Brain.NavAgent, Brain.NavAgent };
+        var skills = new[] { null, "YunXuan", null, "ZhiLiaoBo", "MoFaDan", "BianBianFu" };
+        for (int i = 0; i < names.Length; i++)
         {
-            var c = Add<AICreator>(s, "AICreator" + names[i], V(25 * (i - 1), -25));
+            var c = Add<AICreator>(s, "AICreator" + names[i], V(25 * (i % 3 - 1), i < 3 ? -25 : 25));
             c.AIName = names[i]; c.RespawnTime = 2 + i; c.Prefab = Bot(names[i] + "Bot", "Enemy", brains[i], candy, hud, ghost);
+            c.Prefab.GetComponent<CharacterSkillManager>().skillId = Array.IndexOf(skillNames, skills[i]);
         }
         var mc = Add<MonsterCreator>(s, "MonsterCreator", V(0, 45)); mc.Prefab = monster; mc.RespawnTime = 20;
         Add<EnemySpawner>(s, "EnemySpawner", V(0, -45)).Enemies = new[] { small }; Add<DisableSpawner>(s);   // an old spawner, switched off

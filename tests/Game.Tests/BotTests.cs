@@ -28,7 +28,7 @@ public class BotTests
         var bob = Bot<AICharacterController>("Bob");
         Assert.False(bob.goToCenter);
         player.transform.position = bob.transform.position + new Vector3(1.5f, 0, 0);
-        Engine.Run(50 * 3);
+        for (int i = 0; i < 50 * 5 && player.characterStatus.HP == player.characterStatus.HPmax; i++) Engine.Run(1);
         Assert.Equal(player.gameObject, bob.ObjectTarget);
         Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
     }
@@ -42,6 +42,25 @@ public class BotTests
         Engine.Run(50 * 4);
         Assert.Equal(player.gameObject, nav.ObjectTarget);
         Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
+    }
+
+    // Each nav-agent bot casts its own skill now and then while it attacks: the Medic's heal wave,
+    // the Batty's bat form that ends after its exit time, the Mage's bullet that turns the player into "ji".
+    [Theory]
+    [InlineData("Medic")] [InlineData("Batty")] [InlineData("Mage")]
+    public void TheNavAgentBotsCastTheirSkillWhileAttackingThePlayer(string name)
+    {
+        PlayerManager player = Arena.Start(50 * 10);
+        var bot = Bot<CharacterSystem>(name);
+        player.transform.position = bot.transform.position + new Vector3(2, 0, 0);
+        bot.characterStatus.HP = 50;
+        System.Func<bool> cast = name == "Medic" ? () => bot.characterStatus.HP > 50
+            : name == "Batty" ? () => bot.subAvatarNM == "bianfu" : () => player.character.subAvatarNM == "ji";
+        for (int i = 0; i < 50 * 30 && !cast(); i++) Engine.Run(1);
+        Assert.True(cast());
+        if (name != "Batty") return;
+        Engine.Run(50 * 11);
+        Assert.Equal("player", bot.subAvatarNM);
     }
 
     [Fact]
