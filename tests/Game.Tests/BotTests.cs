@@ -83,12 +83,15 @@ public class BotTests
     }
 
     [Fact]
-    public void TheBehaviourTreeBotFindsItsNearestFleePoint()
+    public void TheBehaviourTreeBotWalksToItsNearestFleePoint()
     {
         Arena.Start(50 * 5);
         var tree = Bot<AIRoot>("Tree");
         var move = ((Lit.BT.BTNode)Field(tree, "_root")).children[0];
-        Assert.Equal("FleePoints4", ((GameObject)Field(move, "arrivePoint")).name);
+        var point = (GameObject)Field(move, "arrivePoint");
+        Assert.Equal("FleePoints4", point.name);
+        Vector3 off = point.transform.position - tree.transform.position; off.y = 0;
+        Assert.True(off.magnitude <= 0.2f, "Tree stands " + off.magnitude + " from its flee point");
     }
 
     [Fact]
