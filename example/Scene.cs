@@ -304,7 +304,7 @@ public static class Scene
     {
         var p = Character(name, tag, candy, hud, ghost, die);
         var agent = Add<NavMeshAgent>(p); agent.speed = 6;
-        Add<AIBlackBoard>(p); Add<NetworkView>(p);
+        Add<AIBlackBoard>(p);
         if (tag == "Enemy") Add<CheatSystem>(p);
         if (brain != Brain.NavAgent) { agent.enabled = false; Add<NavCtrl>(p); }
         switch (brain)

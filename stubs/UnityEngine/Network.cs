@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: legacy networking played single-player (we are the server; RPCs run locally at once).
+// Stand-in for the Unity engine: legacy networking never connected, as Unity answers then (neither server nor client; RPCs run locally at once).
 using System;
 using System.Reflection;
 
@@ -10,7 +10,7 @@ namespace UnityEngine
 
     public static class Network
     {
-        public static bool isServer { get { return true; } }
+        public static bool isServer { get { return false; } }
         public static bool isClient { get { return false; } }
         public static void RemoveRPCs(NetworkViewID viewID) { } // nothing is buffered for absent peers
     }

@@ -21,26 +21,29 @@ public class BotTests
         return null;
     }
 
+    // The player stands within Bob's DistanceMoveTo but out of his reach: Bob walks up, then hits.
     [Fact]
-    public void TheClassicBotTargetsAndHitsThePlayerInReach()
+    public void TheClassicBotMovesToThePlayerNearbyAndHitsIt()
     {
         PlayerManager player = Arena.Start(50 * 12);   // Bob has come out of its AICreator and reached its map point
         var bob = Bot<AICharacterController>("Bob");
         Assert.False(bob.goToCenter);
-        player.transform.position = bob.transform.position + new Vector3(1.5f, 0, 0);
+        player.transform.position = bob.transform.position + new Vector3(4, 0, 0);
         for (int i = 0; i < 50 * 5 && player.characterStatus.HP == player.characterStatus.HPmax; i++) Engine.Run(1);
         Assert.Equal(player.gameObject, bob.ObjectTarget);
+        Assert.InRange(Vector3.Distance(bob.transform.position, player.transform.position), 0f, bob.DistanceAttack + 0.5f);
         Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
     }
 
     [Fact]
-    public void TheNavAgentBotTargetsAndHitsThePlayerInReach()
+    public void TheNavAgentBotMovesToThePlayerNearbyAndHitsIt()
     {
         PlayerManager player = Arena.Start(50 * 4);
         var nav = Bot<AINavAgentCharacterController>("Nav");
-        player.transform.position = nav.transform.position + new Vector3(2, 0, 0);
+        player.transform.position = nav.transform.position + new Vector3(4, 0, 0);
         Engine.Run(50 * 4);
         Assert.Equal(player.gameObject, nav.ObjectTarget);
+        Assert.InRange(Vector3.Distance(nav.transform.position, player.transform.position), 0f, nav.DistanceAttack);
         Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
     }
 
