@@ -36,11 +36,13 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// "endgame": the player's character is out, so its HUD is hidden (and the bleed overlay shown)
-    /// until a weapon is picked on the death panel.
+    /// until a weapon is picked on the death panel. HeroDie sends it for every character's death
+    /// offline; a bot's leaves the HUD as it is.
     /// </summary>
     public void GameEvent(string eventName)
     {
-        if (eventName == "endgame")
+        PlayerManager player = MainUI.Instance.playerManager;
+        if (eventName == "endgame" && player && player.character.IsDead)
         {
             MainUI.Instance.Visible(false);
         }

@@ -111,6 +111,30 @@ public class HudTests
         Assert.Equal(reward / 2000f, exit.Find("RewardsInfo/progress").GetComponent<UIProgressBar>().value, 3);
     }
 
+    // The HUD at the bottom right stays through a bot's death; the player's own hides it until a
+    // weapon is picked on the death panel. Each dies falling out of the arena.
+    [Fact]
+    public void ABotsDeathLeavesTheHudShownThePlayersHidesItUntilTheDeathPanelsWeapon()
+    {
+        PlayerManager player = Arena.Start(50 * 4);
+        MainUI ui = MainUI.Instance;
+        var hud = new[] { ui.m_primaryWeapon, ui.m_primarySkill, ui.m_primaryInfo, ui.m_PrimaryFury };
+        CharacterSystem bot = Object.FindObjectsOfType<HeroDie>().First(d => d.CompareTag("Enemy")).GetComponent<CharacterSystem>();
+        bot.transform.position = new Vector3(0, -11, 0);
+        Engine.Run(2);
+        Assert.True(bot.IsDead);
+        Assert.All(hud, g => Assert.True(g.activeSelf));
+
+        player.transform.position = new Vector3(0, -11, 0);
+        Engine.Run(2);
+        Assert.True(player.character.IsDead);
+        Engine.Run(50);   // the body is gone
+        Assert.All(hud, g => Assert.False(g.activeSelf));
+        UIEventListener.Press(ui.m_deadWeapons[0].gameObject);
+        Engine.Run(1);
+        Assert.All(hud, g => Assert.True(g.activeSelf));
+    }
+
     [Fact]
     public void TheNpcOpensTheStoreAndAPressOnItClosesIt()
     {
