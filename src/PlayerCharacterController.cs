@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's input: the movement axes move the player's character (MainUI.playerManager) and
 /// the "Fire1" button attacks; while the player is dead the same axes move the ghost the orbit
-/// camera follows. Keep it on an object that outlives the character, since the respawn reads its
-/// Ghost.
+/// camera follows; the HUD's skill button casts the character's skill. Keep it on an object that
+/// outlives the character, since the respawn reads its Ghost.
 /// </summary>
 public class PlayerCharacterController : MonoBehaviour
 {
@@ -21,6 +21,19 @@ public class PlayerCharacterController : MonoBehaviour
         if (orbit == null)
         {
             orbit = FindObjectOfType<OrbitGameObject>();
+        }
+        UIEventListener.Get(MainUI.Instance.m_skillButton.gameObject).onClick = OnSkill;
+    }
+
+    /// <summary>
+    /// The HUD's skill button: the character casts its skill (none in the normal form).
+    /// </summary>
+    void OnSkill(GameObject button)
+    {
+        CharacterSystem cs = character;
+        if (cs)
+        {
+            cs.GetComponent<CharacterSkillBase>().DeployWithAttacking();
         }
     }
 
