@@ -11,14 +11,15 @@ public class CharacterSkillBase : MonoBehaviour
     public int skillId = -1;
 
     /// <summary>
-    /// Casts the skill while attacking: it aims at the nearest character in the held weapon's
-    /// detection cone, is built for the current avatar, and the avatar's skills get Spell.
+    /// Casts the skill while attacking (nothing while the attack is frozen): it aims at the nearest
+    /// character in the held weapon's detection cone, is built for the current avatar, and the
+    /// avatar's skills get Spell.
     /// </summary>
     public void DeployWithAttacking()
     {
         CharacterSystem cs = GetComponent<CharacterSystem>();
         List<SkillDesc> templates = NewSkillManager.GetInst().skillPrefabTemplate;
-        if (cs.IsDead || skillId < 0 || skillId >= templates.Count)
+        if (cs.IsDead || cs.attackFrozen || skillId < 0 || skillId >= templates.Count)
             return;
 
         ItemInventory weapon = cs.characterInventory ? cs.characterInventory.weapon : null;
