@@ -154,10 +154,11 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
         }
 
+        // What is enabled during the pass waits for the next frame, as Unity adds it to its lists late.
         static void Broadcast(string name)
         {
-            foreach (var c in components.ToArray())
-                if (c.m_On && c.m_Started && !c.m_Destroyed)
+            foreach (var c in components.Where(c => c.m_On && c.m_Started).ToArray())
+                if (c.m_On && !c.m_Destroyed)
                 {
                     var m = Message(c.GetType(), name);
                     if (m != null) Invoke(c, m, null);
