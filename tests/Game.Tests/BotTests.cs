@@ -33,15 +33,24 @@ public class BotTests
         Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
     }
 
+    // Nav's skill (YunXuan) freezes its attack for a while after each cast, and a frozen Nav casts
+    // nothing more, so it goes on hitting. BrutalMode: it attacks whenever in reach, not on one roll in four.
     [Fact]
-    public void TheNavAgentBotTargetsAndHitsThePlayerInReach()
+    public void TheNavAgentBotTargetsAndHitsThePlayerInReachAgainAndAgain()
     {
         PlayerManager player = Arena.Start(50 * 4);
         var nav = Bot<AINavAgentCharacterController>("Nav");
+        nav.BrutalMode = true;
         player.transform.position = nav.transform.position + new Vector3(2, 0, 0);
-        Engine.Run(50 * 4);
+        int hits = 0;
+        for (int i = 0; i < 50 * 10; i++)
+        {
+            int hp = player.characterStatus.HP;
+            Engine.Run(1);
+            if (player.characterStatus.HP < hp) hits++;
+        }
         Assert.Equal(player.gameObject, nav.ObjectTarget);
-        Assert.True(player.characterStatus.HP < player.characterStatus.HPmax);
+        Assert.True(hits >= 3, hits + " hits");
     }
 
     // Each nav-agent bot casts its own skill now and then while it attacks: the Medic's heal wave,

@@ -22,6 +22,27 @@ public class SkillTests
         Assert.Equal("emelieshou", aura.transform.parent.name);
     }
 
+    // The HUD's skill button casts the form's skill: nothing in the normal form; as emelieshou MoFaDan,
+    // whose bullet turns the bot in front into "ji".
+    [Fact]
+    public void TheSkillButtonCastsTheFormsSkillAtTheBotInFront()
+    {
+        PlayerManager player = Arena.Start(50 * 4);
+        GameObject button = MainUI.Instance.m_skillButton.gameObject;
+        UIEventListener.Press(button);
+        Engine.Run(10);
+        Assert.Empty(NewSkillManager.GetInst().GetSkillBaseById(player.character.gameObject.GetInstanceID()));
+        Tap(KeyCode.I, 60);
+        CharacterSystem nav = Object.FindObjectsOfType<CharacterSystem>().First(c => c.characterStatus.Name == "Nav");
+        player.transform.position = nav.transform.position + new Vector3(0, 0, -4);
+        player.transform.rotation = Quaternion.identity;
+        UIEventListener.Press(button);
+        Engine.Run(1);
+        Assert.Contains(NewSkillManager.GetInst().GetSkillBaseById(player.character.gameObject.GetInstanceID()), s => s is NewSkillShoot);
+        Engine.Run(50);
+        Assert.Equal("ji", nav.subAvatarNM);
+    }
+
     [Fact]
     public void TheSafeAreaShieldsThePlayerWhileInsideAndNotAfterLeaving()
     {
