@@ -137,7 +137,7 @@ public class RankCtrl : MonoBehaviour
         }
         UISprite sp_bgColor = gRank.Find("Bg_total").GetComponent<UISprite>();
         UISprite sp_foreColor = gRank.Find("Bg_plane").GetComponent<UISprite>();
-        string self_name = MainUI.Instance.playerManager.GetComponent<CharacterCast>().m_name;
+        string self_name = MainUI.Instance.playerManager != null ? MainUI.Instance.playerManager.GetComponent<CharacterCast>().m_name : null;
         if (rankInfo.m_name == self_name)
         {
             l_name.color = myInfoColor;

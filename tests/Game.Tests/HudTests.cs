@@ -27,6 +27,24 @@ public class HudTests
         Assert.Equal("Player", L(panel, "Rank10/PlayerLabel").text);
     }
 
+    [Fact]
+    public void TheRankingGoesOnWhileThePlayerIsDead()
+    {
+        PlayerManager player = Arena.Start(60);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            player.characterStatus.Dead();
+            Engine.Run(150);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.False(player);
+        Assert.DoesNotContain("RankCtrl", log.ToString());
+        Assert.Equal(CharacterArray.GetPrefixRankCast(1)[0].m_name, L(MainUI.Instance.m_rank.transform, "Rank1/PlayerLabel").text);
+    }
+
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
     static TimeCountdown ShortMatch(int seconds)
     {
