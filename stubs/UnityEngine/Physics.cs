@@ -117,7 +117,7 @@ namespace UnityEngine
             return done;
         }
 
-        // Called by the frame loop once per fixed step: moves rigidbodies, then sends trigger messages.
+        // Called by the frame loop once per fixed step: moves rigidbodies, then sends trigger messages (as in Unity, no exit for a destroyed or deactivated collider).
         internal static void FixedStep()
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) if (rb) rb.Step(Time.fixedDeltaTime);
@@ -133,7 +133,7 @@ namespace UnityEngine
                     if (ra && ra == b.attachedRigidbody) continue;
                     now[Key(a, b)] = new[] { a, b };
                 }
-            foreach (var kv in s_Touching) if (!now.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerExit");
+            foreach (var kv in s_Touching) if (!now.ContainsKey(kv.Key) && kv.Value.All(c => c && c.enabled && c.gameObject.activeInHierarchy)) Send(kv.Value, "OnTriggerExit");
             var before = s_Touching;
             s_Touching = now;
             foreach (var kv in now) Send(kv.Value, before.ContainsKey(kv.Key) ? "OnTriggerStay" : "OnTriggerEnter");

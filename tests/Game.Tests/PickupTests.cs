@@ -50,6 +50,27 @@ public class PickupTests
         Assert.Equal(tree.CandyCount, Candies().Length);
     }
 
+    // A bot dying in the ring is destroyed inside it: as in Unity, the ring gets no trigger exit for it.
+    [Fact]
+    public void ABotThatDiesInTheCandyTreesRingLeavesItWithoutAnError()
+    {
+        Arena.Start(60);
+        CandyBox tree = Object.FindObjectOfType<CandyBox>();
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0], tree.transform.position, Quaternion.identity);
+        Engine.Run(2);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            bot.GetComponent<CharacterStatus>().Dead();
+            Engine.Run(150);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.False(bot);
+        Assert.DoesNotContain("CandyBox", log.ToString());
+    }
+
     [Fact]
     public void TheGoldBagFliesToTheMoneyLabelAndCoinsPayAndComeBack()
     {
