@@ -164,15 +164,20 @@ namespace UnityEngine
                 }
         }
 
+        // Also starts, in the same pass, what a Start creates, as Unity starts it before its first step.
         static void StartPending()
         {
-            foreach (var c in components.ToArray())
-                if (c.m_On && !c.m_Started && !c.m_Destroyed)
-                {
-                    c.m_Started = true;
-                    var m = Message(c.GetType(), "Start");
-                    if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
-                }
+            for (bool started = true; started;)
+            {
+                started = false;
+                foreach (var c in components.ToArray())
+                    if (c.m_On && !c.m_Started && !c.m_Destroyed)
+                    {
+                        c.m_Started = started = true;
+                        var m = Message(c.GetType(), "Start");
+                        if (m != null && Invoke(c, m, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
+                    }
+            }
         }
 
         // Finds the best method named name for a call with value (or none), as SendMessage does.
