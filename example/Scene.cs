@@ -240,12 +240,13 @@ public static class Scene
         return p;
     }
 
+    // Row i: the EXP that leaves level i, level i's HP, and what leaving it gives (the hints, read by the level left, and the weapon level).
     static List<LevelUpAttr> LevelTable()
     {
         var l = new List<LevelUpAttr>();
         for (int i = 1; i <= 10; i++)
             l.Add(new LevelUpAttr { exp = i < 10 ? 20 * i * (i + 1) : 999999, Hp = 100 + 40 * (i - 1), camera_length = 0.5f,
-                hpInfo = i > 1 ? "HP上限提升到" + (100 + 40 * (i - 1)) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
+                hpInfo = i < 10 ? "HP上限提升到" + (100 + 40 * i) : "", weaponInfo = i % 2 == 0 ? "武器升级" : "", weaponLevel = i % 2 == 0 ? 1 : 0 });
         return l;
     }
 
@@ -380,7 +381,7 @@ public static class Scene
         var tl = Go("TopLeft", root, new Vector3(-400, 300, 0));
         var exp = Go("LevelExp", tl);
         var ec = Add<ExpController>(exp); ui.levelExp = exp;
-        Add<UISlider>(exp, "slider").value = 0; Label(exp, "l_level", "Lv.1"); Sprite(exp, "s_effect_bg").fillAmount = 0; Hide(Go("WeaponLvUP", exp));
+        Add<UISlider>(exp, "slider").value = 0; Label(exp, "l_level", "Lv.1"); Sprite(exp, "s_effect_bg").fillAmount = 0; Add<AutoInactive>(Hide(Go("WeaponLvUP", exp)));
         ec.startPos = Go("StartPos", exp, new Vector3(0, -60, 0)).transform;
         ec.endPos_0 = Go("EndPos0", exp, new Vector3(0, -100, 0)).transform; ec.endPos_1 = Go("EndPos1", exp, new Vector3(0, -130, 0)).transform;
         ec.lableCache = new List<UILabel> { Label(exp, "l_hpInfo"), Label(exp, "l_weaponInfo") };

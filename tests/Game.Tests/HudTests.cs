@@ -177,7 +177,7 @@ public class HudTests
         Engine.Run(300);
         Assert.False(bubble.gameObject.activeSelf);
         Menu("LevelExp", "TestShoeHpInfo");
-        Assert.Equal("HP上限提升到140", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Assert.Equal("HP上限提升到180", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
         Menu("AnimTest", "ATTACK");
         Engine.Run(2);
         Animator anim = GameObject.Find("AnimTest").GetComponent<Animator>();

@@ -186,7 +186,14 @@ public class PickupTests
         Assert.Equal("2", MainUI.Instance.m_level.text);
         Assert.Equal("Lv.2", GameObject.Find("l_level").GetComponent<UILabel>().text);
         Assert.Equal("gun Lv.2", GameObject.Find("l_weaponInfo").GetComponent<UILabel>().text);
-        Assert.True(GameObject.Find("LevelExp").transform.Find("WeaponLvUP").gameObject.activeSelf);
+        Assert.Equal("HP上限提升到" + s.levelExps[1].Hp, GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        GameObject lvUp = GameObject.Find("LevelExp").transform.Find("WeaponLvUP").gameObject;
+        Assert.True(lvUp.activeSelf);
+        Engine.Run(30);
+        Assert.False(lvUp.activeSelf);   // shown, then hidden, and shown again at the next level
+        for (int i = 0; i < 6; i++) Take(candy20, p, i < 5 ? 3 : 20);
+        Assert.Equal(3, s.LEVEL);
+        Assert.True(lvUp.activeSelf);
     }
 
     [Fact]
