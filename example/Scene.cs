@@ -107,16 +107,16 @@ public static class Scene
         return p;
     }
 
-    // The weapons of ItemManager.Items, by index: each prefab holds its "level1".."level3" models.
+    // The weapons of ItemManager.Items, by index: a weapon with level args holds its "level1".."level3" models.
     static List<ItemCollector> Weapons()
     {
         var items = new List<ItemCollector>();
         var hit = Fx("HitFx", 1);
         var blast = Prefab("Blast"); Add<AOEAttenuationDamage>(blast);
-        T W<T>(string name, WeaponType type, PrimaryWeaponType pw, GameObject missile) where T : ItemInventory
+        T W<T>(string name, WeaponType type, PrimaryWeaponType pw, GameObject missile, bool levels = false) where T : ItemInventory
         {
             var p = Prefab(name);
-            for (int i = 1; i <= 3; i++) { var l = Go("level" + i, p); if (i > 1) Hide(l); }
+            if (levels) for (int i = 1; i <= 3; i++) { var l = Go("level" + i, p); if (i > 1) Hide(l); }
             var w = Add<T>(p);
             w.Name = name; w.Type = type; w.PrimaryType = pw; w.Missle = missile; w.Damage = 15;
             w.hotCoefficient = 0.25f; w.coolCoefficient = 0.3f; w.Distance = 10;
@@ -129,9 +129,9 @@ public static class Scene
             return w;
         }
         var gunBullet = Bullet<BulletGun>("GunBullet", true); gunBullet.GetComponent<BulletGun>().Explosive = hit;
-        W<WeaponGun>("Gun", WeaponType.Gun, PrimaryWeaponType.GUN, gunBullet).LevelArgs = Levels<HandGunLevelArgs>(3, "gun", (a, i) => a.bulletNumber = i);
+        W<WeaponGun>("Gun", WeaponType.Gun, PrimaryWeaponType.GUN, gunBullet, true).LevelArgs = Levels<HandGunLevelArgs>(3, "gun", (a, i) => a.bulletNumber = i);
         var duck = Bullet<BulletDuck>("DuckBullet"); duck.GetComponent<BulletDuck>().Explosive = hit;
-        W<WeaponDuckGun>("DuckGun", WeaponType.DuckGun, PrimaryWeaponType.GUN, duck).LevelArgs =
+        W<WeaponDuckGun>("DuckGun", WeaponType.DuckGun, PrimaryWeaponType.GUN, duck, true).LevelArgs =
             Levels<DuckGunLevelArgs>(3, "duck", (a, i) => { a.bullets = new List<GameObject>(); for (int k = 0; k < i; k++) a.bullets.Add(duck); a.enemyBullets = a.bullets; });
         var mine = Prefab("Mine"); var circle = Fx("MineCircle");
         for (int i = 1; i <= 3; i++)
@@ -140,7 +140,7 @@ public static class Scene
             var mb = Add<MineBullet>(lv); mb.Explosive = blast; mb.AoeCircle = circle; Trigger<BoxCollider>(lv, 0.5f);
         }
         Add<MineBase>(mine);
-        var mg = W<WeaponMineGun>("MineGun", WeaponType.MineGun, PrimaryWeaponType.GUN, mine);
+        var mg = W<WeaponMineGun>("MineGun", WeaponType.MineGun, PrimaryWeaponType.GUN, mine, true);
         mg.enemyMissle = mine; mg.ColloderSize = 1; mg.bullet_offset = 1; mg.LevelArgs = Levels<MineGunLevelArgs>(3, "mine", (a, i) => { a.speed = 6; a.lifetime = 5; a.explosionRange = 3 + i; });
         var pellet = Bullet<MissileBase>("Pellet"); pellet.GetComponent<MissileBase>().Explosive = hit;
         W<WeaponShotgun>("Shotgun", WeaponType.Shotgun, PrimaryWeaponType.GUN, pellet);
