@@ -38,7 +38,7 @@ public class PickupWeaponStar : MonoBehaviour
         PlayerManager playerManager = MainUI.Instance.playerManager;
         bool isPlayer = playerManager && playerManager.Player.GetInstanceID() == other.gameObject.GetInstanceID();
 
-        weapon = inventory.currentWeapon.GetComponent<ItemInventory>();
+        weapon = inventory.currentWeapon ? inventory.currentWeapon.GetComponent<ItemInventory>() : null;
         if (!weapon || weapon.IsMaxLevel())
         {
             if (weapon && weapon.IsMaxLevel())
