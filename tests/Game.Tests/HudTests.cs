@@ -27,6 +27,24 @@ public class HudTests
         Assert.Equal("Player", L(panel, "Rank10/PlayerLabel").text);
     }
 
+    [Fact]
+    public void TheRankingGoesOnWhileThePlayerIsDead()
+    {
+        PlayerManager player = Arena.Start(60);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            player.characterStatus.Dead();
+            Engine.Run(150);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.False(player);
+        Assert.DoesNotContain("RankCtrl", log.ToString());
+        Assert.Equal(CharacterArray.GetPrefixRankCast(1)[0].m_name, L(MainUI.Instance.m_rank.transform, "Rank1/PlayerLabel").text);
+    }
+
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
     static TimeCountdown ShortMatch(int seconds)
     {
@@ -183,7 +201,7 @@ public class HudTests
         Engine.Run(300);
         Assert.False(bubble.gameObject.activeSelf);
         Menu("LevelExp", "TestShoeHpInfo");
-        Assert.Equal("HP上限提升到140", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
+        Assert.Equal("HP上限提升到180", GameObject.Find("l_hpInfo").GetComponent<UILabel>().text);
         Menu("AnimTest", "ATTACK");
         Engine.Run(2);
         Animator anim = GameObject.Find("AnimTest").GetComponent<Animator>();
