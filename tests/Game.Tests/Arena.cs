@@ -34,6 +34,17 @@ public static class Arena
         return MainUI.Instance.playerManager;
     }
 
+    // What the engine and the game print while the action runs.
+    public static string Logged(System.Action action)
+    {
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { action(); }
+        finally { System.Console.SetOut(console); }
+        return log.ToString();
+    }
+
     static object[] Items(object v)
     {
         if (v is IDictionary d) { var e = new DictionaryEntry[d.Count]; int n = 0; foreach (DictionaryEntry x in d) e[n++] = x; return e.Cast<object>().ToArray(); }

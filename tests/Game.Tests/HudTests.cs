@@ -31,17 +31,13 @@ public class HudTests
     public void TheRankingGoesOnWhileThePlayerIsDead()
     {
         PlayerManager player = Arena.Start(60);
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
+        string log = Arena.Logged(() =>
         {
             player.characterStatus.Dead();
             Engine.Run(150);
-        }
-        finally { System.Console.SetOut(console); }
+        });
         Assert.False(player);
-        Assert.DoesNotContain("RankCtrl", log.ToString());
+        Assert.DoesNotContain("RankCtrl", log);
         Assert.Equal(CharacterArray.GetPrefixRankCast(1)[0].m_name, L(MainUI.Instance.m_rank.transform, "Rank1/PlayerLabel").text);
     }
 

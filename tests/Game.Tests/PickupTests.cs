@@ -58,17 +58,13 @@ public class PickupTests
         CandyBox tree = Object.FindObjectOfType<CandyBox>();
         GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0], tree.transform.position, Quaternion.identity);
         Engine.Run(2);
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
+        string log = Arena.Logged(() =>
         {
             bot.GetComponent<CharacterStatus>().Dead();
             Engine.Run(150);
-        }
-        finally { System.Console.SetOut(console); }
+        });
         Assert.False(bot);
-        Assert.DoesNotContain("CandyBox", log.ToString());
+        Assert.DoesNotContain("CandyBox", log);
     }
 
     [Fact]

@@ -134,18 +134,14 @@ public class PlaneTests
         GameObject bot = BotWithMoney(new Vector3(45, 3, 20));
         Engine.Run(220);
         PlaneController plane = PlaneOf(bot);
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
+        string log = Arena.Logged(() =>
         {
             bot.GetComponent<CharacterStatus>().Dead();
             Engine.Run(200);
-        }
-        finally { System.Console.SetOut(console); }
+        });
         Assert.Null(plane.target);
         Assert.False(plane.transform.Find("CandyBox").gameObject.activeSelf);
-        Assert.DoesNotContain("PlaneController", log.ToString());
+        Assert.DoesNotContain("PlaneController", log);
     }
 
     [Fact]
