@@ -485,8 +485,9 @@ public class CharacterStatus : DamageManager
             }
             isLevelUpFx = false;
             // The range check matters because GetCurLevelExp returns -1 past the table, and any
-            // EXP would pass an EXP >= -1 test. This allows at most one level-up per frame.
-            if (LEVEL > 0 && LEVEL <= levelExps.Count && EXP >= GetCurLevelExp())
+            // EXP would pass an EXP >= -1 test; the table's last level is the top, so no level-up
+            // leaves it. This allows at most one level-up per frame.
+            if (LEVEL > 0 && LEVEL < levelExps.Count && EXP >= GetCurLevelExp())
             {
                 LevelUp();
             }

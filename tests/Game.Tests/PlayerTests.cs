@@ -140,6 +140,20 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ExperienceForTheLastLevelsThresholdKeepsThePlayerAtTheTopLevel()
+    {
+        PlayerManager p = Arena.Start(10);
+        CharacterStatus s = p.characterStatus;
+        int exp = 0;
+        foreach (LevelUpAttr l in s.levelExps) exp += l.exp;
+        s.ApplayEXP(exp);
+        string log = Arena.Logged(() => Engine.Run(s.levelExps.Count + 5));
+        Assert.Equal(s.levelExps.Count, s.LEVEL);
+        Assert.Equal(s.levelExps[s.LEVEL - 1].Hp, s.HPmax);
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
     public void TheFigureOutlivesARespawnAndARestartOfTheGame()
     {
         PlayerManager p = Arena.Start(60);
