@@ -809,7 +809,7 @@ public class CharacterStatus : DamageManager
                 fatEffect.OnChangeStep(HP, HPmax);
             }
 
-            if (HP <= 0)
+            if (HP <= 0 && HP + delta_hp > 0)
             {
                 TriggerDeathEvent(attacker);
             }
