@@ -1036,9 +1036,7 @@ public class CharacterStatus : DamageManager
         }
         else
         {
-            // The current isBlocking is sent rather than true, so a networked call only blocks if
-            // isBlocking is already set.
-            GetComponent<NetworkView>().RPC("Blocking", RPCMode.All, isBlocking);
+            GetComponent<NetworkView>().RPC("Blocking", RPCMode.All, true);
         }
     }
 
