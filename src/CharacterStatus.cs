@@ -225,9 +225,9 @@ public class CharacterStatus : DamageManager
         var tempDamage = CandyAddDamage;
         if (BaseDamage > CandyMaxDamage)
         {
-            // This is the overshoot past the cap, not the gain actually kept; with CandyMaxDamage
-            // 200, BaseDamage 199 and a gain of 5, tempDamage becomes 4.
-            tempDamage = BaseDamage - CandyMaxDamage;
+            // The gain actually kept; with CandyMaxDamage 200, BaseDamage 199 and a gain of 5,
+            // tempDamage becomes 1.
+            tempDamage -= BaseDamage - CandyMaxDamage;
             BaseDamage = CandyMaxDamage;
         } 
 
@@ -235,7 +235,7 @@ public class CharacterStatus : DamageManager
         var tempHp = CandyAddHp;
         if (BaseHPmax > CandyMaxHp)
         {
-            tempHp = BaseHPmax - CandyMaxHp;
+            tempHp -= BaseHPmax - CandyMaxHp;
             BaseHPmax = CandyMaxHp;
         }
         // HP is not clamped here; StateCal trims it back to HPmax on the next Update.
