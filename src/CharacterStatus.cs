@@ -853,7 +853,7 @@ public class CharacterStatus : DamageManager
             {
                 fText.Text = text;
             }
-            Destroy(fTextObj);
+            Destroy(fTextObj, 1.0f);
         }
     }
 
