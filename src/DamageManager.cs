@@ -15,9 +15,7 @@ public class DamageManager : MonoBehaviour
         get
         {
             var cs = GetComponent<CharacterSystem>();
-            // cs is dereferenced here before the null check below, so a missing CharacterSystem
-            // throws rather than returning false.
-            if(!cs.bAvatarDamageable) //只有真正的玩家才能在准备无敌状态下没伤害  注意几种情况 1.召唤怪 2.第二个分身
+            if(cs != null && !cs.bAvatarDamageable) //只有真正的玩家才能在准备无敌状态下没伤害  注意几种情况 1.召唤怪 2.第二个分身
             {
                 return true;
             }
