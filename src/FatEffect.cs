@@ -176,7 +176,7 @@ public class FatEffect : MonoBehaviour
                         {
                             if (character.character.m_energy.m_energying)
                             {
-                                cs = GetComponent<CharacterSystem>();
+                                cs = m_system;
                                 cs.FromBubbleToEnergyUp();
 
                                 if (EC != null)
@@ -186,7 +186,7 @@ public class FatEffect : MonoBehaviour
                             }
                             else
                             {
-                                cs = GetComponent<CharacterSystem>();
+                                cs = m_system;
                                 cs.FromBubbleToNormal();
                                 if (C != null) { C.SetActive(true); }
 
