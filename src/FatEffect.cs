@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Bubble state. When HP drops into the last step, the models are hidden, the bubble is shown and
@@ -318,7 +319,7 @@ public class FatEffect : MonoBehaviour
         foreach (Vector3 v in m.vertices)
         {
             // y and z are swapped on output, and each coordinate is multiplied by scale.
-            sb.Append(string.Format("v {0} {1} {2}\n", v.x * scale, v.z * scale, v.y * scale));
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n", v.x * scale, v.z * scale, v.y * scale));
         }
         sb.Append("\n");
 
@@ -352,11 +353,11 @@ public class FatEffect : MonoBehaviour
             //使用Logo的UV坐标
             if (edgeDic.ContainsKey(i))
             {
-                sb.Append(string.Format("vt {0} {1}\n", m.uv[i].x, m.uv[i].y));                
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", m.uv[i].x, m.uv[i].y));                
             }
             else
             {
-                sb.Append(string.Format("vt {0} {1}\n", v.x, v.y));                
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n", v.x, v.y));                
             }
         }
 
