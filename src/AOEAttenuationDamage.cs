@@ -31,10 +31,14 @@ public class AOEAttenuationDamage : MonoBehaviour
 			// Points away from the source; zero when the target stands on it.
 			Vector3 direction = (trans.position - source.transform.position);
 			DamageManager damageCompoment = trans.gameObject.GetComponent<DamageManager>();
+			// Damage and hit-back fall off with the distance from the source: damageAttenuation
+			// and hitAttenuation are lost per unit.
+			float distance = direction.magnitude;
 
 			if (damageCompoment)
 			{
-				damageCompoment.ApplayDamage(baseDamage, direction.normalized, attacker);
+				damageCompoment.ApplayDamage(baseDamage - (int)(damageAttenuation * distance),
+					direction.normalized * Mathf.Max(0f, baseHitBack - hitAttenuation * distance), attacker);
 				if (attacker)
 				{
 					attacker.GetComponent<CharacterAttack>().ApplyCommonAttackEffect(target, CharacterAttack.AttackType.Ranged);

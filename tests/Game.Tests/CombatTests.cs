@@ -69,9 +69,12 @@ public class CombatTests
 
         CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
         bot.transform.position = mine.transform.position;
+        CharacterStatus farther = Spawn(typeof(AutoMP), player, 0);
+        farther.transform.position = mine.transform.position + (player.transform.position - mine.transform.position).normalized * 3;
         Engine.Run(20);
 
         Assert.True(bot.HP < 100);
+        Assert.InRange(farther.HP, bot.HP + 1, 99);   // the blast falls off with the distance
         Assert.False(mine.transform.parent.gameObject.activeSelf);
     }
 
