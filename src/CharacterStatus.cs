@@ -225,9 +225,9 @@ public class CharacterStatus : DamageManager
         var tempDamage = CandyAddDamage;
         if (BaseDamage > CandyMaxDamage)
         {
-            // This is the overshoot past the cap, not the gain actually kept; with CandyMaxDamage
-            // 200, BaseDamage 199 and a gain of 5, tempDamage becomes 4.
-            tempDamage = BaseDamage - CandyMaxDamage;
+            // The gain actually kept; with CandyMaxDamage 200, BaseDamage 199 and a gain of 5,
+            // tempDamage becomes 1.
+            tempDamage -= BaseDamage - CandyMaxDamage;
             BaseDamage = CandyMaxDamage;
         } 
 
@@ -235,7 +235,7 @@ public class CharacterStatus : DamageManager
         var tempHp = CandyAddHp;
         if (BaseHPmax > CandyMaxHp)
         {
-            tempHp = BaseHPmax - CandyMaxHp;
+            tempHp -= BaseHPmax - CandyMaxHp;
             BaseHPmax = CandyMaxHp;
         }
         // HP is not clamped here; StateCal trims it back to HPmax on the next Update.
@@ -485,8 +485,9 @@ public class CharacterStatus : DamageManager
             }
             isLevelUpFx = false;
             // The range check matters because GetCurLevelExp returns -1 past the table, and any
-            // EXP would pass an EXP >= -1 test. This allows at most one level-up per frame.
-            if (LEVEL > 0 && LEVEL <= levelExps.Count && EXP >= GetCurLevelExp())
+            // EXP would pass an EXP >= -1 test; the table's last level is the top, so no level-up
+            // leaves it. This allows at most one level-up per frame.
+            if (LEVEL > 0 && LEVEL < levelExps.Count && EXP >= GetCurLevelExp())
             {
                 LevelUp();
             }
@@ -808,7 +809,7 @@ public class CharacterStatus : DamageManager
                 fatEffect.OnChangeStep(HP, HPmax);
             }
 
-            if (HP <= 0)
+            if (HP <= 0 && HP + delta_hp > 0)
             {
                 TriggerDeathEvent(attacker);
             }
@@ -852,7 +853,7 @@ public class CharacterStatus : DamageManager
             {
                 fText.Text = text;
             }
-            Destroy(fTextObj);
+            Destroy(fTextObj, 1.0f);
         }
     }
 
@@ -1035,9 +1036,7 @@ public class CharacterStatus : DamageManager
         }
         else
         {
-            // The current isBlocking is sent rather than true, so a networked call only blocks if
-            // isBlocking is already set.
-            GetComponent<NetworkView>().RPC("Blocking", RPCMode.All, isBlocking);
+            GetComponent<NetworkView>().RPC("Blocking", RPCMode.All, true);
         }
     }
 
