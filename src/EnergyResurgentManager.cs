@@ -33,8 +33,8 @@ public class EnergyResurgentManager : MonoBehaviour {
                 }
             }
             m_occupyLists.Add(vEr);
-            // Removing a point while it sits in the occupied list can keep the counts from
-            // matching, so the round may not reset.
+            // Remove drops a removed point from the occupied list too, so the counts still match
+            // at the end of a round.
             if (m_lists.Count == m_occupyLists.Count)
             {
                 m_occupyLists.Clear();
@@ -61,6 +61,11 @@ public class EnergyResurgentManager : MonoBehaviour {
         if(m_lists.Contains(_r))
         {
             m_lists.Remove(_r);
+        }
+        m_occupyLists.Remove(_r);
+        if(m_lists.Count == m_occupyLists.Count)
+        {
+            m_occupyLists.Clear();
         }
     }
 }

@@ -59,5 +59,10 @@ public class MonsterResurgentManager : MonoBehaviour
         {
             m_lists.Remove(_r);
         }
+        m_occupyLists.Remove(_r);
+        if (m_lists.Count == m_occupyLists.Count)
+        {
+            m_occupyLists.Clear();
+        }
     }
 }

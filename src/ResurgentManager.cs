@@ -50,5 +50,8 @@ public class ResurgentManager
     {
         if (m_lists.Contains(_r))
             m_lists.Remove(_r);
+        m_occupyLists.Remove(_r);
+        if (m_lists.Count == m_occupyLists.Count)
+            m_occupyLists.Clear();
     }
 }

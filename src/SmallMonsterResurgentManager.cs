@@ -36,7 +36,7 @@ public class SmallMonsterResurgentManager : MonoBehaviour {
 			
 			m_occupyLists.Add(_resurgent);
 			// Once every point has been used, the occupied set resets so selection starts a new
-			// round. A point removed mid-round can leave it stuck in the occupied list.
+			// round. Remove drops a removed point from the occupied set too.
 			if(m_lists.Count == m_occupyLists.Count)
 				m_occupyLists.Clear();
 			
@@ -56,5 +56,8 @@ public class SmallMonsterResurgentManager : MonoBehaviour {
 	{
 		if(m_lists.Contains(_r))
 			m_lists.Remove(_r);
+		m_occupyLists.Remove(_r);
+		if(m_lists.Count == m_occupyLists.Count)
+			m_occupyLists.Clear();
 	}
 }

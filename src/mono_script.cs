@@ -499,6 +499,11 @@ public class GoldResurgentManager : MonoBehaviour
         {
             m_lists.Remove(_r);
         }
+        m_occupyLists.Remove(_r);
+        if (m_lists.Count == m_occupyLists.Count)
+        {
+            m_occupyLists.Clear();
+        }
     }
     #endregion
 }

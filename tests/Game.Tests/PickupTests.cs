@@ -222,4 +222,20 @@ public class PickupTests
         Assert.False(drop.activeSelf);
         Assert.Equal(50 + drop.GetComponentInChildren<EnergyUpPickUp>(true).energyValue, p.characterStatus.HP);
     }
+
+    // The player's spawn took one of the respawn points; all but one are handed out when one of them is
+    // destroyed: the free one ends the round, and the rest come round by round.
+    [Fact]
+    public void ARespawnPointDestroyedMidRoundLeavesTheRoundsWhole()
+    {
+        Arena.Start(60);
+        int count = Object.FindObjectsOfType<Resurgent>().Length;
+        Resurgent gone = null;
+        for (int i = 0; i < count - 2; i++) gone = ResurgentManager.GetRandomResurgent();
+        Object.Destroy(gone.gameObject);
+        Engine.Run(1);
+        ResurgentManager.GetRandomResurgent();
+        var handed = Enumerable.Range(0, 4 * (count - 1)).Select(i => ResurgentManager.GetRandomResurgent()).ToList();
+        Assert.All(handed.Chunk(count - 1), round => Assert.Equal(count - 1, round.Distinct().Count()));
+    }
 }
