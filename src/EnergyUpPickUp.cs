@@ -120,7 +120,6 @@ public class EnergyUpPickUp : MonoBehaviour {
 					break;
 				default:
 					ci.characterSystem.characterStatus.Damage += energyValue;
-                    ci.characterSystem.characterStatus.Damage += energyValue;
 					break;
 				}
                 // The sound plays only when the picker has the same tag as the local player's
