@@ -5,8 +5,15 @@ public class EnergyUp_MP : MonoBehaviour {
 
     public string SpecialCharacter = "lieren";
     bool m_active = true;
+
+    void OnEnable()
+    {
+        m_active = true;
+    }
+
     /// <summary>
-    /// m_active stops repeat pickups after release back to the pool; it is never reset here.
+    /// m_active stops repeat pickups after release back to the pool; OnEnable sets it again when
+    /// the pool hands the pickup out anew.
     /// </summary>
     void Update()
     {

@@ -223,6 +223,25 @@ public class PickupTests
         Assert.Equal(50 + drop.GetComponentInChildren<EnergyUpPickUp>(true).energyValue, p.characterStatus.HP);
     }
 
+    // A centre potion that the pool hands out again after its pickup heals the player again.
+    [Fact]
+    public void APotionTakenFromThePoolAgainIsPickedUpAgain()
+    {
+        PlayerManager p = Arena.Start(60);
+        GameObject prefab = Object.FindObjectOfType<AutoEnergy>().mps[0];
+        GameObject first = null;
+        for (int i = 0; i < 2; i++)
+        {
+            p.characterStatus.HP = 50;
+            GameObject potion = ObjectPool.Instance.GetGameObject(prefab, p.transform.position, Quaternion.identity, false);
+            first ??= potion;
+            Engine.Run(3);
+            Assert.Same(first, potion);
+            Assert.False(potion.activeSelf);
+            Assert.Equal(p.characterStatus.HPmax, p.characterStatus.HP);
+        }
+    }
+
     // The player's spawn took one of the respawn points; all but one are handed out when one of them is
     // destroyed: the free one ends the round, and the rest come round by round.
     [Fact]
