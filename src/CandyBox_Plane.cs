@@ -113,5 +113,6 @@ public class CandyBox_Plane : MonoBehaviour
     {
         // Disabling returns to Readying, so the next enable starts outside the circle.
         curState = State.Readying;
+        anim_speed = 0;
     }
 }
