@@ -37,6 +37,8 @@ public class MineBullet : BulletBase
         vertSpeed = 0;
         delta = counter = 0;
         hSpeed = vSpeed = Vector3.zero;
+        isTrigger = false;
+        m_triggerTime = 0f;
 
 
         // 子弹间的随机浮动

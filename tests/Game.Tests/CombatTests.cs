@@ -170,4 +170,30 @@ public class CombatTests
         Assert.Equal(drops, Drops() > before);
         Assert.Equal(victim.EXPgive * victim.LEVEL, player.characterStatus.EXP);
     }
+    // A bot steps on the mine a little before its lifetime ends; the lifetime blast comes first.
+    // The next shot takes the same mine from the pool: it must lie its full lifetime again and show
+    // its marker before it goes off.
+    [Fact]
+    public void AMineTouchedJustBeforeItsLifetimeEndsComesBackFromThePoolUnarmed()
+    {
+        PlayerManager player = StartWith(2);
+        Input.SetButton("Fire1", true);
+        Engine.Run(12);
+        Input.SetButton("Fire1", false);
+        MineBullet mine = Object.FindObjectOfType<MineBullet>();
+        Engine.Run(220);
+        CharacterStatus bot = Spawn(typeof(AutoMP), player, 0);
+        bot.transform.position = mine.transform.position;
+        Engine.Run(40);
+        Assert.False(mine.gameObject.activeInHierarchy);
+        Object.Destroy(bot.gameObject);
+
+        Input.SetButton("Fire1", true);
+        Engine.Run(12);
+        Input.SetButton("Fire1", false);
+        Assert.Same(mine, Object.FindObjectOfType<MineBullet>());
+        Engine.Run(180);
+        Assert.True(mine.gameObject.activeInHierarchy);
+        Assert.NotNull(GameObject.Find("MineCircle(Clone)"));
+    }
 }
