@@ -143,6 +143,7 @@ public class MineBullet : BulletBase
         if (circle)
         {
             ObjectPool.Instance.ReleaseGameObject(circle,false);
+            circle = null;
         }
        shownCircle = false;
     }
