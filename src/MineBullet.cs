@@ -42,7 +42,7 @@ public class MineBullet : BulletBase
 
 
         // 子弹间的随机浮动
-        m_lastGravity = gravity + Random.Range(-1, 1);
+        m_lastGravity = gravity + Random.Range(-1f, 1f);
     }
 
     public override void InitData(WeaponLevelArgs levelArgs, GameObject owner, GameObject target = null,bool snycDir=true)
