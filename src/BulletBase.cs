@@ -24,6 +24,7 @@ public class BulletBase : MonoBehaviour
     /// </summary>
     protected virtual void OnEnable()
     {
+        LevelArgs = null;
         StartCoroutine(AutoReleaseObject());
     }
 
