@@ -24,9 +24,9 @@ public class WeaponDuckGun :ItemInventory
         if (MainUI.Instance && MainUI.Instance.playerManager && Owner.gameObject.GetInstanceID()
             == MainUI.Instance.playerManager.gameObject.GetInstanceID())
         {
-            // Fan step and half-width: 3 bullets over 30 degrees fire at -15, -5 and +5 of the
-            // yaw. An empty list divides by zero.
-            float angleInder = baseArgs.fireAreaAngle / baseArgs.bullets.Count;
+            // Fan step and half-width: 3 bullets over 30 degrees fire at -15, 0 and +15 of the
+            // yaw.
+            float angleInder = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.bullets.Count - 1);
             float addAngle = baseArgs.bullets.Count > 1 ? baseArgs.fireAreaAngle * 0.5f : 0f;
             for (int i = 0; i < baseArgs.bullets.Count; i++)
             {
@@ -41,7 +41,7 @@ public class WeaponDuckGun :ItemInventory
         }
         else
         {          
-            float angleInder = baseArgs.fireAreaAngle / baseArgs.enemyBullets.Count;
+            float angleInder = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.enemyBullets.Count - 1);
             float addAngle = baseArgs.enemyBullets.Count > 1 ? baseArgs.fireAreaAngle * 0.5f : 0f;
             for (int i = 0; i < baseArgs.enemyBullets.Count; i++)
             {
