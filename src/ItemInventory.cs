@@ -246,11 +246,11 @@ public class ItemInventory : MonoBehaviour
     {
         // With MaxScale 3.2, MinScale 1.2, damage range 0..100 and CurDamage 50, x = 2/100*50 +
         // 1.2 = 2.2.
-        float x = (MaxScale - MinScale) * 1 / (MaxDamage - MinDamage) * CurDamage + MinScale;
+        float x = (MaxScale - MinScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinScale;
         transform.localScale = new Vector3(x, x, x);
 
         //设置子弹发射粒子系统的大小
-        float x1 = (MaxSFXScale - MinSFXScale) * 1 / (MaxDamage - MinDamage) * CurDamage + MinSFXScale;
+        float x1 = (MaxSFXScale - MinSFXScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinSFXScale;
         if (sfx)
         {
             sfx.startSize = x1;
