@@ -24,12 +24,12 @@ public class PlaneMgr
             return null;
         }
         GameObject obj = ObjectPool.Instance.GetGameObject(prefab, Vector3.zero, new Quaternion());
-        // Every plane is turned to 120 degrees around Y, whatever the target's facing.
-        obj.transform.localRotation = Quaternion.Euler(0, 120, 0);
         if (obj == null)
         {
             return null;
         }
+        // Every plane is turned to 120 degrees around Y, whatever the target's facing.
+        obj.transform.localRotation = Quaternion.Euler(0, 120, 0);
 
         PlaneController controller = obj.GetComponent<PlaneController>();
         return controller.init(target);
