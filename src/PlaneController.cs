@@ -333,7 +333,8 @@ public class PlaneController : LitBehaviour
 
     public float GetTotalTime()
     {
-        // Assumes one candy per upload interval.
-        return this.uploadInterval * ci.Money;
+        // One upload of PerUploadCount candy per upload interval; nothing is left once the plane
+        // has returned.
+        return ci == null ? 0 : this.uploadInterval * Mathf.Ceil((float)ci.Money / PerUploadCount);
     }
 }
