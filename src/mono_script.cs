@@ -137,13 +137,13 @@ public class WeaponShotgun : ItemInventory
 		}
 
 		//1. 每颗子弹旋转后位置
-		float angAdd = fireAreaAngle / fireBulletNumber;
+		float angAdd = fireBulletNumber > 1 ? fireAreaAngle / (fireBulletNumber - 1) : 0f;
 		
 		// The loop also stops if Missle is unset, so no pellet is spawned without a prefab.
 		for (int i = 0; i < fireBulletNumber && Missle; i++)
 		{
 			Vector3 ownerRodAng = owner.transform.rotation.eulerAngles;
-			Quaternion rot = Quaternion.AngleAxis(angAdd * i + ownerRodAng.y, owner.transform.up);
+			Quaternion rot = Quaternion.AngleAxis(angAdd * (i - (fireBulletNumber - 1) * 0.5f) + ownerRodAng.y, owner.transform.up);
 
 			var obj = GameObject.Instantiate(Missle, bulletInitPos, rot);
 			// The bullet tag is built from the owning system's tag, for example "Player" becomes
