@@ -690,11 +690,11 @@ public class NavTestCtrl : MonoBehaviour {
             {
                 if (navRoadSignEff == null)
                 {
-                    navRoadSignEff = Instantiate(navRoadSign, pos, Quaternion.identity);
+                    navRoadSignEff = Instantiate(navRoadSign, dispPos, Quaternion.identity);
                 }
                 else
                 {
-                    navRoadSignEff.transform.position = pos;
+                    navRoadSignEff.transform.position = dispPos;
                 }
             }
             else if (navRoadSignEff != null)
