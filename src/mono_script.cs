@@ -745,7 +745,7 @@ public class NavTestCtrl : MonoBehaviour {
         }
 
         pos = WSPos;
-        return true;
+        return minDistance < float.MaxValue;
     }
 }
 
