@@ -918,6 +918,7 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
                     ChangeAllChildLayer( eff, LayerMask.NameToLayer("EFF"));
                 }
 				
+				eff.transform.parent = refTrans;
 				//override scale
 				if ((v.flag & EffDescItem.OverridePrpFlag.OVERRIDE_SCALE) != 0)
 				{
@@ -937,7 +938,6 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
 				}
 				
 				//default pos & rot
-				eff.transform.parent = refTrans;
 				eff.transform.localPosition = Vector3.zero;
 				eff.transform.localRotation = Quaternion.Euler(Vector3.zero);				
 				
