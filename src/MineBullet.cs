@@ -37,10 +37,12 @@ public class MineBullet : BulletBase
         vertSpeed = 0;
         delta = counter = 0;
         hSpeed = vSpeed = Vector3.zero;
+        isTrigger = false;
+        m_triggerTime = 0f;
 
 
         // 子弹间的随机浮动
-        m_lastGravity = gravity + Random.Range(-1, 1);
+        m_lastGravity = gravity + Random.Range(-1f, 1f);
     }
 
     public override void InitData(WeaponLevelArgs levelArgs, GameObject owner, GameObject target = null,bool snycDir=true)
@@ -141,6 +143,7 @@ public class MineBullet : BulletBase
         if (circle)
         {
             ObjectPool.Instance.ReleaseGameObject(circle,false);
+            circle = null;
         }
        shownCircle = false;
     }

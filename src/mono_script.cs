@@ -137,13 +137,13 @@ public class WeaponShotgun : ItemInventory
 		}
 
 		//1. 每颗子弹旋转后位置
-		float angAdd = fireAreaAngle / fireBulletNumber;
+		float angAdd = fireBulletNumber > 1 ? fireAreaAngle / (fireBulletNumber - 1) : 0f;
 		
 		// The loop also stops if Missle is unset, so no pellet is spawned without a prefab.
 		for (int i = 0; i < fireBulletNumber && Missle; i++)
 		{
 			Vector3 ownerRodAng = owner.transform.rotation.eulerAngles;
-			Quaternion rot = Quaternion.AngleAxis(angAdd * i + ownerRodAng.y, owner.transform.up);
+			Quaternion rot = Quaternion.AngleAxis(angAdd * (i - (fireBulletNumber - 1) * 0.5f) + ownerRodAng.y, owner.transform.up);
 
 			var obj = GameObject.Instantiate(Missle, bulletInitPos, rot);
 			// The bullet tag is built from the owning system's tag, for example "Player" becomes
@@ -695,11 +695,11 @@ public class NavTestCtrl : MonoBehaviour {
             {
                 if (navRoadSignEff == null)
                 {
-                    navRoadSignEff = Instantiate(navRoadSign, pos, Quaternion.identity);
+                    navRoadSignEff = Instantiate(navRoadSign, dispPos, Quaternion.identity);
                 }
                 else
                 {
-                    navRoadSignEff.transform.position = pos;
+                    navRoadSignEff.transform.position = dispPos;
                 }
             }
             else if (navRoadSignEff != null)
@@ -750,7 +750,7 @@ public class NavTestCtrl : MonoBehaviour {
         }
 
         pos = WSPos;
-        return true;
+        return minDistance < float.MaxValue;
     }
 }
 
@@ -923,6 +923,7 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
                     ChangeAllChildLayer( eff, LayerMask.NameToLayer("EFF"));
                 }
 				
+				eff.transform.parent = refTrans;
 				//override scale
 				if ((v.flag & EffDescItem.OverridePrpFlag.OVERRIDE_SCALE) != 0)
 				{
@@ -942,7 +943,6 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
 				}
 				
 				//default pos & rot
-				eff.transform.parent = refTrans;
 				eff.transform.localPosition = Vector3.zero;
 				eff.transform.localRotation = Quaternion.Euler(Vector3.zero);				
 				
