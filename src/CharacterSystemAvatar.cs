@@ -194,7 +194,7 @@ public class CharacterSystemAvatar : CharacterSystem
             activeAnimCtrl.onRemoveCharacter = this.OnRemoveCharacter;
             activeAnimCtrl.onHideBubbleSphere = this.OnHideBubbleSphere;
             activeAnimCtrl.onSkillApply = this.OnSkillApply;
-            activeAnimCtrl.onSkillEnd = this.OnAttackEnd;
+            activeAnimCtrl.onSkillEnd = this.OnSkillEnd;
         }
     }
 
@@ -269,7 +269,7 @@ public class CharacterSystemAvatar : CharacterSystem
     public void NotifySubAvatarAnimEnd()
     {
         var sbs = SingletonBehaviour<NewSkillManager>.GetInst().
-            GetSkillBaseByTag(GetInstanceID().ToString() + subAvatarNM + subAvatarInstanceId);
+            GetSkillBaseByTag(gameObject.GetInstanceID().ToString() + subAvatarNM + subAvatarInstanceId);
         foreach (var sb in sbs)
         {
             sb.OnTrigger(AnimStage.end);

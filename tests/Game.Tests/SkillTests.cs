@@ -43,6 +43,25 @@ public class SkillTests
         Assert.Equal("ji", nav.subAvatarNM);
     }
 
+    // MoFaDan cast in the normal form, as the Mage casts it: the "player" model's skill animation fires the
+    // bullet at its cast event, and at its end event the skill lets its aim point go while the bullet flies on.
+    [Fact]
+    public void TheNormalFormsSkillAnimationEndReachesTheSkill()
+    {
+        PlayerManager player = Arena.Start(30);
+        player.GetComponent<CharacterSkillManager>().skillId = NewSkillManager.GetInst().skillPrefabTemplate.FindIndex(s => s.name == "MoFaDan");
+        player.transform.position = new Vector3(-55, 3, -55);
+        player.transform.rotation = Quaternion.LookRotation(Vector3.left);
+        UIEventListener.Press(MainUI.Instance.m_skillButton.gameObject);
+        Engine.Run(35);
+        MoFaDan bullet = Object.FindObjectOfType<MoFaDan>();
+        Assert.NotNull(bullet);
+        Assert.NotNull(cacheSkill.targetPos);
+        Engine.Run(25);
+        Assert.True(bullet);
+        Assert.Null(cacheSkill.targetPos);
+    }
+
     [Fact]
     public void TheSafeAreaShieldsThePlayerWhileInsideAndNotAfterLeaving()
     {
