@@ -116,6 +116,12 @@ public class NewSkillSpeedPassive : NewSkillGeneral
     public override void CleanUpHook()
     {
         CleanBufs();
+        // The skill is gone, so the buffs that have not expired yet go with it.
+        foreach (var bufWithExpireTime in effExpreList)
+        {
+            Singleton<BuffMgr>.GetInst().DelBuff(bufWithExpireTime.bufVal.index, bufWithExpireTime.bufVal.tag);
+        }
+        effExpreList.Clear();
 
         CleanEff();
     }

@@ -62,6 +62,29 @@ public class SkillTests
         Assert.Null(cacheSkill.targetPos);
     }
 
+    // Nine quick candies speed the player up; changing form before the boost runs out ends the speed skill,
+    // and its buff goes with it.
+    [Fact]
+    public void ChangingFormEndsTheCandySpeedBoostWithItsSkill()
+    {
+        PlayerManager player = Arena.Start(60);
+        string tag = player.character.selfTag;
+        GameObject candy = player.GetComponent<CharacterDie>().candys[0];
+        for (int i = 0; i < 9; i++)
+        {
+            GameObject drop = NorriLia.ObjectPool.Instance.GetGameObject(candy, player.transform.position + Vector3.up * 2, Quaternion.identity, false);
+            Engine.Run(40);
+            player.transform.position = new Vector3(drop.transform.position.x, player.transform.position.y, drop.transform.position.z);
+            Engine.Run(3);
+        }
+        Assert.Equal(1.25f, player.character.speedMulFactor);
+        Tap(KeyCode.J, 5);
+        Assert.Empty(NewSkillManager.GetInst().GetSkillBaseByTag(tag).OfType<NewSkillSpeedPassive>());
+        var bucket = BuffMgr.GetInst().GetBuffBucket(tag + BuffTargetDesc.speedPassive) as BuffBucketFloat;
+        bool found = false;
+        Assert.Equal(0f, bucket == null ? 0f : bucket.GetValidVal(ref found, GetValEnum.Sum));
+    }
+
     [Fact]
     public void TheSafeAreaShieldsThePlayerWhileInsideAndNotAfterLeaving()
     {
