@@ -301,13 +301,13 @@ public class CharacterSystemAvatar : CharacterSystem
         {
             // With no known attack clip the controller is left as it was, though the attack layer
             // has already been reset.
-            int? idx = GetAttackAnimIdx(aaCtrl.animator.runtimeAnimatorController.animationClips);
+            int? idx = GetAttackAnimIdx(rac.animationClips);
             if (!idx.HasValue)
                 return;
-			String cmpClipName = aaCtrl.animator.runtimeAnimatorController.animationClips[idx.Value].name;
-            // The weapon's clip is always placed in the "atk_gun" slot of a fresh override, so the
-            // clip set by the previous weapon is dropped.
-            tempRAC["atk_gun"] = targetClip;
+			String cmpClipName = rac.animationClips[idx.Value].name;
+            // The weapon's clip is placed in the slot of the base controller's attack clip, in a
+            // fresh override, so the clip set by the previous weapon is dropped.
+            tempRAC[cmpClipName] = targetClip;
             aaCtrl.animator.runtimeAnimatorController = tempRAC;
         }
     }
