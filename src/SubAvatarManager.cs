@@ -228,8 +228,7 @@ public class SubAvatarManager : MonoBehaviour, AvatarSwapInf
 		
 		if(!String.IsNullOrEmpty(skillName2CastOnSwapIn) )
 		{
-		    // Uses csa, which is null unless the owner is a CharacterSystemAvatar.
-		    NewSkillBase nsb = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, csa.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
+		    NewSkillBase nsb = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, cs.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
 		}
 
 	}
