@@ -53,10 +53,11 @@ public class NewSkillAttackMulPassive : NewSkillGeneral
             }
             List<GameObject> refObj = paramAction[1] as List<GameObject>;
             // The buff is removed here, so it only exists between the count before the cycle and
-            // the cycle count itself.
+            // the cycle count itself; with triggerNum 1 the buff just registered above stays.
             if (attackNum % m_data.triggerNum == 0 && target != null)
             {
-                CleanUpBuf();
+                if (m_data.triggerNum > 1)
+                    CleanUpBuf();
                 TriggerEff(refObj);
             }
         }
