@@ -455,10 +455,10 @@ public abstract class AvatarAnimCtrl : MonoBehaviour {
 
     public void CompensateAnimPipeline()
     {
-        if (nPlayApply > nPlayEnd)
+        while (nPlayApply > nPlayEnd)
         {
-            // Each call raises nPlayEnd by one and closes one gap. For example, 3 applies and 1
-            // end become 3 and 2.
+            // Each pass raises nPlayEnd by one and closes one gap, until none is left. For example,
+            // 3 applies and 1 end become 3 and 3.
             OnAttackEnd();
         }
     }
