@@ -54,6 +54,8 @@ public class AvatarBuild : MonoBehaviour
 	
 	// 需要存活期判定用的技能
 	List<NewSkillBase> nsbList = new List<NewSkillBase>();
+	// 上一帧R是否按住
+	bool rKeyHeld = false;
 	
 	void Awake()
 	{
@@ -120,9 +122,9 @@ public class AvatarBuild : MonoBehaviour
             return;
         }
 		
-		// GetKey is true on every frame the key is held. Holding R therefore generates a new skill
-		// each frame.
-		if (Input.GetKey(KeyCode.R))
+		// GetKey is true on every frame the key is held, so R generates a skill only on the frame
+		// it goes down.
+		if (Input.GetKey(KeyCode.R) && !rKeyHeld)
 		{
 			NewSkillBase nsb = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill("JinZhongZhao", csa.gameObject.GetInstanceID(), csa.subAvatarNM, csa.subAvatarInstanceId, string.Empty, null, null, NewSkillTriggerType.Trigger, true);
 			
@@ -130,6 +132,7 @@ public class AvatarBuild : MonoBehaviour
             nsb.OnEvent(NewSkillBase.eventTp.OnMapTrigger, null);
 			nsbList.Add(nsb);
 		}
+		rKeyHeld = Input.GetKey(KeyCode.R);
 		
 		if (Input.GetKey(KeyCode.T))
 		{
