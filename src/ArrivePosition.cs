@@ -37,9 +37,7 @@ public class ArrivePosition : NewAIState {
     }
 	
 	if(tag == NewAIDesc.TAG_AI_TREE_PICK){
-      // transData is dereferenced without a null check here, so tree-pick states must always
-      // receive transfer data.
-      if(transData._dict.ContainsKey(NewAIDesc.TDC_CANDYBOX)){
+      if(transData != null && transData._dict.ContainsKey(NewAIDesc.TDC_CANDYBOX)){
         boxTree = (CandyBox)transData._dict[NewAIDesc.TDC_CANDYBOX];
       }
 	}

@@ -33,17 +33,18 @@ public class AttackEnemy : NewAIState {
     moveRange = aiBoard.moveRange;
     attackLasting = aiBoard.attackLasting;
     attackRange = aiBoard.attackRange;
-    // transData is used without a null check here, so this state must always be given transfer
-    // data.
-    transData.GC();
+    // transData may be null, as the test above allows.
+    if(transData != null){
+      transData.GC();
+    }
   }
 
   public override bool CanMaintainHook(){
-    if(this.gotTarget && this.target == null){
+    if(!this.gotTarget || this.target == null){
       return false;
     }
-    // These checks dereference target, so a state entered without a target fails here unless
-    // gotTarget caught it above.
+    // These checks dereference target, so a state entered without a target, or whose target is
+    // gone, ends above.
     if(target.GetComponent<AICharacterController>() != null && 
        target.GetComponent<AICharacterController>().AtSafeArea){
       return false;
