@@ -781,14 +781,19 @@ public class NewAIDesc
     }
 
     /// <summary>
-    /// Each condition gets a new TransitionInData that shares the caller's data dictionary. Every
-    /// failing context is handed back through GC before the next transition is tried.
+    /// Only the transitions configured from fromStateTag on etType are tried. Each condition gets a
+    /// new TransitionInData that shares the caller's data dictionary. Every failing context is
+    /// handed back through GC before the next transition is tried.
     /// </summary>
     public static NewAIState TryGetNextType(string tag, EventTriggerType etType, string fromStateTag, NewAIStateMachine sm, Dictionary<string, object> data)
     {
         for (int i = 0; i < tranditionDesc.Count; i++)
         {
             TransitionDesc d = tranditionDesc[i];
+            if (d.fromTag != fromStateTag || d.eventTrigger != etType)
+            {
+                continue;
+            }
 
             TransitionInData inData = new TransitionInData() { target = sm.gameObject };
 

@@ -44,7 +44,7 @@ public abstract class NewAIState
 	/// 该实例最近改变的总共时间,进过删除,推入,暂停,继续后这个变量会被改变
 	/// 用于表示该状态工作了多长时间了
 	/// </summary>
-	public float? runningTime;
+	public float? runningTime = 0f;
 	/// <summary>
 	/// 是否被暂停,当暂停的时候该实例的active属性为false
 	/// </summary>

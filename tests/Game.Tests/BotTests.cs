@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -92,6 +93,37 @@ public class BotTests
         var flee = (NewAIState)Field(sm.crtPipe, "globalState");
         Assert.Equal(NewAIDesc.TAG_SM_MOVE_FLEE, flee.tag);
         Assert.Contains(Object.FindObjectsOfType<FleePoint>(), p => p.Point == ((ArrivePosition)flee).pos);
+    }
+
+    // Each state the pipe puts on top comes by a transition that TransitionConfig lists from the state
+    // below or before it: the patrol into the attack, the attack into the break-away; a state with none
+    // listed hands back to the patrol. The patrol, paused under the attack, keeps the time it ran.
+    [Fact]
+    public void TheStateMachineBotTakesOnlyTheTransitionsConfiguredFromItsStateAndTimesItsPatrol()
+    {
+        PlayerManager player = Arena.Start(50 * 12);
+        var sm = Bot<NewAIStateMachine>();
+        player.transform.position = sm.transform.position + new Vector3(3, 0, 0);
+        var taken = new List<string>();
+        float? patrolRan = null;
+        NewAIState top = sm.crtPipe.crtState;
+        var stack = sm.crtPipe.mStack.ToList();
+        for (int i = 0; i < 50 * 20; i++)
+        {
+            Engine.Run(1);
+            Pipe pipe = sm.crtPipe;
+            if (top != null && pipe.crtState != null && !stack.Contains(pipe.crtState))
+            {
+                taken.Add(top.tag + " > " + pipe.crtState.tag);
+                if (pipe.crtState is AttackEnemy) patrolRan ??= pipe.mStack[0].runningTime;
+            }
+            top = pipe.crtState;
+            stack = pipe.mStack.ToList();
+        }
+        Assert.Contains("TAG_SM_MOVE_PATROL > TAG_SM_MOVE_ATTACK", taken);
+        Assert.Contains("TAG_SM_MOVE_ATTACK > TAG_SM_MOVE_MOVETO", taken);
+        Assert.All(taken, t => Assert.Contains(NewAIDesc.tranditionDesc, d => d.fromTag + " > " + d.toTag == t));
+        Assert.True(patrolRan > 0, "the paused patrol ran " + patrolRan);
     }
 
     [Fact]
