@@ -389,13 +389,12 @@ public class NewAIDesc
     }
 
     /// <summary>
-    /// Only the owner's own position is checked against the nav mesh; the pos argument is never
-    /// read.
+    /// Checks pos against the nav mesh through the owner's NavCtrl.
     /// </summary>
     static bool canArrive(GameObject target,Vector3 pos)
     {
         Vector3 tempVect = Vector3.zero;
-        Vector3 pos2 = target.transform.position;
+        Vector3 pos2 = pos;
 
         bool fAtReach = target.GetComponent<NavCtrl>().GetPosInNav(pos2, out tempVect);
         return fAtReach;
