@@ -50,9 +50,9 @@ public class ArrivePosition : NewAIState {
       this.pos = new Vector3(1.33f, 0.0399f, -0.81f);
       return;
     }
-    // Random.Range with ints excludes the upper bound, so the last flee point is never chosen;
-    // with one point the index is always 0.
-    int index = Random.Range(0, lsPoints.Count - 1);
+    // Random.Range with ints excludes the upper bound, so any flee point can be chosen; with one
+    // point the index is always 0.
+    int index = Random.Range(0, lsPoints.Count);
     FleePoint pt = lsPoints[index];
     this.pos = pt.Point;
   }

@@ -436,10 +436,9 @@ public class NewAIDesc
             });
             int teleMax = Mathf.Min(9, lWp.Count);
             // Random.Range with int arguments excludes the upper bound, so the index falls in [0,
-            // teleMax - 2]: with 9 or more flee points only the 8 nearest can be picked, and with
-            // 5 points it is 0..3. If lWp holds exactly one point, Range(0, 0) returns 0; if it is
-            // empty, the index lookup throws.
-            int rPointNumber = UnityEngine.Random.Range(0, teleMax - 1);
+            // teleMax - 1]: with 9 or more flee points any of the 9 nearest can be picked, and with
+            // 5 points it is 0..4. If lWp is empty, the index lookup throws.
+            int rPointNumber = UnityEngine.Random.Range(0, teleMax);
             outTargetV = lWp[rPointNumber].Point;
             bb.forceMoveTo = false;
 
