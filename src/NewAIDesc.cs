@@ -401,8 +401,8 @@ public class NewAIDesc
     }
 
     /// <summary>
-    /// Fires only once the attack budget is used up. It then resets attackNumber and picks a random
-    /// point among the nearest flee points to break away to.
+    /// Fires only once the attack budget is used up. It then picks a random point among the nearest
+    /// flee points and, when that point can be reached, resets attackNumber to break away to it.
     /// </summary>
     public static TransitionOutContext IntoMoveToCheck(TransitionInData inData)
     {
@@ -440,11 +440,14 @@ public class NewAIDesc
             // 5 points it is 0..4. If lWp is empty, the index lookup throws.
             int rPointNumber = UnityEngine.Random.Range(0, teleMax);
             outTargetV = lWp[rPointNumber].Point;
-            bb.forceMoveTo = false;
+            if (canArrive(inData.target, outTargetV))
+            {
+                bb.forceMoveTo = false;
 
-            bb.attackNumber = 0;
+                bb.attackNumber = 0;
 
-            bb.moveEndTime = UnityEngine.Random.Range(1.5f,2.5f) + Time.realtimeSinceStartup;
+                bb.moveEndTime = UnityEngine.Random.Range(1.5f,2.5f) + Time.realtimeSinceStartup;
+            }
         }
 
         TransitionOutContext outContext = RecycleObj<TransitionOutContext>.New();
