@@ -157,9 +157,10 @@ public class Pipe {
 			if (notForcePlayers.Count < 1) {
 				return;
 			}
-			for (int i = 0; i < bb.forceMoveNumber - alreadyExistsForceNumber; ++i) {
+			for (int i = 0; i < bb.forceMoveNumber - alreadyExistsForceNumber && notForcePlayers.Count > 0; ++i) {
 				int rand = UnityEngine.Random.Range (0, notForcePlayers.Count);
 				notForcePlayers[rand].forceMoveTo = true;
+				notForcePlayers.RemoveAt (rand);
 			}
 		}else{
 			// Clears only this character's flag. Others clear theirs on their own checks.
