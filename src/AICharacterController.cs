@@ -149,9 +149,8 @@ public class AICharacterController : MonoBehaviour
                 character.characterStatus.StatusPoint -= 1;
             }
 
-            // This is the distance to last frame's PositionTarget, measured before it is moved
-            // onto ObjectTarget below.
-            float distance = Vector3.Distance(PositionTarget, gameObject.transform.position);
+            // The distance to ObjectTarget while one is held, else to last frame's PositionTarget.
+            float distance = Vector3.Distance(ObjectTarget != null ? ObjectTarget.transform.position : PositionTarget, gameObject.transform.position);
 
 
 

@@ -64,9 +64,8 @@ public class AINavAgentCharacterController : MonoBehaviour
             // until the first Update.
             DistanceAttack = character.characterStatus.PrimaryWeaponDistance;
 
-            // This is the distance to last frame's PositionTarget, measured before it follows
-            // ObjectTarget.
-            float distance = Vector3.Distance(PositionTarget, gameObject.transform.position);
+            // The distance to ObjectTarget while one is held, else to last frame's PositionTarget.
+            float distance = Vector3.Distance(ObjectTarget != null ? ObjectTarget.transform.position : PositionTarget, gameObject.transform.position);
 
             Quaternion q = Quaternion.LookRotation(PositionTarget - transform.position);
             q.x = 0;
