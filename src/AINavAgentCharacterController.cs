@@ -70,7 +70,7 @@ public class AINavAgentCharacterController : MonoBehaviour
             Quaternion q = Quaternion.LookRotation(PositionTarget - transform.position);
             q.x = 0;
             q.z = 0;
-            float lerp = TurnSpeed * Time.time;
+            float lerp = TurnSpeed * Time.deltaTime;
             transform.rotation = Quaternion.Lerp(transform.rotation, q, lerp);
 
 
