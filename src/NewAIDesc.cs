@@ -389,21 +389,20 @@ public class NewAIDesc
     }
 
     /// <summary>
-    /// Only the owner's own position is checked against the nav mesh; the pos argument is never
-    /// read.
+    /// Checks pos against the nav mesh through the owner's NavCtrl.
     /// </summary>
     static bool canArrive(GameObject target,Vector3 pos)
     {
         Vector3 tempVect = Vector3.zero;
-        Vector3 pos2 = target.transform.position;
+        Vector3 pos2 = pos;
 
         bool fAtReach = target.GetComponent<NavCtrl>().GetPosInNav(pos2, out tempVect);
         return fAtReach;
     }
 
     /// <summary>
-    /// Fires only once the attack budget is used up. It then resets attackNumber and picks a random
-    /// point among the nearest flee points to break away to.
+    /// Fires only once the attack budget is used up. It then picks a random point among the nearest
+    /// flee points and, when that point can be reached, resets attackNumber to break away to it.
     /// </summary>
     public static TransitionOutContext IntoMoveToCheck(TransitionInData inData)
     {
@@ -437,16 +436,18 @@ public class NewAIDesc
             });
             int teleMax = Mathf.Min(9, lWp.Count);
             // Random.Range with int arguments excludes the upper bound, so the index falls in [0,
-            // teleMax - 2]: with 9 or more flee points only the 8 nearest can be picked, and with
-            // 5 points it is 0..3. If lWp holds exactly one point, Range(0, 0) returns 0; if it is
-            // empty, the index lookup throws.
-            int rPointNumber = UnityEngine.Random.Range(0, teleMax - 1);
+            // teleMax - 1]: with 9 or more flee points any of the 9 nearest can be picked, and with
+            // 5 points it is 0..4. If lWp is empty, the index lookup throws.
+            int rPointNumber = UnityEngine.Random.Range(0, teleMax);
             outTargetV = lWp[rPointNumber].Point;
-            bb.forceMoveTo = false;
+            if (canArrive(inData.target, outTargetV))
+            {
+                bb.forceMoveTo = false;
 
-            bb.attackNumber = 0;
+                bb.attackNumber = 0;
 
-            bb.moveEndTime = UnityEngine.Random.Range(1.5f,2.5f) + Time.realtimeSinceStartup;
+                bb.moveEndTime = UnityEngine.Random.Range(1.5f,2.5f) + Time.realtimeSinceStartup;
+            }
         }
 
         TransitionOutContext outContext = RecycleObj<TransitionOutContext>.New();
@@ -781,14 +782,19 @@ public class NewAIDesc
     }
 
     /// <summary>
-    /// Each condition gets a new TransitionInData that shares the caller's data dictionary. Every
-    /// failing context is handed back through GC before the next transition is tried.
+    /// Only the transitions configured from fromStateTag on etType are tried. Each condition gets a
+    /// new TransitionInData that shares the caller's data dictionary. Every failing context is
+    /// handed back through GC before the next transition is tried.
     /// </summary>
     public static NewAIState TryGetNextType(string tag, EventTriggerType etType, string fromStateTag, NewAIStateMachine sm, Dictionary<string, object> data)
     {
         for (int i = 0; i < tranditionDesc.Count; i++)
         {
             TransitionDesc d = tranditionDesc[i];
+            if (d.fromTag != fromStateTag || d.eventTrigger != etType)
+            {
+                continue;
+            }
 
             TransitionInData inData = new TransitionInData() { target = sm.gameObject };
 
