@@ -51,7 +51,8 @@ public class RankCtrl : MonoBehaviour
             {
                 Transform rank10 = transform.Find("Rank10");
                 rank10.gameObject.SetActive(true);
-                SetRankInfo(rank10, player);
+                if (player != null)
+                    SetRankInfo(rank10, player);
                 return;
             }
             // When expanded and the local player ranks tenth or lower, they take the tenth row in

@@ -41,6 +41,16 @@ public class HudTests
         Assert.Equal(CharacterArray.GetPrefixRankCast(1)[0].m_name, L(MainUI.Instance.m_rank.transform, "Rank1/PlayerLabel").text);
     }
 
+    [Fact]
+    public void TheRankingCollapsedAtTheStartWaitsForThePlayersRow()
+    {
+        Arena.Start(0);
+        UIEventListener.Press(GameObject.Find("btn_change"));   // before the player's first frame
+        string log = Arena.Logged(() => Engine.Run(30));
+        Assert.DoesNotContain("RankCtrl", log);
+        Assert.Equal("Player", L(MainUI.Instance.m_rank.transform, "Rank10/PlayerLabel").text);
+    }
+
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
     static TimeCountdown ShortMatch(int seconds)
     {
