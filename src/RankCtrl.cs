@@ -129,7 +129,7 @@ public class RankCtrl : MonoBehaviour
         l_name.text = rankInfo.m_name;
         CharacterStatus cs = rankInfo.target.GetComponent<CharacterStatus>();
         l_lv.text = string.Format("Lv.{0}", cs.LEVEL);
-        l_score.text = PlaneMgr.Inst.GetAllCandy(rankInfo.m_name).ToString();
+        l_score.text = rankInfo.Score.ToString();
         // 排名大于第四的显示具体名次
         if (rankInfo.rank >= 4)
         {
