@@ -197,7 +197,7 @@ public class CharacterHUD : LitBehaviour {
             if(!m_hudObj.activeInHierarchy) {
                 m_hudObj.SetActive(true);
             }
-            m_fury.gameObject.SetActive(system.activeSubAvatar || system.bEnergyUpStatus);
+            m_fury.gameObject.SetActive(system != null && (system.activeSubAvatar || system.bEnergyUpStatus));
 
             //locate characterHud
             Vector3 pos = new Vector3(transform.position.x, (transform.position.y + 1f) + (0.2f),transform.position.z);
@@ -258,7 +258,7 @@ public class CharacterHUD : LitBehaviour {
                 if(character.fatSwitch.isFatting) {
                     ShowLock(false);
                 }
-                if(system.IsDead) {
+                if(system != null && system.IsDead) {
                     ShowLock(false);
                 }
                 if(player.gameObject == gameObject) {

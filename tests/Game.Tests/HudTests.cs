@@ -51,6 +51,18 @@ public class HudTests
         Assert.Equal("Player", L(MainUI.Instance.m_rank.transform, "Rank10/PlayerLabel").text);
     }
 
+    [Fact]
+    public void TheOverheadHudFollowsACharacterWithoutACharacterSystem()
+    {
+        PlayerManager player = Arena.Start(60);
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);   // a bot as AutoMP brings one in
+        bot.transform.position = player.transform.position + new Vector3(5, 0, 0);
+        Object.DestroyImmediate(bot.GetComponent<CharacterSystem>());   // before the HUD's Start looks it up
+        string log = Arena.Logged(() => Engine.Run(5));
+        Assert.DoesNotContain("CharacterHUD", log);
+        Assert.Equal(bot.transform.position + new Vector3(0, 1.2f, 0), bot.transform.Find("CharacterHUD(Clone)").position);
+    }
+
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
     static TimeCountdown ShortMatch(int seconds)
     {
