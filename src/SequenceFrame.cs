@@ -35,10 +35,10 @@ public class SequenceFrame : MonoBehaviour
     //每帧处理  
     void Update()
     {
-        // Each Update either adds one tick to the timer or advances exactly one sprite, never more
-        // than one frame per call.
-        if (Time.deltaTime > m_AllTime)
-            m_AllTime += m_TickTime;
+        // Each Update adds its time to the timer and, once a whole tick has gathered, advances
+        // exactly one sprite, never more than one per call.
+        if (m_AllTime < m_TickTime)
+            m_AllTime += Time.deltaTime;
         else
         {
             //切换下一个  
@@ -48,7 +48,7 @@ public class SequenceFrame : MonoBehaviour
                 SpritePos = 0;
             mSpriteScript.spriteName = mStrSpriteName[SpritePos];
             //计算剩余的时间  
-            m_AllTime -= Time.deltaTime;
+            m_AllTime += Time.deltaTime - m_TickTime;
         }
     }
 }

@@ -258,6 +258,20 @@ public class HudTests
     }
 
     [Fact]
+    public void TheFlipBookTurnsOncePerTick()
+    {
+        Arena.Start(5);
+        UISprite book = GameObject.Find("FlipBook").GetComponent<UISprite>();
+        int turns = 0; string shown = book.spriteName;
+        for (int i = 0; i < 100; i++)   // two seconds
+        {
+            Engine.Run(1);
+            if (book.spriteName != shown) { turns++; shown = book.spriteName; }
+        }
+        Assert.Equal(2f / book.GetComponent<SequenceFrame>().m_TickTime, turns, 1);
+    }
+
+    [Fact]
     public void TheSceneDestroyersRemoveTheirObjects()
     {
         Arena.Start(5);
