@@ -14,7 +14,7 @@ public static class UIUitls
         {
             tweenA.enabled = false;
             // The old tween is removed so Begin sets up a fresh one.
-            GameObject.Destroy(tweenA);
+            GameObject.DestroyImmediate(tweenA);
         }
 
         // true fades to fully opaque, false to fully transparent.

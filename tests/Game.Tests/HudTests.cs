@@ -63,6 +63,32 @@ public class HudTests
         Assert.Equal(bot.transform.position + new Vector3(0, 1.2f, 0), bot.transform.Find("CharacterHUD(Clone)").position);
     }
 
+    // A bot's plane goes back to the pool when the bot dies; called by the player, it fades its ring in again.
+    [Fact]
+    public void APooledPlanesRingFadesInAgainForItsNextCaller()
+    {
+        PlayerManager player = Arena.Start(100);
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);   // a bot as AutoMP brings one in
+        bot.transform.position = new Vector3(45, 3, 20);
+        GoldMp[] coins = Object.FindObjectOfType<GoldCreator>().GetComponentsInChildren<GoldMp>();
+        foreach (GoldMp c in coins) c.transform.position = bot.transform.position;
+        Engine.Run(300);
+        PlaneController plane = Object.FindObjectsOfType<PlaneController>().Single(p => p.target == bot);
+        GameObject ring = plane.transform.Find("CandyBox").gameObject;
+        Assert.True(ring.activeSelf);
+        bot.GetComponent<CharacterStatus>().Dead();
+        Engine.Run(450);   // the plane is pooled and the coins are back
+        Assert.False(plane.gameObject.activeSelf);
+        foreach (GoldMp c in coins) c.transform.position = player.transform.position;
+        Engine.Run(150);
+        UIEventListener.Press(GameObject.Find("btn_callPlane"));
+        Engine.Run(61);   // the ring shows at 60% of the flight
+        Assert.Same(player.gameObject, plane.target);
+        Assert.True(ring.activeSelf);
+        TweenAlpha fade = ring.GetComponent<TweenAlpha>();
+        Assert.True(fade != null && fade.enabled);   // the fade in is playing
+    }
+
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
     static TimeCountdown ShortMatch(int seconds)
     {
