@@ -92,7 +92,7 @@ public class CharacterCast : MonoBehaviour, IComparable
             // Higher counts sort first.
             if (m_killCount < temp.m_killCount)
                 result = 1;
-            else if (m_killCount >= temp.m_killCount)
+            else if (m_killCount > temp.m_killCount)
                 result = -1;
         }
         catch (Exception ex)

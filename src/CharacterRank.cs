@@ -33,7 +33,7 @@ public class CharacterRank : IComparable
             CharacterRank temp = ((CharacterRank)obj);
             if (m_killCount < temp.m_killCount)
                 result = 1;
-            else if (m_killCount >= temp.m_killCount)
+            else if (m_killCount > temp.m_killCount)
                 result = -1;
         }
         catch (Exception ex)

@@ -28,6 +28,20 @@ public class HudTests
     }
 
     [Fact]
+    public void TheCastsAndRanksCompareEqualCandyCountsAsEqual()
+    {
+        Arena.Start(300);   // the bots are in, most with no candy yet
+        CharacterCast[] casts = CharacterArray.GetAll().Where(c => c.m_killCount == 0).ToArray();
+        CharacterRank[] ranks = CharacterArray.GetPrefixRankCast(10).Where(r => r.m_killCount == 0).ToArray();
+        Assert.True(casts.Length > 1 && ranks.Length > 1);
+        Assert.Equal(0, casts[0].CompareTo(casts[1]));
+        Assert.Equal(0, casts[1].CompareTo(casts[0]));
+        Assert.Equal(0, casts[0].CompareTo(casts[0]));
+        Assert.Equal(0, ranks[0].CompareTo(ranks[1]));
+        Assert.Equal(0, ranks[1].CompareTo(ranks[0]));
+    }
+
+    [Fact]
     public void TheRankingGoesOnWhileThePlayerIsDead()
     {
         PlayerManager player = Arena.Start(60);
