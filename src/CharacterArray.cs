@@ -48,7 +48,7 @@ public class CharacterArray : MonoBehaviour
             // when count is zero or less.
             if(c<count)
             {
-                if (!m_lists[i].gameObject.CompareTag("Monster"))
+                if (m_lists[i] != null && !m_lists[i].gameObject.CompareTag("Monster"))
                 {
                     lists.Add(m_lists[i]);
                     c++;
@@ -512,7 +512,7 @@ public class CharacterArray : MonoBehaviour
         for (int i = 0; i < m_lists.Count; ++i)
         {
             CharacterCast _cast = m_lists[i];
-            if(_cast.IsAI)
+            if(_cast != null && _cast.IsAI)
             {
                 continue;
             }
