@@ -404,7 +404,7 @@ public class CharacterArray : MonoBehaviour
                 // half-width of the cone, so 45 covers 90 degrees in total.
                 Vector3 tempFoward = _player.transform.rotation * Vector3.forward;
                 Vector3 tempPos = _cast.gameObject.transform.position - _player.transform.position;
-                float angle = Mathf.Acos(Vector3.Dot(tempFoward.normalized, tempPos.normalized)) * Mathf.Rad2Deg;
+                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(tempFoward.normalized, tempPos.normalized), -1f, 1f)) * Mathf.Rad2Deg;
                 if (angle <= _angle)
                 {
                     list.Add(_cast);
