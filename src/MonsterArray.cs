@@ -62,7 +62,7 @@ public class MonsterArray : MonoBehaviour
                 Vector3 vto = m_item.gameObject.transform.position - _player.transform.position;
                 // Dot of unit vectors clamped by Acos gives 0 to 180 degrees, so _angle is a
                 // half-angle from facing, e.g. 45 means a 90 degree cone.
-                float angle = Mathf.Acos(Vector3.Dot(targetdir.normalized, vto.normalized)) * Mathf.Rad2Deg;
+                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(targetdir.normalized, vto.normalized), -1f, 1f)) * Mathf.Rad2Deg;
                 if (angle <= _angle)
                 {
                     lst.Add(m_item);
