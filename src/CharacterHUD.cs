@@ -307,7 +307,7 @@ public class CharacterHUD : LitBehaviour {
             candy_amount.text = curCandyCount.ToString();
             TrrigerCandyAnim();
 
-            if(tmpCandyCount < candyAmount.Money) {
+            if(lastCandyCount < candyAmount.Money) {
                 tmpCandyCount = candyAmount.Money;
                  TrrigerBackpack();
             } else {
