@@ -15,9 +15,8 @@ public class BtnFlashSkill : MonoBehaviour {
 	{		
 		if (lastClickTime+interval < Time.time)
 		{
-			// The next click is accepted only after 2*interval from now, because interval is added
-			// both here and in the check above.
-			lastClickTime = Time.time + interval;
+			// The next click is accepted only after interval from now.
+			lastClickTime = Time.time;
 			ExceteFlash();
 		}
 	}
