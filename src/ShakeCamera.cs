@@ -28,7 +28,8 @@ public class ShakeCamera : MonoBehaviour
         if (Duration < 0)
         {
             // Destroy takes effect at the end of the frame, so the write below still runs once
-            // more.
+            // more, with no time left, and clears the offset.
+            Duration = 0;
             Destroy(this);
         }
 
