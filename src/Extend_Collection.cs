@@ -19,7 +19,7 @@ public static class Extend_Collection
         int len = list.Count;
         for (int i = 0; i < len; ++i)
         {
-            int target = Random.Range(0, len);
+            int target = Random.Range(i, len);
             swap<T>(list, i, target);
         }
     }
