@@ -48,7 +48,7 @@ public class CharacterArray : MonoBehaviour
             // when count is zero or less.
             if(c<count)
             {
-                if (!m_lists[i].gameObject.CompareTag("Monster"))
+                if (m_lists[i] != null && !m_lists[i].gameObject.CompareTag("Monster"))
                 {
                     lists.Add(m_lists[i]);
                     c++;
@@ -404,7 +404,7 @@ public class CharacterArray : MonoBehaviour
                 // half-width of the cone, so 45 covers 90 degrees in total.
                 Vector3 tempFoward = _player.transform.rotation * Vector3.forward;
                 Vector3 tempPos = _cast.gameObject.transform.position - _player.transform.position;
-                float angle = Mathf.Acos(Vector3.Dot(tempFoward.normalized, tempPos.normalized)) * Mathf.Rad2Deg;
+                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(tempFoward.normalized, tempPos.normalized), -1f, 1f)) * Mathf.Rad2Deg;
                 if (angle <= _angle)
                 {
                     list.Add(_cast);
@@ -512,7 +512,7 @@ public class CharacterArray : MonoBehaviour
         for (int i = 0; i < m_lists.Count; ++i)
         {
             CharacterCast _cast = m_lists[i];
-            if(_cast.IsAI)
+            if(_cast != null && _cast.IsAI)
             {
                 continue;
             }

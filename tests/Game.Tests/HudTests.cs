@@ -28,6 +28,20 @@ public class HudTests
     }
 
     [Fact]
+    public void TheCastsAndRanksCompareEqualCandyCountsAsEqual()
+    {
+        Arena.Start(300);   // the bots are in, most with no candy yet
+        CharacterCast[] casts = CharacterArray.GetAll().Where(c => c.m_killCount == 0).ToArray();
+        CharacterRank[] ranks = CharacterArray.GetPrefixRankCast(10).Where(r => r.m_killCount == 0).ToArray();
+        Assert.True(casts.Length > 1 && ranks.Length > 1);
+        Assert.Equal(0, casts[0].CompareTo(casts[1]));
+        Assert.Equal(0, casts[1].CompareTo(casts[0]));
+        Assert.Equal(0, casts[0].CompareTo(casts[0]));
+        Assert.Equal(0, ranks[0].CompareTo(ranks[1]));
+        Assert.Equal(0, ranks[1].CompareTo(ranks[0]));
+    }
+
+    [Fact]
     public void TheRankingGoesOnWhileThePlayerIsDead()
     {
         PlayerManager player = Arena.Start(60);
@@ -39,6 +53,54 @@ public class HudTests
         Assert.False(player);
         Assert.DoesNotContain("RankCtrl", log);
         Assert.Equal(CharacterArray.GetPrefixRankCast(1)[0].m_name, L(MainUI.Instance.m_rank.transform, "Rank1/PlayerLabel").text);
+    }
+
+    [Fact]
+    public void TheRankingCollapsedAtTheStartWaitsForThePlayersRow()
+    {
+        Arena.Start(0);
+        UIEventListener.Press(GameObject.Find("btn_change"));   // before the player's first frame
+        string log = Arena.Logged(() => Engine.Run(30));
+        Assert.DoesNotContain("RankCtrl", log);
+        Assert.Equal("Player", L(MainUI.Instance.m_rank.transform, "Rank10/PlayerLabel").text);
+    }
+
+    [Fact]
+    public void TheOverheadHudFollowsACharacterWithoutACharacterSystem()
+    {
+        PlayerManager player = Arena.Start(60);
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);   // a bot as AutoMP brings one in
+        bot.transform.position = player.transform.position + new Vector3(5, 0, 0);
+        Object.DestroyImmediate(bot.GetComponent<CharacterSystem>());   // before the HUD's Start looks it up
+        string log = Arena.Logged(() => Engine.Run(5));
+        Assert.DoesNotContain("CharacterHUD", log);
+        Assert.Equal(bot.transform.position + new Vector3(0, 1.2f, 0), bot.transform.Find("CharacterHUD(Clone)").position);
+    }
+
+    // A bot's plane goes back to the pool when the bot dies; called by the player, it fades its ring in again.
+    [Fact]
+    public void APooledPlanesRingFadesInAgainForItsNextCaller()
+    {
+        PlayerManager player = Arena.Start(100);
+        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);   // a bot as AutoMP brings one in
+        bot.transform.position = new Vector3(45, 3, 20);
+        GoldMp[] coins = Object.FindObjectOfType<GoldCreator>().GetComponentsInChildren<GoldMp>();
+        foreach (GoldMp c in coins) c.transform.position = bot.transform.position;
+        Engine.Run(300);
+        PlaneController plane = Object.FindObjectsOfType<PlaneController>().Single(p => p.target == bot);
+        GameObject ring = plane.transform.Find("CandyBox").gameObject;
+        Assert.True(ring.activeSelf);
+        bot.GetComponent<CharacterStatus>().Dead();
+        Engine.Run(450);   // the plane is pooled and the coins are back
+        Assert.False(plane.gameObject.activeSelf);
+        foreach (GoldMp c in coins) c.transform.position = player.transform.position;
+        Engine.Run(150);
+        UIEventListener.Press(GameObject.Find("btn_callPlane"));
+        Engine.Run(61);   // the ring shows at 60% of the flight
+        Assert.Same(player.gameObject, plane.target);
+        Assert.True(ring.activeSelf);
+        TweenAlpha fade = ring.GetComponent<TweenAlpha>();
+        Assert.True(fade != null && fade.enabled);   // the fade in is playing
     }
 
     // The match's end, as a short match (its inspector's m_maxTime) reaches it.
@@ -233,6 +295,20 @@ public class HudTests
         Assert.Equal(3000, GameObject.Find("Water").GetComponent<Renderer>().sharedMaterial.renderQueue);
         Rect view = GameObject.Find("ViewportCamera").GetComponent<Camera>().rect;
         Assert.True(view.width > 0 && view.height > 0 && view.width < 1);
+    }
+
+    [Fact]
+    public void TheFlipBookTurnsOncePerTick()
+    {
+        Arena.Start(5);
+        UISprite book = GameObject.Find("FlipBook").GetComponent<UISprite>();
+        int turns = 0; string shown = book.spriteName;
+        for (int i = 0; i < 100; i++)   // two seconds
+        {
+            Engine.Run(1);
+            if (book.spriteName != shown) { turns++; shown = book.spriteName; }
+        }
+        Assert.Equal(2f / book.GetComponent<SequenceFrame>().m_TickTime, turns, 1);
     }
 
     [Fact]
