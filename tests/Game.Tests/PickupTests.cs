@@ -12,7 +12,7 @@ public class PickupTests
     }
 
     // Drops a pickup over the player, lets it land, and steps the player onto it.
-    static GameObject Take(GameObject prefab, PlayerManager p, int frames = 3)
+    internal static GameObject Take(GameObject prefab, PlayerManager p, int frames = 3)
     {
         var drop = Drop(prefab, p);
         Engine.Run(40);

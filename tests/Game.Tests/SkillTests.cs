@@ -70,13 +70,7 @@ public class SkillTests
         PlayerManager player = Arena.Start(60);
         string tag = player.character.selfTag;
         GameObject candy = player.GetComponent<CharacterDie>().candys[0];
-        for (int i = 0; i < 9; i++)
-        {
-            GameObject drop = NorriLia.ObjectPool.Instance.GetGameObject(candy, player.transform.position + Vector3.up * 2, Quaternion.identity, false);
-            Engine.Run(40);
-            player.transform.position = new Vector3(drop.transform.position.x, player.transform.position.y, drop.transform.position.z);
-            Engine.Run(3);
-        }
+        for (int i = 0; i < 9; i++) PickupTests.Take(candy, player);
         Assert.Equal(1.25f, player.character.speedMulFactor);
         Tap(KeyCode.J, 5);
         Assert.Empty(NewSkillManager.GetInst().GetSkillBaseByTag(tag).OfType<NewSkillSpeedPassive>());
