@@ -21,7 +21,7 @@ public class AICreator : MonoBehaviour
         if (m_passTime < RespawnTime)
             return;
         m_passTime = 0;
-        GameObject go = (GameObject)Instantiate(Prefab, transform.position, transform.rotation);
+        GameObject go = Instantiate(Prefab, transform.position, transform.rotation);
         go.GetComponent<CharacterStatus>().Name = AIName;
         go.GetComponent<CharacterCast>().BindCreator(this, AIName);
         m_exist = true;

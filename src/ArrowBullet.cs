@@ -51,7 +51,7 @@ public class ArrowBullet : MonoBehaviour {
 
         if (explosive)
         {
-            GameObject explode = Instantiate(explosive, transform.position, transform.rotation) as GameObject;
+            GameObject explode = Instantiate(explosive, transform.position, transform.rotation);
 
              //2秒后自动销毁
             Destroy(explode, 2);

@@ -50,7 +50,7 @@ public class AutoEnergy : MonoBehaviour
                 {
                     m_passTime = 0;
 
-                    GameObject gg = GameObject.Instantiate(mps[Index]) as GameObject;
+                    GameObject gg = GameObject.Instantiate(mps[Index]);
                     gg.transform.position = EnergyResurgentManager.GetRandomResurgent();
                     m_Energy++;
                     Index++;

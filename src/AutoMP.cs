@@ -47,7 +47,7 @@ public class AutoMP : MonoBehaviour
                     m_levelIncrease = 2;                    
                 }
                 
-                GameObject gg = GameObject.Instantiate(mps[iRandom]) as GameObject;
+                GameObject gg = GameObject.Instantiate(mps[iRandom]);
                 
 
                 gg.transform.position = ResurgentManager.GetRandomResurgent().m_position;

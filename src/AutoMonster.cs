@@ -49,7 +49,7 @@ public class AutoMonster : MonoBehaviour
                 {
                     m_passTime = 0;
                     int iRandom = Random.Range(0, mps.Count);
-                    GameObject gg = GameObject.Instantiate(mps[iRandom]) as GameObject;
+                    GameObject gg = GameObject.Instantiate(mps[iRandom]);
                     gg.transform.position = MonsterResurgentManager.GetRandomResurgent();
                 }
             }
