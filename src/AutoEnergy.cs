@@ -50,8 +50,8 @@ public class AutoEnergy : MonoBehaviour
                 {
                     m_passTime = 0;
 
-                    GameObject gg = GameObject.Instantiate(mps[Index]);
-                    gg.transform.position = EnergyResurgentManager.GetRandomResurgent();
+                    GameObject potion = GameObject.Instantiate(mps[Index]);
+                    potion.transform.position = EnergyResurgentManager.GetRandomResurgent();
                     m_Energy++;
                     Index++;
                     if (Index >= mps.Count)

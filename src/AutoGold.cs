@@ -23,8 +23,8 @@ public class AutoGold : MonoBehaviour
                 // Integer Random.Range excludes its max, so any index in mps can be picked. An
                 // empty list would throw here.
                 int iRandom = Random.Range(0, mps.Count);
-                GameObject gg = GameObject.Instantiate(mps[iRandom]);
-                gg.transform.position = GoldResurgentManager.GetRandomResurgent();
+                GameObject gold = GameObject.Instantiate(mps[iRandom]);
+                gold.transform.position = GoldResurgentManager.GetRandomResurgent();
                 m_Gold++;
             }
         }

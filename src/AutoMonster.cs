@@ -49,8 +49,8 @@ public class AutoMonster : MonoBehaviour
                 {
                     m_passTime = 0;
                     int iRandom = Random.Range(0, mps.Count);
-                    GameObject gg = GameObject.Instantiate(mps[iRandom]);
-                    gg.transform.position = MonsterResurgentManager.GetRandomResurgent();
+                    GameObject monster = GameObject.Instantiate(mps[iRandom]);
+                    monster.transform.position = MonsterResurgentManager.GetRandomResurgent();
                 }
             }
         }

@@ -46,8 +46,8 @@ public class AutoSmallMonster : MonoBehaviour
                 {
                     m_passTime = 0;
                     int iRandom = Random.Range(0, mps.Count);
-                    GameObject gg = GameObject.Instantiate(mps[iRandom]);
-                    gg.transform.position = SmallMonsterResurgentManager.GetRandomResurgent();
+                    GameObject monster = GameObject.Instantiate(mps[iRandom]);
+                    monster.transform.position = SmallMonsterResurgentManager.GetRandomResurgent();
                 }
             }
         }
