@@ -38,7 +38,7 @@ public class AutoMP : MonoBehaviour
             {
                 m_passTime = 0;
                 // Always the first prefab, so mps must not be empty.
-                int iRandom = 0;
+                int prefabIndex = 0;
 
                 // Once 200 s of countdown time have passed, m_levelIncrease becomes 2. Match end
                 // puts it back to 1.
@@ -47,33 +47,33 @@ public class AutoMP : MonoBehaviour
                     m_levelIncrease = 2;                    
                 }
                 
-                GameObject gg = GameObject.Instantiate(mps[iRandom]);
+                GameObject bot = GameObject.Instantiate(mps[prefabIndex]);
                 
 
-                gg.transform.position = ResurgentManager.GetRandomResurgent().m_position;
+                bot.transform.position = ResurgentManager.GetRandomResurgent().m_position;
 
                 // Integer Random.Range excludes its max, so name suffixes run from 1 to 98 and
                 // avoidance priorities from 20 to 79.
-                CharacterStatus ss = gg.GetComponent<CharacterStatus>();
+                CharacterStatus status = bot.GetComponent<CharacterStatus>();
                 
                 //prefab NPC have a random name
-                ss.Name = "Alex" + Random.Range(1,99);
+                status.Name = "Alex" + Random.Range(1,99);
 
                 //re-randomize navmesh priority in action function... so each new node will not always be at high priority order
-                gg.GetComponent<UnityEngine.AI.NavMeshAgent>().avoidancePriority = Random.Range(20, 80);
+                bot.GetComponent<UnityEngine.AI.NavMeshAgent>().avoidancePriority = Random.Range(20, 80);
                 // The random priority is also stored in oriAvoPriority, so the blackboard keeps
                 // this agent's starting value.
-                gg.GetComponent<AIBlackBoard>().oriAvoPriority = gg.GetComponent<UnityEngine.AI.NavMeshAgent>().avoidancePriority;
+                bot.GetComponent<AIBlackBoard>().oriAvoPriority = bot.GetComponent<UnityEngine.AI.NavMeshAgent>().avoidancePriority;
 
-                CharacterCast qq = gg.GetComponent<CharacterCast>();
+                CharacterCast cast = bot.GetComponent<CharacterCast>();
                 // The cast name is kept in step with the status name.
-                qq.m_name = ss.Name;
+                cast.m_name = status.Name;
                 // Worked numbers: m_increaseLevel 2 gives 2/5 = 0, so the result is 1; a value of
                 // 10 gives 2.
                 int iAdd = m_increaseLevel / 5 > 0 ? (m_increaseLevel/5) : 1;
                 
                 m_passCount++;
-                ss.ResetHP();
+                status.ResetHP();
             }
         }
     }
