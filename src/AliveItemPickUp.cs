@@ -42,11 +42,11 @@ public class AliveItemPickUp : MonoBehaviour
     /// </summary>
     void OnTriggerStay(Collider other)
     {
-        CharacterInventory cc = other.gameObject.GetComponent<CharacterInventory>();
+        CharacterInventory inventory = other.gameObject.GetComponent<CharacterInventory>();
 
-        if (cc && !other.gameObject.CompareTag("NPC"))
+        if (inventory && !other.gameObject.CompareTag("NPC"))
         {
-            ci = cc;
+            ci = inventory;
             if (player != null)
             {
                 // Instance IDs are compared so that only the local player's own character takes
@@ -88,8 +88,7 @@ public class AliveItemPickUp : MonoBehaviour
         this.args.Add("oncomplete", "AnimationEnd");
         this.args.Add("oncompleteparams", "end");
         this.args.Add("oncompletetarget", this.gameObject);
-        Vector3 ttpos = To.gameObject.transform.position;
-        this.args.Add("position", ttpos);
+        this.args.Add("position", To.gameObject.transform.position);
         // iTween moves the parent, so this object needs one. The parent first jumps to the
         // screen-centre anchor, then travels to To.
         this.gameObject.transform.parent.position = From.transform.position;

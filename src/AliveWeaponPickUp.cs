@@ -38,11 +38,11 @@ public class AliveWeaponPickUp : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        CharacterInventory cc = other.gameObject.GetComponent<CharacterInventory>();
+        CharacterInventory inventory = other.gameObject.GetComponent<CharacterInventory>();
 
-        if (cc && !other.gameObject.CompareTag("NPC"))
+        if (inventory && !other.gameObject.CompareTag("NPC"))
         {
-            ci = cc;
+            ci = inventory;
             if (player != null)
             {
                 // Only the local player's character is animated. The direct path below plays the
@@ -88,8 +88,7 @@ public class AliveWeaponPickUp : MonoBehaviour
         this.args.Add("oncomplete", "AnimationEnd");
         this.args.Add("oncompleteparams", "end");
         this.args.Add("oncompletetarget", this.gameObject);
-        Vector3 ttpos = To.gameObject.transform.position;
-        this.args.Add("position", ttpos);
+        this.args.Add("position", To.gameObject.transform.position);
         // iTween moves the parent, so this object must have one. The flight starts at the
         // screen-centre anchor.
         this.gameObject.transform.parent.position = From.transform.position;
