@@ -31,15 +31,15 @@ public class AnimSubAvatarManager : SubAvatarManager
         if(ci != null)
             ci.SwapIntoSpecialAvatar(archors,weaponIdx);
 
-        CharacterSkillManager ss= cs.GetComponent<CharacterSkillManager>();
+        CharacterSkillManager skillManager= cs.GetComponent<CharacterSkillManager>();
 
-        if (ss != null)
+        if (skillManager != null)
         {
             // A negative skillId means the avatar has no skill.
             if (skillId < 0)
-                ss.OnSwapInSpecialAvatarWithNoSkill();
+                skillManager.OnSwapInSpecialAvatarWithNoSkill();
             else
-                ss.OnSwapInSpecialAvatar(skillId);
+                skillManager.OnSwapInSpecialAvatar(skillId);
         }
 
         if (!string.IsNullOrEmpty(skillName2CastOnSwapIn))
