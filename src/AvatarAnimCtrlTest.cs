@@ -50,36 +50,36 @@ public class AvatarAnimCtrlTest : AvatarAnimCtrlGeneral
 	/// </summary>
 	public void GenReport()
 	{
-		 bool jut_occure_emptytoAttack = 
+		 bool inEmptyUB = 
 		anim.GetCurrentAnimatorStateInfo(1).IsName("EmptyUB");
 		
-		bool jut_occure_AttackToempty = 
+		bool inAttack = 
 		anim.GetCurrentAnimatorStateInfo(1).IsName("Attack");
 		
-		bool jut_in_transiting = anim.IsInTransition(1);
+		bool inTransition = anim.IsInTransition(1);
 		
 			
-		string jut_just_transit = "vacant";
-		if (jut_in_transiting)
+		string transitionLabel = "vacant";
+		if (inTransition)
 		{
 			// Transition hashes are built from the string form "Layer.Src -> Layer.Dst". Renaming
 			// the layer or either state makes these hashes stop matching, so the label falls back
 			// to "vacant".
-			int h1 = Animator.StringToHash("UpperBodyLayer.EmptyUB -> UpperBodyLayer.Attack");					
-			int h2 = Animator.StringToHash("UpperBodyLayer.Attack -> UpperBodyLayer.EmptyUB");
+			int emptyToAttackHash = Animator.StringToHash("UpperBodyLayer.EmptyUB -> UpperBodyLayer.Attack");					
+			int attackToEmptyHash = Animator.StringToHash("UpperBodyLayer.Attack -> UpperBodyLayer.EmptyUB");
 		
 			AnimatorTransitionInfo atrainfo = anim.GetAnimatorTransitionInfo(1);
-			if (atrainfo.fullPathHash == h1)
+			if (atrainfo.fullPathHash == emptyToAttackHash)
 			{
-				jut_just_transit = "EmptyUB -> Attack";
+				transitionLabel = "EmptyUB -> Attack";
 			}
-			else if (atrainfo.fullPathHash == h2)
+			else if (atrainfo.fullPathHash == attackToEmptyHash)
 			{
-				jut_just_transit = "Attack -> EmptyUB";
+				transitionLabel = "Attack -> EmptyUB";
 			}
 		}
 			
-		Debug.Log("FC " + Time.frameCount + " IS_EMPTY " + jut_occure_emptytoAttack + " IS_ATTACK "+jut_occure_AttackToempty + " " + jut_just_transit);
+		Debug.Log("FC " + Time.frameCount + " IS_EMPTY " + inEmptyUB + " IS_ATTACK "+inAttack + " " + transitionLabel);
 	}
 	
 	// 改变动画速度
