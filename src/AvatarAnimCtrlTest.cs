@@ -51,12 +51,12 @@ public class AvatarAnimCtrlTest : AvatarAnimCtrlGeneral
 	public void GenReport()
 	{
 		 bool inEmptyUB = 
-		anim.GetCurrentAnimatorStateInfo(1).IsName("EmptyUB");
+		anim.GetCurrentAnimatorStateInfo(kAnimLayerUpperBody).IsName("EmptyUB");
 		
 		bool inAttack = 
-		anim.GetCurrentAnimatorStateInfo(1).IsName("Attack");
+		anim.GetCurrentAnimatorStateInfo(kAnimLayerUpperBody).IsName("Attack");
 		
-		bool inTransition = anim.IsInTransition(1);
+		bool inTransition = anim.IsInTransition(kAnimLayerUpperBody);
 		
 			
 		string transitionLabel = "vacant";
@@ -68,7 +68,7 @@ public class AvatarAnimCtrlTest : AvatarAnimCtrlGeneral
 			int emptyToAttackHash = Animator.StringToHash("UpperBodyLayer.EmptyUB -> UpperBodyLayer.Attack");					
 			int attackToEmptyHash = Animator.StringToHash("UpperBodyLayer.Attack -> UpperBodyLayer.EmptyUB");
 		
-			AnimatorTransitionInfo atrainfo = anim.GetAnimatorTransitionInfo(1);
+			AnimatorTransitionInfo atrainfo = anim.GetAnimatorTransitionInfo(kAnimLayerUpperBody);
 			if (atrainfo.fullPathHash == emptyToAttackHash)
 			{
 				transitionLabel = "EmptyUB -> Attack";
