@@ -62,7 +62,7 @@ public class BtnPlaneController : LitBehaviour
 		if (curState == PaneBtnState.BtnCallPlanShowing && inventory.Money <= amount)
 		{
 			curState = PaneBtnState.Readying;
-			HintBtnCallPlane(false);
+			HideBtnCallPlane(false);
 		}
 
 	}
@@ -96,14 +96,14 @@ public class BtnPlaneController : LitBehaviour
 			{
 	            curState = PaneBtnState.Uploading;
 				// 隐藏召唤按钮，显示飞机载物中
-	            HintBtnCallPlane();
+	            HideBtnCallPlane();
 				// 注册OnPlaneReturn事件，用于显示CD中标签
 				plane.OnPlaneReturn = () => { 
 					curState = PaneBtnState.CDing;
 					// cd倒计时标签
 					WaitFor(cdTIme,() => { 
 									 curState = PaneBtnState.Readying;
-									hintBtnUplaoding();									
+									HideBtnUploading();									
 								}
 								) ;
 					};
@@ -120,7 +120,7 @@ public class BtnPlaneController : LitBehaviour
     void ShowBtnCallPlane()
     {
 		curState = PaneBtnState.BtnCallPlanShowing;
-		hintBtnUplaoding();
+		HideBtnUploading();
         // The call button slides in only after anim_duration, giving the uploading button time to
         // slide out first.
         WaitFor(anim_duration,() =>
@@ -144,7 +144,7 @@ public class BtnPlaneController : LitBehaviour
     }
 
 
-	void HintBtnCallPlane(bool isSHowBtnUploading = true)
+	void HideBtnCallPlane(bool isSHowBtnUploading = true)
 	{
             iTween.Defaults.isLocal = true;
             iTween.MoveTo( btn_callPlane,new Vector3(-374, btn_callPlane.transform.localPosition.y, 0),anim_duration );
@@ -163,7 +163,7 @@ public class BtnPlaneController : LitBehaviour
             iTween.MoveTo( btn_moving,new Vector3(152, btn_moving.transform.localPosition.y, 0),anim_duration );
 	}
 
-	void hintBtnUplaoding()
+	void HideBtnUploading()
 	{
             iTween.Defaults.isLocal = true;
             iTween.MoveTo( btn_moving,new Vector3(-374, btn_moving.transform.localPosition.y, 0),anim_duration );
