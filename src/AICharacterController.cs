@@ -20,7 +20,7 @@ public class AICharacterController : MonoBehaviour
     private CharacterSystem character;
     public bool BrutalMode = false;
     public bool RushMode = false;
-    Vector3 positionTemp;
+    Vector3 patrolAnchor;
     private int aiTime;
     private int aiState;
     public float nxtPlanTimeInterval = 0.2f;
@@ -32,7 +32,7 @@ public class AICharacterController : MonoBehaviour
         character = gameObject.GetComponent<CharacterSystem>();
         if (TargetTag.Length > 0) character.TargetTag = TargetTag;
 
-        positionTemp = transform.position;
+        patrolAnchor = transform.position;
         if (GetComponent<Collider>())
         {
 
@@ -41,7 +41,7 @@ public class AICharacterController : MonoBehaviour
             // centre. If nothing is hit, the transform position is kept.
             if (Physics.Raycast(GetComponent<Collider>().bounds.center, -Vector3.up, out hit, 100))
             {
-                positionTemp = hit.point;
+                patrolAnchor = hit.point;
             }
         }
         aiState = 0;
@@ -92,17 +92,17 @@ public class AICharacterController : MonoBehaviour
             // becomes both the patrol anchor and the move target.
             if ((transform.position - preDefinedPos).magnitude < 5)
             {
-                positionTemp = (preDefinedPos
+                patrolAnchor = (preDefinedPos
                     + new Vector3(UnityEngine.Random.Range(-centerRandomRange, centerRandomRange),
                     0,
                     UnityEngine.Random.Range(-centerRandomRange, centerRandomRange)));
 
                 RaycastHit hit;
-                if (GetComponent<Collider>() && Physics.Raycast(positionTemp, -Vector3.up, out hit, 100))
+                if (GetComponent<Collider>() && Physics.Raycast(patrolAnchor, -Vector3.up, out hit, 100))
                 {
-                    positionTemp = hit.point;
+                    patrolAnchor = hit.point;
                 }
-                PositionTarget = positionTemp;
+                PositionTarget = patrolAnchor;
                 goToCenter = false;
             }
         }
@@ -185,7 +185,7 @@ public class AICharacterController : MonoBehaviour
 
                         // The patrol point is in a square of ±PatrolRange around the anchor, so
                         // the anchor does not drift.
-                        PositionTarget = positionTemp + new Vector3(UnityEngine.Random.Range(-PatrolRange, PatrolRange), 0, UnityEngine.Random.Range(-PatrolRange, PatrolRange));
+                        PositionTarget = patrolAnchor + new Vector3(UnityEngine.Random.Range(-PatrolRange, PatrolRange), 0, UnityEngine.Random.Range(-PatrolRange, PatrolRange));
                     }
                 }
 
@@ -251,7 +251,7 @@ public class AICharacterController : MonoBehaviour
 
                     aiTime = UnityEngine.Random.Range(10, 200);
 
-                    PositionTarget = positionTemp + new Vector3(UnityEngine.Random.Range(-PatrolRange, PatrolRange), 0, UnityEngine.Random.Range(-PatrolRange, PatrolRange));
+                    PositionTarget = patrolAnchor + new Vector3(UnityEngine.Random.Range(-PatrolRange, PatrolRange), 0, UnityEngine.Random.Range(-PatrolRange, PatrolRange));
 
                 }
 
@@ -308,7 +308,7 @@ public class AICharacterController : MonoBehaviour
         Gizmos.color = Color.green;
         Gizmos.DrawCube(PositionTarget, Vector3.one * 1);
         Gizmos.color = Color.white;
-        Gizmos.DrawCube(positionTemp, new Vector3(1, 1, 2));
+        Gizmos.DrawCube(patrolAnchor, new Vector3(1, 1, 2));
     }
 
 }

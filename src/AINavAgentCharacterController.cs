@@ -5,7 +5,7 @@ using UnityEngine.AI;
 [RequireComponent(typeof(NavMeshAgent))]
 public class AINavAgentCharacterController : MonoBehaviour
 {
-    Vector3 positionTargetTemp;
+    Vector3 lastDestination;
     public string[] TargetTag;
     NavMeshAgent agent;
 
@@ -23,7 +23,7 @@ public class AINavAgentCharacterController : MonoBehaviour
     private CharacterSystem character;
     public bool BrutalMode = false;
     public bool RushMode = false;
-    private Vector3 positionTemp;
+    private Vector3 patrolAnchor;
     private int aiTime;
     private int aiState;
     void Start()
@@ -31,7 +31,7 @@ public class AINavAgentCharacterController : MonoBehaviour
         agent = GetComponentInChildren<NavMeshAgent>();
         character = gameObject.GetComponent<CharacterSystem>();
         if (TargetTag.Length > 0) character.TargetTag = TargetTag;
-        positionTemp = transform.position;
+        patrolAnchor = transform.position;
         aiState = 0;
     }
 
@@ -131,7 +131,7 @@ public class AINavAgentCharacterController : MonoBehaviour
                         // used when no target is held.
                         aiTime = Random.Range(10, 500);
 
-                        PositionTarget = positionTemp + new Vector3(Random.Range(-PatrolRange, PatrolRange), 0, Random.Range(-PatrolRange, PatrolRange));
+                        PositionTarget = patrolAnchor + new Vector3(Random.Range(-PatrolRange, PatrolRange), 0, Random.Range(-PatrolRange, PatrolRange));
 
                     }
 
@@ -179,7 +179,7 @@ public class AINavAgentCharacterController : MonoBehaviour
 
                     aiTime = Random.Range(10, 200);
 
-                    PositionTarget = positionTemp + new Vector3(Random.Range(-PatrolRange, PatrolRange), 0, Random.Range(-PatrolRange, PatrolRange));
+                    PositionTarget = patrolAnchor + new Vector3(Random.Range(-PatrolRange, PatrolRange), 0, Random.Range(-PatrolRange, PatrolRange));
 
                 }
 
@@ -199,9 +199,9 @@ public class AINavAgentCharacterController : MonoBehaviour
 
             // The agent re-paths only when the target has moved more than targetChangeTolerance,
             // not on every small shift.
-            if ((PositionTarget - positionTargetTemp).magnitude > targetChangeTolerance)
+            if ((PositionTarget - lastDestination).magnitude > targetChangeTolerance)
             {
-                positionTargetTemp = PositionTarget;
+                lastDestination = PositionTarget;
                 agent.SetDestination(PositionTarget);
             }
             if (!isSingleMode)
