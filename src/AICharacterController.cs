@@ -212,14 +212,14 @@ public class AICharacterController : MonoBehaviour
                 for (int j = 0; j < character.TargetTag.Length; j++)
                 {
 
-                    GameObject[] arrs = CharacterArray.GetRangeCharactersGameObject(this.gameObject, 20, false);
-                    for (int i = 0; i < arrs.Length; i++)
+                    GameObject[] nearby = CharacterArray.GetRangeCharactersGameObject(this.gameObject, 20, false);
+                    for (int i = 0; i < nearby.Length; i++)
                     {
 
-                        float distaceWithItem = Vector3.Distance(arrs[i].gameObject.transform.position, gameObject.transform.position);
+                        float distaceWithItem = Vector3.Distance(nearby[i].gameObject.transform.position, gameObject.transform.position);
 
                         // The character itself appears in the range query and is skipped here.
-                        if (arrs[i].gameObject.GetInstanceID() == gameObject.GetInstanceID()) continue;
+                        if (nearby[i].gameObject.GetInstanceID() == gameObject.GetInstanceID()) continue;
 
                         if (distaceWithItem <= minDistance)
                         {
@@ -229,12 +229,12 @@ public class AICharacterController : MonoBehaviour
                             if (distaceWithItem <= DistanceMoveTo || distaceWithItem <= DistanceAttack || RushMode)
                             {
 
-                                if (ObjectTarget != arrs[i].gameObject)
+                                if (ObjectTarget != nearby[i].gameObject)
                                 {
 
                                     minDistance = distaceWithItem;
 
-                                    ObjectTarget = arrs[i].gameObject;
+                                    ObjectTarget = nearby[i].gameObject;
 
                                     // In a safe area a target is still measured but never kept.
                                     if (AtSafeArea) ObjectTarget = null;

@@ -146,13 +146,13 @@ public class AINavAgentCharacterController : MonoBehaviour
                 for (int j = 0; j < character.TargetTag.Length; j++)
                 {
 
-                    GameObject[] arrs = CharacterArray.GetRangeCharactersGameObject(this.gameObject, 20, false);
-                    for (int i = 0; i < arrs.Length; i++)
+                    GameObject[] nearby = CharacterArray.GetRangeCharactersGameObject(this.gameObject, 20, false);
+                    for (int i = 0; i < nearby.Length; i++)
                     {
                         // Skips the character itself, which appears in the range query.
-                        if (arrs[i].gameObject.GetInstanceID() == gameObject.GetInstanceID()) continue;
+                        if (nearby[i].gameObject.GetInstanceID() == gameObject.GetInstanceID()) continue;
 
-                        float distaceWithItem = Vector3.Distance(arrs[i].gameObject.transform.position, gameObject.transform.position);
+                        float distaceWithItem = Vector3.Distance(nearby[i].gameObject.transform.position, gameObject.transform.position);
 
                         if (distaceWithItem <= minDistance)
                         {
@@ -160,12 +160,12 @@ public class AINavAgentCharacterController : MonoBehaviour
                             if (distaceWithItem <= DistanceMoveTo || distaceWithItem <= DistanceAttack || RushMode)
                             {
 
-                                if (ObjectTarget != arrs[i].gameObject)
+                                if (ObjectTarget != nearby[i].gameObject)
                                 {
 
                                     minDistance = distaceWithItem;
 
-                                    ObjectTarget = arrs[i].gameObject;
+                                    ObjectTarget = nearby[i].gameObject;
                                 }
                             }
                         }
