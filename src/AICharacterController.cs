@@ -83,9 +83,8 @@ public class AICharacterController : MonoBehaviour
             {
                 nxtPlanTime = Time.realtimeSinceStartup + nxtPlanTimeInterval;
                 Vector3 PosToGo;
-                var b= GetComponent<NavCtrl>().GetPosInNav(preDefinedPos, out PosToGo); 
 
-                if (b) GetComponent<NavCtrl>().BeginNav(PosToGo);
+                if (GetComponent<NavCtrl>().GetPosInNav(preDefinedPos, out PosToGo)) GetComponent<NavCtrl>().BeginNav(PosToGo);
             }
 
             // Within 5 units of the map point, a spot in a ±centerRandomRange square around it
@@ -291,8 +290,7 @@ public class AICharacterController : MonoBehaviour
                 {
                     nxtPlanTime = Time.realtimeSinceStartup + nxtPlanTimeInterval;
                     Vector3 PosToGo;
-                    var b = GetComponent<NavCtrl>().GetPosInNav(PositionTarget, out PosToGo);
-                    if (b) GetComponent<NavCtrl>().BeginNav(PosToGo);
+                    if (GetComponent<NavCtrl>().GetPosInNav(PositionTarget, out PosToGo)) GetComponent<NavCtrl>().BeginNav(PosToGo);
                 }
             }
 

@@ -210,8 +210,7 @@ public class AINavAgentCharacterController : MonoBehaviour
             {
                 // In single mode the character moves toward a point one desiredVelocity ahead, so
                 // the agent plans the path while the motor moves the body.
-                Vector3 l = transform.position + agent.desiredVelocity;
-                character.MoveToPosition(l, 1f, character.motor.controller.velocity.magnitude);
+                character.MoveToPosition(transform.position + agent.desiredVelocity, 1f, character.motor.controller.velocity.magnitude);
             }
 
 
