@@ -74,8 +74,8 @@ public class ArrivePosition : NewAIState {
   	// s from each enter); otherwise it never ends here.
   	if(tag == NewAIDesc.TAG_AI_TREE_PICK && boxTree != null){
       string crtName = pp.sm.GetComponent<CharacterCast>().m_name;
-  	  bool per = boxTree.ableEnter() || boxTree.isOccupyByMe(crtName);
-  	  if(!per){
+  	  bool canEnter = boxTree.ableEnter() || boxTree.isOccupyByMe(crtName);
+  	  if(!canEnter){
         stayTime -= Time.deltaTime;
         if(stayTime < 0.0f){
           return false;
@@ -123,15 +123,14 @@ public class ArrivePosition : NewAIState {
   }
   
   public Vector3? GetNavPos(){
-    Vector3 rndPos = pos;
+    Vector3 destination = pos;
     if(this.target != null){
-      rndPos = this.target.transform.position;
+      destination = this.target.transform.position;
     }
     Vector3 nxtArrivePos = Vector3.zero;
     // Returns null when the point cannot be mapped onto the nav mesh, which CanMaintainHook treats
     // as a reason to leave the state.
-    bool arrived = sm.GetComponent<NavCtrl>().GetPosInNav(rndPos, out nxtArrivePos);
-    if(arrived){
+    if(sm.GetComponent<NavCtrl>().GetPosInNav(destination, out nxtArrivePos)){
       return nxtArrivePos;
     }
     return null;

@@ -79,8 +79,7 @@ public class AttackEnemy : NewAIState {
     rndPos.x = rndPos.x + UnityEngine.Random.Range(-(this.attackRange/2.0f), (this.attackRange/2.0f));
     rndPos.z = rndPos.z + UnityEngine.Random.Range(-(this.attackRange/2.0f), (this.attackRange/2.0f));
     Vector3 nxtArrivePos;
-    bool arrived = sm.GetComponent<NavCtrl>().GetPosInNav(rndPos, out nxtArrivePos);
-    if(arrived){
+    if(sm.GetComponent<NavCtrl>().GetPosInNav(rndPos, out nxtArrivePos)){
       return nxtArrivePos;
     }
     return null;
