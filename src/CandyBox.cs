@@ -54,7 +54,7 @@ public class CandyBox : MonoBehaviour
         // The count rises even when OccupyBg is unset, but the name is only recorded when it is
         // set.
         occupyCount++;
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (!OccupyBg.activeInHierarchy)
             {
@@ -85,7 +85,7 @@ public class CandyBox : MonoBehaviour
         occupyCount = occupyCount >= 0 ? occupyCount : 0;
         // Cleared on any exit, even if others are still inside.
         occupyName = string.Empty;
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (OccupyBg.activeInHierarchy)
             {
@@ -169,7 +169,7 @@ public class CandyBox : MonoBehaviour
             }
         }
 
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (OccupyBg.activeInHierarchy)
             {
@@ -185,7 +185,7 @@ public class CandyBox : MonoBehaviour
     private BetterList<GameObject> items = new BetterList<GameObject>();
     private void DropItem()
     {
-        if ((bool)ItemDropAfterDead)
+        if (ItemDropAfterDead)
         {
             for (int i = 0; i < CandyCount; ++i)
             {
@@ -200,8 +200,7 @@ public class CandyBox : MonoBehaviour
     {
         for (int i = 0; i < items.size; ++i)
         {
-            GameObject g = items[i];
-            ObjectPool.Instance.ReleaseGameObject(g, false);
+            ObjectPool.Instance.ReleaseGameObject(items[i], false);
         }
         items.Clear();
     }

@@ -62,7 +62,7 @@ public class CandyBox_Plane : MonoBehaviour
 
     public void OccupyEnter()
     {
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (!OccupyBg.activeInHierarchy)
             {
@@ -78,7 +78,7 @@ public class CandyBox_Plane : MonoBehaviour
 
     public void OccupyExit()
     {
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (OccupyBg.activeInHierarchy)
             {
@@ -100,7 +100,7 @@ public class CandyBox_Plane : MonoBehaviour
             Normal.SetActive(false);
         }
 
-        if ((bool)OccupyBg)
+        if (OccupyBg)
         {
             if (OccupyBg.activeInHierarchy)
             {
