@@ -31,23 +31,23 @@ public class CandyBoxTrigger_Plane : MonoBehaviour
     /// True only when the collider's character has the same GameObject name as the plane's target.
     /// With no target, nothing matches.
     /// </summary>
-    bool isMyPlane(Collider c)
+    bool isMyPlane(Collider other)
     {
-        CharacterCast go = c.GetComponent<CharacterCast>();
-        if (go == null)
+        CharacterCast cast = other.GetComponent<CharacterCast>();
+        if (cast == null)
         {
             return false;
         }
         else
         {
-            GameObject oneFrom = candyBox.plane.target;
+            GameObject target = candyBox.plane.target;
             string targetName = string.Empty;
-            if (oneFrom != null && oneFrom.GetComponent<CharacterCast>() != null)
+            if (target != null && target.GetComponent<CharacterCast>() != null)
             {
                 targetName = candyBox.plane.target.GetComponent<CharacterCast>().name;
             }
 
-            return targetName == go.name;
+            return targetName == cast.name;
         }
     }
 }
