@@ -119,8 +119,7 @@ public class CharacterArray : MonoBehaviour
         for (int i = 0; i < m_lists.Count; ++i)
         {
             // Names are not checked for uniqueness; the first match in list order wins.
-            string _id = m_lists[i].m_name;
-            if (_id == _name)
+            if (m_lists[i].m_name == _name)
             {
                 _cast = m_lists[i];
                 break;
