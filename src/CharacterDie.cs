@@ -21,9 +21,9 @@ public class CharacterDie : MonoBehaviour {
     /// on.
     /// </summary>
     public virtual void OnDead() {
-        PlayerManager play = MainUI.Instance.playerManager;
-        if (play && play.gameObject.GetComponent<PlayerSave>()) {
-            play.gameObject.GetComponent<PlayerSave>().SaveFigure();
+        PlayerManager player = MainUI.Instance.playerManager;
+        if (player && player.gameObject.GetComponent<PlayerSave>()) {
+            player.gameObject.GetComponent<PlayerSave>().SaveFigure();
         }
     }
 
@@ -104,7 +104,7 @@ public class CharacterDie : MonoBehaviour {
     private void InitCandy(GameObject prefab) {
         // Every pickup spawns at the same point, 4 units above the character.
         Vector3 genPos = new Vector3(this.transform.position.x, this.transform.position.y + 4, this.transform.position.z);
-        GameObject go = SingletonMonoBehavior<ObjectPool>.Instance.GetGameObject(prefab, genPos, this.transform.rotation, false);
+        SingletonMonoBehavior<ObjectPool>.Instance.GetGameObject(prefab, genPos, this.transform.rotation, false);
     }
 
     #region For Editoor test
