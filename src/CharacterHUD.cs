@@ -213,9 +213,9 @@ public class CharacterHUD : LitBehaviour {
                 // drawn length at OrigWidth. HPmax 250 with a 30-pixel step gives width 240 and
                 // scale 0.5. Anything under one step gives one step.
                 int quarterNum = HPmax > OrigPerWidth ? (HPmax / OrigPerWidth) : 1;
-                int HPmax2 = quarterNum * OrigPerWidth;
+                int barWidth = quarterNum * OrigPerWidth;
 
-                SetHpSpriteWidthAndScale(HPmax2, (OrigWidth * 1f) / HPmax2);
+                SetHpSpriteWidthAndScale(barWidth, (OrigWidth * 1f) / barWidth);
 
                 float value = 1f * character.HP / character.HPmax;
 
@@ -291,40 +291,40 @@ public class CharacterHUD : LitBehaviour {
         }
     }
     public void UpdateCandy() {
-        CharacterInventory candyAmount = GetComponent<CharacterInventory>();
-        if(candyAmount == null) {
+        CharacterInventory inventory = GetComponent<CharacterInventory>();
+        if(inventory == null) {
             return;
         }
         // The label and backpack are refreshed only when Money differs from the last value shown.
-        if(curCandyCount != candyAmount.Money) {   
-            tmpCandyCount = curCandyCount = candyAmount.Money;
-            if(candyAmount.Money > curCandyCount) {
+        if(curCandyCount != inventory.Money) {   
+            tmpCandyCount = curCandyCount = inventory.Money;
+            if(inventory.Money > curCandyCount) {
                 curCandyCount++;
             } else {
-                curCandyCount = candyAmount.Money;
+                curCandyCount = inventory.Money;
             }
 
             candy_amount.text = curCandyCount.ToString();
             TrrigerCandyAnim();
 
-            if(lastCandyCount < candyAmount.Money) {
-                tmpCandyCount = candyAmount.Money;
+            if(lastCandyCount < inventory.Money) {
+                tmpCandyCount = inventory.Money;
                  TrrigerBackpack();
             } else {
                 TrrigerBackpack(false);
             }
-            tmpCandyCount = candyAmount.Money;
+            tmpCandyCount = inventory.Money;
         }
 
         // Experience is granted for candy gained since the last poll only, so losses give nothing.
         // lastCandyCount starts at 0, so candy held at the first poll counts as gained.
-        if(lastCandyCount < candyAmount.Money) {
-            CharacterStatus player1 = GetComponent<CharacterStatus>();
-            if(player1 != null) {
-                player1.AddExp((candyAmount.Money - lastCandyCount) * exp_candy);
+        if(lastCandyCount < inventory.Money) {
+            CharacterStatus status = GetComponent<CharacterStatus>();
+            if(status != null) {
+                status.AddExp((inventory.Money - lastCandyCount) * exp_candy);
             }
         }
-        lastCandyCount = candyAmount.Money;
+        lastCandyCount = inventory.Money;
     }
 
     void TrrigerBackpack(bool isAnim = true) {
