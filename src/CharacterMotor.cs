@@ -6,7 +6,7 @@ using Lit.Unity;
 [RequireComponent(typeof(CharacterController))]
 public class CharacterMotor : Lit.Unity.LitBehaviour
 {
-    float fallvelocity = 0;
+    float flashVelocity = 0;
     public CharacterController controller;
     public float jumpMoveMult = 0.5f;
     public float falshMovingMult = 0.35f;
@@ -96,9 +96,9 @@ public class CharacterMotor : Lit.Unity.LitBehaviour
 
         if (m_falshMoving)
         {
-            // While dashing, fallvelocity (60 from Jump) is added along the current heading, and
+            // While dashing, flashVelocity (60 from Jump) is added along the current heading, and
             // the Lerp above pulls the result back toward targetDirection.
-            moveDirection += moveDirection.normalized * fallvelocity;
+            moveDirection += moveDirection.normalized * flashVelocity;
         }
         isGrounded = GroundChecking();
         if (!isGrounded && CanMoveDown)
@@ -139,7 +139,7 @@ public class CharacterMotor : Lit.Unity.LitBehaviour
         }
         else
         {
-            fallvelocity = 0;
+            flashVelocity = 0;
         }
     }
 
@@ -251,7 +251,7 @@ public class CharacterMotor : Lit.Unity.LitBehaviour
         if (!m_falshMoving)
         {
             m_falshMoving = true;
-            fallvelocity = m_flashSpeed;
+            flashVelocity = m_flashSpeed;
             m_passTime = 0;
             if(MainUI.Instance && MainUI.Instance.playerManager && this.gameObject.CompareTag(MainUI.Instance.playerManager.character.gameObject.tag))
             {
