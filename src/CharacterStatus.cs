@@ -259,8 +259,7 @@ public class CharacterStatus : DamageManager
     /// </summary>
     public void SpeedUp()
     {
-        var tag = character.selfTag;
-        Singleton<BuffMgr>.GetInst().DelBuffBucket(tag + BuffTargetDesc.speedPassive);
+        Singleton<BuffMgr>.GetInst().DelBuffBucket(character.selfTag + BuffTargetDesc.speedPassive);
 
         var cs = character;
         var skill = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill("SpeedPassive",
@@ -673,11 +672,11 @@ public class CharacterStatus : DamageManager
     {
         // Keeps the HP fraction and adds a 30% bonus: at 50/100 HP with a new max of 200, HP
         // becomes 160. This can exceed HPmax until StateCal clamps it.
-        float tempHP = (float)this.HP / this.HPmax + 0.3f;
+        float hpFraction = (float)this.HP / this.HPmax + 0.3f;
 
         HPmax = levelUpAttr.Hp;
 
-        HP = (int)(this.HPmax * tempHP);
+        HP = (int)(this.HPmax * hpFraction);
 
         CharacterInventory invent = this.GetComponent<CharacterInventory>();
         if (invent == null || invent.currentWeapon == null ||
@@ -703,16 +702,16 @@ public class CharacterStatus : DamageManager
             return;
         }
 
-        var statusSelf = killer.GetComponent<CharacterStatus>();
-        if (!statusSelf)
+        var killerStatus = killer.GetComponent<CharacterStatus>();
+        if (!killerStatus)
         {
             return;
         }
 
         // The reward scales with the victim's level: EXPgive 2 at level 4 gives 8.
         float exp = this.EXPgive * LEVEL;
-        statusSelf.ApplayEXP((int)exp);
-        statusSelf.KillOne(this);
+        killerStatus.ApplayEXP((int)exp);
+        killerStatus.KillOne(this);
     }
 
     private void TriggerDeathEvent(GameObject attacker)
@@ -724,10 +723,10 @@ public class CharacterStatus : DamageManager
 
         // kill others skill
         var cs = attacker.GetComponent<CharacterSystem>();
-        List<NewSkillBase> lst = SingletonBehaviour<NewSkillManager>.GetInst().GetSkillBaseByTag(cs.selfTag);
-        foreach (NewSkillBase tmp in lst)
+        List<NewSkillBase> skills = SingletonBehaviour<NewSkillManager>.GetInst().GetSkillBaseByTag(cs.selfTag);
+        foreach (NewSkillBase skill in skills)
         {
-            tmp.OnEvent(NewSkillBase.eventTp.EnemyOnDeath);
+            skill.OnEvent(NewSkillBase.eventTp.EnemyOnDeath);
         }
     }
 
@@ -871,7 +870,7 @@ public class CharacterStatus : DamageManager
         if (!character.cast.IsAI)
         {
             Vector3 deadSpot = new Vector3(4.38f, 5, 1.98f);
-            Vector3 firstPos = this.transform.position;
+            Vector3 ghostPos = this.transform.position;
 
             RaycastHit hitInfo;
             // A ghost spawns where the body fell only if the ground below is tagged GroundCol;
@@ -880,20 +879,20 @@ public class CharacterStatus : DamageManager
             {
                 if (!hitInfo.collider.tag.Equals("GroundCol"))
                 {
-                    firstPos = deadSpot;
+                    ghostPos = deadSpot;
                 }
                 else
                 {
-                    firstPos = this.transform.position;
+                    ghostPos = this.transform.position;
                 }
             }
             else
             {
-                firstPos = deadSpot;
+                ghostPos = deadSpot;
             }
-            var go1 = NorriLia.SingletonMonoBehavior<NorriLia.ObjectPool>.Instance.GetGameObject(Ghost, firstPos, Quaternion.identity);
-            MainUI.Instance.pcc.Ghost = go1.GetComponent<CharacterController>();
-            MainUI.Instance.pcc.orbit.Target = go1;
+            var ghost = NorriLia.SingletonMonoBehavior<NorriLia.ObjectPool>.Instance.GetGameObject(Ghost, ghostPos, Quaternion.identity);
+            MainUI.Instance.pcc.Ghost = ghost.GetComponent<CharacterController>();
+            MainUI.Instance.pcc.orbit.Target = ghost;
 
             MainUI.Instance.pcc.orbit.imageEffect.enabled = true;
 
@@ -929,10 +928,10 @@ public class CharacterStatus : DamageManager
         character.IsDead = true;
 
         // & Only Player death, show "Dead" button.
-        var cs2 = cs as CharacterSystemAvatar;
+        var avatarSystem = cs as CharacterSystemAvatar;
         // Only a character with no active sub-avatar shows the death screen and is removed. Losing
         // a sub-avatar keeps the object alive.
-        if (cs2 == null || cs2.activeSubAvatar == null)
+        if (avatarSystem == null || avatarSystem.activeSubAvatar == null)
         {
             CharacterDie characterDie = GetComponent<CharacterDie>();
             if (characterDie)
@@ -945,7 +944,7 @@ public class CharacterStatus : DamageManager
         GiveExpToKiller();
 
         // & Only Player death, show "Dead" button.
-        if (cs2 == null || cs2.activeSubAvatar == null)
+        if (avatarSystem == null || avatarSystem.activeSubAvatar == null)
         {
             RemoveCharacter();
         }
@@ -975,17 +974,17 @@ public class CharacterStatus : DamageManager
         int index = 0;
         // Assumes the random index array is no longer than gunItems; the highlighted slot defaults
         // to 0 when the current weapon is not among the choices or a weaponless avatar died.
-        int[] nums = gameManager.GetRandomWeaponIndex();
-        for (int i = 0; i < nums.Length; i++)
+        int[] weaponIndices = gameManager.GetRandomWeaponIndex();
+        for (int i = 0; i < weaponIndices.Length; i++)
         {
-            ItemCollector itemCollector = collectors[nums[i]];
+            ItemCollector itemCollector = collectors[weaponIndices[i]];
             ItemInventory itemInventory = itemCollector.ItemPrefab.GetComponent<ItemInventory>();
             WeaponLevelArgs levelLogic = itemInventory.GetLevelArgs(1);
             gunItems[i].name.text = itemInventory.Name;
             gunItems[i].level.text = "Lv.1";
             gunItems[i].image.spriteName = levelLogic.background.name;
-            gunItems[i].index = nums[i];
-            if (MainUI.Instance.playerManager.inventory.weapon && MainUI.Instance.playerManager.inventory.weapon.index == nums[i])
+            gunItems[i].index = weaponIndices[i];
+            if (MainUI.Instance.playerManager.inventory.weapon && MainUI.Instance.playerManager.inventory.weapon.index == weaponIndices[i])
             {
                 index = i;
             }
@@ -999,7 +998,7 @@ public class CharacterStatus : DamageManager
 
         MainUI.Instance.m_deadFace.SetActive(true);
         MainUI.Instance.levelExp.SetActive(false);
-        PlayerPrefs.SetInt("PlayerSelectWeaponId", nums[index]);
+        PlayerPrefs.SetInt("PlayerSelectWeaponId", weaponIndices[index]);
     }
 
     /// <summary>
