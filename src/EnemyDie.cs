@@ -18,7 +18,7 @@ public class EnemyDie : CharacterDie {
 						int i = Random.Range (0, ItemDropAfterDead.Length);
 						if (ItemDropAfterDead [i] != null) {
 						
-								GameObject gameObj = (GameObject)GameObject.Instantiate (ItemDropAfterDead [i], gameObject.transform.position + Vector3.up * 2, gameObject.transform.rotation);
+								GameObject gameObj = GameObject.Instantiate (ItemDropAfterDead [i], gameObject.transform.position + Vector3.up * 2, gameObject.transform.rotation);
 								if (gameObj.GetComponent<Rigidbody>()) {
 										// Drops are pushed backward and upward relative to the
 										// enemy's facing.
@@ -34,7 +34,7 @@ public class EnemyDie : CharacterDie {
 								if (item != null) {
 										// Items are spread along world x by ItemSize: with 0.5,
 										// the item at index 2 is offset 1.0.
-										GameObject gameObj = (GameObject)Instantiate (item, gameObject.transform.position + Vector3.up * 2+ new Vector3 (ItemSize * i, 0, 0), gameObject.transform.rotation);
+										GameObject gameObj = Instantiate (item, gameObject.transform.position + Vector3.up * 2+ new Vector3 (ItemSize * i, 0, 0), gameObject.transform.rotation);
 										if (gameObj.GetComponent<Rigidbody> ()) {
 												gameObj.GetComponent<Rigidbody> ().AddForce ((-transform.forward + Vector3.up) * dropForce);
 												gameObj.GetComponent<Rigidbody> ().AddTorque ((-transform.forward + Vector3.up) * dropTorque);

@@ -24,6 +24,6 @@ public class EnemySpawner : MonoBehaviour
             return;
         m_passTime = 0;
         Vector3 pos = transform.position + new Vector3(Random.Range(-Radius, Radius), 0, Random.Range(-Radius, Radius));
-        spawned.Add((GameObject)Instantiate(Enemies[Random.Range(0, Enemies.Length)], pos, Quaternion.identity));
+        spawned.Add(Instantiate(Enemies[Random.Range(0, Enemies.Length)], pos, Quaternion.identity));
     }
 }

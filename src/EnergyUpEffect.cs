@@ -53,7 +53,7 @@ public class EnergyUpEffect : MonoBehaviour {
             {
                 // The start effect is parented at this character's origin so it follows the
                 // character.
-                GameObject go = GameObject.Instantiate(BeginSFX) as GameObject;
+                GameObject go = GameObject.Instantiate(BeginSFX);
                 go.transform.parent = transform;
                 go.transform.localPosition = Vector3.zero;
             }

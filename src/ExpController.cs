@@ -73,7 +73,7 @@ public class ExpController : LitBehaviour
         // Guards the division below.
         if (cur <= 0) return;
         // Target fill fraction. For example, EXP 30 of 120 gives 0.25.
-        float delta = (float)status.EXP / (float)cur;
+        float delta = (float)status.EXP / cur;
         // The bars only ever grow toward the target. A lower target leaves them in place until the
         // next level reset.
         if (delta - exp_slider.value < minDelta) return;

@@ -17,7 +17,7 @@ public class FaJiDaoDan : ItemInventory
             base.WeaponAttack(owner);
 
             //实例化子弹并
-            GameObject go = Instantiate(Missle, bulletInitPos, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(Missle, bulletInitPos, Quaternion.identity);
             // The missile starts along the owner's facing, not toward the target.
             go.transform.forward = owner.transform.forward;
 

@@ -42,7 +42,7 @@ public class FatConfig : MonoBehaviour
 
         for (int i = 0; i < m_fats.Count; i++)
         {
-            float cur = ((float)i) / ((float)m_fats.Count);
+            float cur = (float)i / m_fats.Count;
             m_stepList.Add(cur);
             m_curFats.Add(m_fats[i]);
         }

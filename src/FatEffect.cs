@@ -283,7 +283,7 @@ public class FatEffect : MonoBehaviour
 
                 if (FatHitSFX)
                 {
-                    GameObject sfx = GameObject.Instantiate(FatHitSFX, transform.position, transform.rotation) as GameObject;
+                    GameObject sfx = GameObject.Instantiate(FatHitSFX, transform.position, transform.rotation);
                     // The hit effect is removed after 2 seconds.
                     Destroy(sfx, 2);
                 }
