@@ -28,8 +28,7 @@ public class CharacterSystemAvatar : CharacterSystem
             return;
         hasDeathNotify = true;
 
-        var ci = characterInventory;
-        ci.SendMessage("OnRestoreItems");
+        characterInventory.SendMessage("OnRestoreItems");
         
         var curSkills = SingletonBehaviour<NewSkillManager>.GetInst().
             GetSkillBaseById(gameObject.GetInstanceID());

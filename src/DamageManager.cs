@@ -57,8 +57,7 @@ public class DamageManager : MonoBehaviour
         #region Overrided this function in CharacterStatus.cs
         #endregion
 
-        int hitDamage = 0;
-        return hitDamage;
+        return 0;
     }
 
     public virtual void AddParticle(Vector3 pos)

@@ -148,28 +148,22 @@ public class ExpController : LitBehaviour
     }
     string GetWeaponInfo(List<HandGunLevelArgs>  levelArgs, int level)
     {
-        string text = null;
         // Indexes by the field curLevel (1-based), not by the level argument.
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
     string GetWeaponInfo(List<DuckGunLevelArgs> levelArgs, int level)
     {
-        string text = null;
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
     string GetWeaponInfo(List<MineGunLevelArgs> levelArgs, int level)
     {
-        string text = null;
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
 
     /// <summary>

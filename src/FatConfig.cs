@@ -83,8 +83,7 @@ public class FatConfig : MonoBehaviour
 
     public static float RevertHP(int _step, float _maxValue)
     {
-        float curValue = m_stepList[_step] * _maxValue;
-        return curValue;
+        return m_stepList[_step] * _maxValue;
     }
 	
 	/// <summary>
