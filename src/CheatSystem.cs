@@ -94,13 +94,13 @@ public class CheatSystem : LitBehaviour
         int crtRank = ch.rank + 1;
         var money = GetComponent<CharacterInventory>().Money;
 
-        var EXE = MainUI.Instance.playerManager;
-        if (EXE == null)
+        var player = MainUI.Instance.playerManager;
+        if (player == null)
         {
             return false;
         }
 
-        var dist = Vector3.Distance(EXE.transform.position, transform.position);
+        var dist = Vector3.Distance(player.transform.position, transform.position);
 
         // Eligible when the player's place is in the top minRank and this bot has under
         // rankMaxCandy, or when the bot has at most comMaxCandy; in both cases it must also be
@@ -133,13 +133,13 @@ public class CheatSystem : LitBehaviour
         int crtRank = ch.rank + 1;
         var money = GetComponent<CharacterInventory>().Money;
 
-        var EXE = MainUI.Instance.playerManager;
-        if (EXE == null)
+        var player = MainUI.Instance.playerManager;
+        if (player == null)
         {
             return false;
         }
 
-        var dist = Vector3.Distance(EXE.transform.position, transform.position);
+        var dist = Vector3.Distance(player.transform.position, transform.position);
         var crtMoving = GetComponent<CharacterStatus>().isMovingCandy;
         var atSpecLoc = !crtMoving && ((crtRank <= this.minRank && money < this.rankMaxCandy)
                         || (money <= this.comMaxCandy)) && dist > this.minDist;
