@@ -66,8 +66,8 @@ public class ComestibleManager : SingletonBehaviour<ComestibleManager> {
 
 
                 
-            var v_distAct = Vector3.Distance(trees[i].center.position, originPos);
-            if (v_distAct <= dist)
+            var treeDist = Vector3.Distance(trees[i].center.position, originPos);
+            if (treeDist <= dist)
             {
                 result = trees[i];
                 break;
