@@ -114,22 +114,22 @@ public class DamageManager : MonoBehaviour
         {
             attackerInvent.furyValue = Mathf.Min(attackerInvent.furyValue + attackerInvent.PerFuryValue, attackerInvent.MaxFuryValue);
         }
-        attackerInvent = GetComponent<CharacterInventory>();
-        if (attackerInvent)
+        CharacterInventory targetInvent = GetComponent<CharacterInventory>();
+        if (targetInvent)
         {
-            attackerInvent.furyValue = Mathf.Min(attackerInvent.furyValue + attackerInvent.PerFuryValue, attackerInvent.MaxFuryValue);
+            targetInvent.furyValue = Mathf.Min(targetInvent.furyValue + targetInvent.PerFuryValue, targetInvent.MaxFuryValue);
         }    
     }
 
     #region 掉落蜜饯
     private void DropCandy(CharacterStatus status)
     {
-        int ramdomCo = Random.Range(1, 100);
+        int roll = Random.Range(1, 100);
         var inv = status.character.characterInventory;
         // About a 41% chance, since Range(1,100) returns 1..99 and 60..99 qualifies. The drop is 1
         // to 3 candies, because the integer Range(1,4) excludes 4, and Money is reduced by the
         // same count.
-        if (inv && ramdomCo >= 60 && inv.Money >= inv.MinCandyDropLimit)
+        if (inv && roll >= 60 && inv.Money >= inv.MinCandyDropLimit)
         {
             int ranCnt = Random.Range(1,4);
 
