@@ -18,21 +18,21 @@ public class EnergyResurgentManager : MonoBehaviour {
         if (m_lists.Count > 0)
         {
             // If the random pick is occupied, the first free point in list order is taken instead.
-            EnergyResurgent vEr = m_lists[Random.Range(0, m_lists.Count)];
+            EnergyResurgent point = m_lists[Random.Range(0, m_lists.Count)];
 
-            if(m_occupyLists.Contains(vEr))
+            if(m_occupyLists.Contains(point))
             {
                 for(int i = 0;i<m_lists.Count;i++)
                 {
                     var temp = m_lists[i];
                     if(!m_occupyLists.Contains(temp))
                     {
-                        vEr = temp;
+                        point = temp;
                         break;
                     }
                 }
             }
-            m_occupyLists.Add(vEr);
+            m_occupyLists.Add(point);
             // Remove drops a removed point from the occupied list too, so the counts still match
             // at the end of a round.
             if (m_lists.Count == m_occupyLists.Count)
@@ -40,7 +40,7 @@ public class EnergyResurgentManager : MonoBehaviour {
                 m_occupyLists.Clear();
             }
             // Returns Vector3.zero when no spawn points are registered.
-            ret = vEr.m_position;
+            ret = point.m_position;
         }
         return ret;
 
