@@ -26,12 +26,12 @@ public class EnergyUp_MP : MonoBehaviour {
     public void EnergyTest()
     {
         // Pickup radius is 1.9 units.
-        System.Collections.Generic.List<CharacterCast> allObj = CharacterArray.GetRangeCharacters(this.gameObject, 1.9f);
+        System.Collections.Generic.List<CharacterCast> inRange = CharacterArray.GetRangeCharacters(this.gameObject, 1.9f);
         bool isCharacterTouched = false;
 
-        for (int i = 0; i < allObj.Count; i++)
+        for (int i = 0; i < inRange.Count; i++)
         {
-            CharacterCast oc = allObj[i];
+            CharacterCast oc = inRange[i];
             GameObject avatarHolder = oc.m_object;
 
             CharacterSystem charActor = avatarHolder.gameObject.GetComponent<CharacterSystem>();
