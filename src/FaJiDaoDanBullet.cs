@@ -13,7 +13,7 @@ public class FaJiDaoDanBullet : MonoBehaviour
     public float lifetime = 2.0f;
     public float hSpeed = 5f;
     public float vSpeed = 10f;
-    float dt;
+    float elapsed;
     float time;
     Vector3 _hSpeed = Vector3.zero;
     Vector3 _vSpeed = Vector3.zero;
@@ -67,18 +67,18 @@ public class FaJiDaoDanBullet : MonoBehaviour
 
     void FixedUpdate()
     {
-        dt += Time.fixedDeltaTime;
+        elapsed += Time.fixedDeltaTime;
 
         Vector3 currH = Vector3.zero;
-        if (dt < 0.5f * time)
+        if (elapsed < 0.5f * time)
         {
-            currH = _hSpeed - _acceleration * dt;
+            currH = _hSpeed - _acceleration * elapsed;
         }
         else
         {
             // After the midpoint the sideways speed grows from zero in the opposite direction,
             // cancelling the outward drift by time.
-            currH = -_acceleration * (dt - 0.5f * time);
+            currH = -_acceleration * (elapsed - 0.5f * time);
         }
 
         transform.Translate(currH * Time.fixedDeltaTime, Space.World);
@@ -100,8 +100,8 @@ public class FaJiDaoDanBullet : MonoBehaviour
         }
         else
         {
-            GameObject obj = Instantiate(explosive, transform.position, Quaternion.identity);
-            var aoe = obj.GetComponent<AOEAttenuationDamage>();
+            GameObject explosion = Instantiate(explosive, transform.position, Quaternion.identity);
+            var aoe = explosion.GetComponent<AOEAttenuationDamage>();
             aoe.ApplyDamage(damage, this.gameObject, owner);
             Destroy(gameObject);
         }
