@@ -110,8 +110,8 @@ public class FatEffect : MonoBehaviour
 				if (!FatSFX.activeInHierarchy)
 				{
 					FatSFX.SetActive (true);                    
-                    FatRate m_rate = fatconfig.GetFatRate(m_lastStep);
-                    if(m_rate != null)
+                    FatRate rate = fatconfig.GetFatRate(m_lastStep);
+                    if(rate != null)
                     {
                         ResetRenderer();
                         if(Bubble && !Bubble.activeInHierarchy)
@@ -165,15 +165,15 @@ public class FatEffect : MonoBehaviour
                     if (!character.gameObject.CompareTag("Monster"))
                     {
                         var cs = m_system;
-                        bool isNeedResetRenderer = false;
+                        bool backToSpecialAvatar = false;
                         if (cs != null)
                         {
                             // A true result means a special avatar took over, so the normal and
                             // energy models stay hidden.
-                            isNeedResetRenderer = cs.FromBubbleToSpecialAvatar();
+                            backToSpecialAvatar = cs.FromBubbleToSpecialAvatar();
                         }
 
-                        if (!isNeedResetRenderer)
+                        if (!backToSpecialAvatar)
                         {
                             if (character.character.m_energy.m_energying)
                             {
@@ -260,7 +260,7 @@ public class FatEffect : MonoBehaviour
             return;
         }
 
-        bool m_tag = gameObject.CompareTag("Monster");
+        bool isMonster = gameObject.CompareTag("Monster");
 
         LevelEffect level = GameManager.levelEffectConfig.GetLevelEffect(character.LEVEL);
         List<CharacterCast> targets = CharacterArray.GetRangeCharacters(Owner, level.m_modelSize);
@@ -269,7 +269,7 @@ public class FatEffect : MonoBehaviour
         {
             CharacterCast cast = targets[i];
 
-            if (m_tag == true && cast.gameObject.CompareTag("Monster"))
+            if (isMonster == true && cast.gameObject.CompareTag("Monster"))
                 continue;
 
             GameObject curObj = cast.m_object;
