@@ -72,11 +72,11 @@ public class FireArmor : MonoBehaviour
     /// </summary>
     void DoDamage(Collider col)
     {
-        DamageManager damage = col.gameObject.GetComponent<DamageManager>();
-        if (damage)
+        DamageManager damageManager = col.gameObject.GetComponent<DamageManager>();
+        if (damageManager)
         {
-            damage.ApplayDamage(this.damage, Vector3.zero, excludeGo);
-            damage.AddParticle(col.transform.position + Vector3.up);
+            damageManager.ApplayDamage(this.damage, Vector3.zero, excludeGo);
+            damageManager.AddParticle(col.transform.position + Vector3.up);
 
             var eff = CommonParam.GetInst().GenEff(effPrefabNM, col.transform, true);
 
