@@ -73,17 +73,17 @@ public class ExpController : LitBehaviour
         // Guards the division below.
         if (cur <= 0) return;
         // Target fill fraction. For example, EXP 30 of 120 gives 0.25.
-        float delta = (float)status.EXP / cur;
+        float targetFill = (float)status.EXP / cur;
         // The bars only ever grow toward the target. A lower target leaves them in place until the
         // next level reset.
-        if (delta - exp_slider.value < minDelta) return;
+        if (targetFill - exp_slider.value < minDelta) return;
 
         // The slider rises by exp_speed per second and the effect sprite by effect_speed. At 0.06
         // the slider needs about 4.2s to go from 0 to 0.25. Both are capped at the target.
-        float value = exp_slider.value + Time.deltaTime * exp_speed;
-        float value_2 = effectBg.fillAmount + Time.deltaTime * effect_speed;
-        effectBg.fillAmount = Mathf.Min(delta, value_2);
-        exp_slider.value = Mathf.Min(delta, value);
+        float sliderFill = exp_slider.value + Time.deltaTime * exp_speed;
+        float effectFill = effectBg.fillAmount + Time.deltaTime * effect_speed;
+        effectBg.fillAmount = Mathf.Min(targetFill, effectFill);
+        exp_slider.value = Mathf.Min(targetFill, sliderFill);
     }
 
     void OnLevelChange(int curLevel)
