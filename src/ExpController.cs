@@ -86,41 +86,41 @@ public class ExpController : LitBehaviour
         exp_slider.value = Mathf.Min(targetFill, sliderFill);
     }
 
-    void OnLevelChange(int curLevel)
+    void OnLevelChange(int prevLevel)
     {
         PlayLevelUpEffect();
 
-        ShowHPInfo(curLevel);
+        ShowHPInfo(prevLevel);
 
         // Show Level Up Effect
         levelup_effect.SetActive(true);
         WaitFor(this.infoInterval, () =>
         {
-            ShowWeaponInfo(curLevel);
+            ShowWeaponInfo(prevLevel);
         });
     }
 
-    void ShowHPInfo(int curLevel)
+    void ShowHPInfo(int level)
     {
         var status = MainUI.Instance.playerManager.characterStatus;
         if (status == null) return;
         // levelExps is treated as 1-based by level, so level 0 or any level past the table shows
         // nothing.
-        if (curLevel <= 0 || curLevel > status.levelExps.Count) return;
-        string hpInfo = status.GetHpHintInfo(curLevel);
+        if (level <= 0 || level > status.levelExps.Count) return;
+        string hpInfo = status.GetHpHintInfo(level);
         if(hpInfo != null && hpInfo != string.Empty)
         {
             ShowInfo(hpInfo, lableCache[0], startPos, endPos_0, info_alpha_time, info_duration, info_fly_time);
         }
     }
 
-    void ShowWeaponInfo(int curLevel)
+    void ShowWeaponInfo(int level)
     {
         if (MainUI.Instance.playerManager == null) return;
         var status = MainUI.Instance.playerManager.characterStatus;
         if (status == null) return;
-        if (curLevel <= 0 || curLevel > status.levelExps.Count) return;
-        int weaponLevel = status.levelExps[curLevel - 1].weaponLevel;
+        if (level <= 0 || level > status.levelExps.Count) return;
+        int weaponLevel = status.levelExps[level - 1].weaponLevel;
 
         var inv = MainUI.Instance.playerManager.GetComponent<CharacterInventory>();
         var weapon = inv.currentWeapon;
