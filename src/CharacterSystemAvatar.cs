@@ -332,12 +332,12 @@ public class CharacterSystemAvatar : CharacterSystem
     private static int? GetAttackAnimIdx(AnimationClip[] clips)
     {
         int idx = -1;
-        foreach (var i in clips)
+        foreach (var clip in clips)
         {
             idx++;
-            foreach (var j in animAttackAllNames)
+            foreach (var attackName in animAttackAllNames)
             {
-                if (i.name == j)
+                if (clip.name == attackName)
                     return idx;
             }
         }
