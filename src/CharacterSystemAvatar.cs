@@ -374,7 +374,7 @@ public class CharacterSystemAvatar : CharacterSystem
         }
         // Layer 1 holds the Attack state. Progress is tracked up to 0.8 and snaps to 1 after that
         // or outside Attack: 0.5 stays 0.5, 0.85 becomes 1.
-        AnimatorStateInfo info01 = activeAnimCtrl.animator.GetCurrentAnimatorStateInfo(1);
+        AnimatorStateInfo info01 = activeAnimCtrl.animator.GetCurrentAnimatorStateInfo(AvatarAnimCtrl.kAnimLayerUpperBody);
         if (info01.IsName("Attack"))
         {
             if (info01.normalizedTime > 0.8f)
