@@ -28,8 +28,7 @@ public class CharacterSystemAvatar : CharacterSystem
             return;
         hasDeathNotify = true;
 
-        var ci = characterInventory;
-        ci.SendMessage("OnRestoreItems");
+        characterInventory.SendMessage("OnRestoreItems");
         
         var curSkills = SingletonBehaviour<NewSkillManager>.GetInst().
             GetSkillBaseById(gameObject.GetInstanceID());
@@ -333,12 +332,12 @@ public class CharacterSystemAvatar : CharacterSystem
     private static int? GetAttackAnimIdx(AnimationClip[] clips)
     {
         int idx = -1;
-        foreach (var i in clips)
+        foreach (var clip in clips)
         {
             idx++;
-            foreach (var j in animAttackAllNames)
+            foreach (var attackName in animAttackAllNames)
             {
-                if (i.name == j)
+                if (clip.name == attackName)
                     return idx;
             }
         }
@@ -375,7 +374,7 @@ public class CharacterSystemAvatar : CharacterSystem
         }
         // Layer 1 holds the Attack state. Progress is tracked up to 0.8 and snaps to 1 after that
         // or outside Attack: 0.5 stays 0.5, 0.85 becomes 1.
-        AnimatorStateInfo info01 = activeAnimCtrl.animator.GetCurrentAnimatorStateInfo(1);
+        AnimatorStateInfo info01 = activeAnimCtrl.animator.GetCurrentAnimatorStateInfo(AvatarAnimCtrl.kAnimLayerUpperBody);
         if (info01.IsName("Attack"))
         {
             if (info01.normalizedTime > 0.8f)

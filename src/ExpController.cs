@@ -73,54 +73,54 @@ public class ExpController : LitBehaviour
         // Guards the division below.
         if (cur <= 0) return;
         // Target fill fraction. For example, EXP 30 of 120 gives 0.25.
-        float delta = (float)status.EXP / (float)cur;
+        float targetFill = (float)status.EXP / cur;
         // The bars only ever grow toward the target. A lower target leaves them in place until the
         // next level reset.
-        if (delta - exp_slider.value < minDelta) return;
+        if (targetFill - exp_slider.value < minDelta) return;
 
         // The slider rises by exp_speed per second and the effect sprite by effect_speed. At 0.06
         // the slider needs about 4.2s to go from 0 to 0.25. Both are capped at the target.
-        float value = exp_slider.value + Time.deltaTime * exp_speed;
-        float value_2 = effectBg.fillAmount + Time.deltaTime * effect_speed;
-        effectBg.fillAmount = Mathf.Min(delta, value_2);
-        exp_slider.value = Mathf.Min(delta, value);
+        float sliderFill = exp_slider.value + Time.deltaTime * exp_speed;
+        float effectFill = effectBg.fillAmount + Time.deltaTime * effect_speed;
+        effectBg.fillAmount = Mathf.Min(targetFill, effectFill);
+        exp_slider.value = Mathf.Min(targetFill, sliderFill);
     }
 
-    void OnLevelChange(int curLevel)
+    void OnLevelChange(int prevLevel)
     {
         PlayLevelUpEffect();
 
-        ShowHPInfo(curLevel);
+        ShowHPInfo(prevLevel);
 
         // Show Level Up Effect
         levelup_effect.SetActive(true);
         WaitFor(this.infoInterval, () =>
         {
-            ShowWeaponInfo(curLevel);
+            ShowWeaponInfo(prevLevel);
         });
     }
 
-    void ShowHPInfo(int curLevel)
+    void ShowHPInfo(int level)
     {
         var status = MainUI.Instance.playerManager.characterStatus;
         if (status == null) return;
         // levelExps is treated as 1-based by level, so level 0 or any level past the table shows
         // nothing.
-        if (curLevel <= 0 || curLevel > status.levelExps.Count) return;
-        string hpInfo = status.GetHpHintInfo(curLevel);
+        if (level <= 0 || level > status.levelExps.Count) return;
+        string hpInfo = status.GetHpHintInfo(level);
         if(hpInfo != null && hpInfo != string.Empty)
         {
             ShowInfo(hpInfo, lableCache[0], startPos, endPos_0, info_alpha_time, info_duration, info_fly_time);
         }
     }
 
-    void ShowWeaponInfo(int curLevel)
+    void ShowWeaponInfo(int level)
     {
         if (MainUI.Instance.playerManager == null) return;
         var status = MainUI.Instance.playerManager.characterStatus;
         if (status == null) return;
-        if (curLevel <= 0 || curLevel > status.levelExps.Count) return;
-        int weaponLevel = status.levelExps[curLevel - 1].weaponLevel;
+        if (level <= 0 || level > status.levelExps.Count) return;
+        int weaponLevel = status.levelExps[level - 1].weaponLevel;
 
         var inv = MainUI.Instance.playerManager.GetComponent<CharacterInventory>();
         var weapon = inv.currentWeapon;
@@ -148,28 +148,22 @@ public class ExpController : LitBehaviour
     }
     string GetWeaponInfo(List<HandGunLevelArgs>  levelArgs, int level)
     {
-        string text = null;
         // Indexes by the field curLevel (1-based), not by the level argument.
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
     string GetWeaponInfo(List<DuckGunLevelArgs> levelArgs, int level)
     {
-        string text = null;
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
     string GetWeaponInfo(List<MineGunLevelArgs> levelArgs, int level)
     {
-        string text = null;
         if (curLevel > levelArgs.Count || curLevel <= 0) return null;
         var levelArg = levelArgs[curLevel - 1];
-        text = levelArg.content;
-        return text;
+        return levelArg.content;
     }
 
     /// <summary>
