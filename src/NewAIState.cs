@@ -116,14 +116,14 @@ public abstract class NewAIState
 		// Paused or stopped states skip both the AIStateInfo refresh and the hook.
 		if(bPaused || bStopped)
 			return;
-		Pipe p = pp;
-		if(p != null){
+		Pipe pipe = pp;
+		if(pipe != null){
 			// The local sm shadows the field and is the owning pipe's machine.
-			NewAIStateMachine sm = p.sm;
+			NewAIStateMachine sm = pipe.sm;
 			if(sm != null){
-				AIStateInfo i = sm.GetComponent<AIStateInfo>();
-				if(i != null)
-					i.UpdateInfo(this);
+				AIStateInfo info = sm.GetComponent<AIStateInfo>();
+				if(info != null)
+					info.UpdateInfo(this);
 			}
 		}
 		OnUpdateHook();
