@@ -70,8 +70,7 @@ public class NewAIStateMachine : MonoBehaviour {
 	}
 	public NewAIState GetNewAIState(string pipeLineTag,NewAIState state,EventTriggerType etType = EventTriggerType.ET_UPDATE,Dictionary<string,object> data = null)
 	{
-		NewAIState newAIState = NewAIDesc.TryGetNextType (PickleTag(pipeLineTag), etType, state.tag,this,data);
-		return newAIState;
+		return NewAIDesc.TryGetNextType (PickleTag(pipeLineTag), etType, state.tag,this,data);
 	}
 	/// <summary>
 	/// 该行为树的schema
@@ -95,10 +94,10 @@ public class NewAIStateMachine : MonoBehaviour {
 			blackBoard = GetComponent<AIBlackBoard> ();
 
 
-		bool flag = true;
-		// A new pipe is built when there is none or the current one reports it ended. flag is
+		bool pipeRunning = true;
+		// A new pipe is built when there is none or the current one reports it ended. pipeRunning is
 		// assigned only by the second test.
-		if (crtPipe == null || (flag = crtPipe.OnUpdate ()) == false) {
+		if (crtPipe == null || (pipeRunning = crtPipe.OnUpdate ()) == false) {
 			if (mPipeLineData.Count > 0) {
 				// Needs at least one flee point on the blackboard.
 				int rand = UnityEngine.Random.Range (0, blackBoard.fleePoints.Count);
