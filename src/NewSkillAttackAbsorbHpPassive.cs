@@ -50,8 +50,8 @@ public class NewSkillAttackAbsorbHpPassive : NewSkillGeneral
             if (attackNum % m_data.triggerNum == 0 && target != null&&owner!=null)
             {
                 // Heal is a rounded share of max HP: HPmax 1000 with radio 0.5 gives 500.
-                var newHp= Mathf.RoundToInt(owner.GetComponent<CharacterStatus>().HPmax * m_data.radio);
-                owner.GetComponent<CharacterStatus>().AddHP(newHp);
+                var heal= Mathf.RoundToInt(owner.GetComponent<CharacterStatus>().HPmax * m_data.radio);
+                owner.GetComponent<CharacterStatus>().AddHP(heal);
                 TriggerEff(refObj);
             }
         }
@@ -72,9 +72,9 @@ public class NewSkillAttackAbsorbHpPassive : NewSkillGeneral
         // refObj must not be null here; unlike the attack boost, an empty effect name is not
         // skipped.
         applyEFFs = new List<GameObject>();
-        foreach (var tmp in refObj)
+        foreach (var hitObject in refObj)
         {
-            var eff = CommonParam.GetInst().GenEff(m_data.applyGameObjectName, tmp.transform, true);
+            var eff = CommonParam.GetInst().GenEff(m_data.applyGameObjectName, hitObject.transform, true);
             AutoDeath ad = eff.AddComponent<AutoDeath>();
             // Each effect removes itself after interval seconds.
             ad.expireTime = Time.realtimeSinceStartup + m_data.interval;

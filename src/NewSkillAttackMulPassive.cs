@@ -93,9 +93,9 @@ public class NewSkillAttackMulPassive : NewSkillGeneral
         if (!string.IsNullOrEmpty(m_data.applyGameObjectName))
         {
             applyEFFs = new List<GameObject>();
-            foreach (var tmp in refObj)
+            foreach (var hitObject in refObj)
             {
-                var eff = CommonParam.GetInst().GenEff(m_data.applyGameObjectName, tmp.transform, true);
+                var eff = CommonParam.GetInst().GenEff(m_data.applyGameObjectName, hitObject.transform, true);
                 AutoDeath ad = eff.AddComponent<AutoDeath>();
                 // Each effect removes itself through AutoDeath after interval seconds; the list
                 // only tracks them.
