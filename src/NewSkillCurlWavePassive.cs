@@ -48,16 +48,16 @@ public class NewSkillCurlWavePassive : NewSkillGeneral
     if (hasInit)
     {
 			//没有进行攻击状态
-			bool free = true;
+			bool busy = true;
 
 			if (target != null && owner != null) {
 				DamageManager damageManager = owner.GetComponent<DamageManager> ();
 				if (CheckLastAttack(damageManager)) {
 					AvatarAnimCtrl avatarAnimCtrl = target.GetComponent<AvatarAnimCtrl> ();
 					if (avatarAnimCtrl != null && !avatarAnimCtrl.bAttackAnimPlaying) {
-						// "free" false here means the heal timer should keep running; any other
+						// "busy" false here means the heal timer should keep running; any other
 						// path resets it.
-						free = false;
+						busy = false;
 						//只在第一次进入时触发
 						if (!healDueTime.HasValue) {
 							// The first heal comes m_data.time seconds after the idle state
@@ -67,7 +67,7 @@ public class NewSkillCurlWavePassive : NewSkillGeneral
 					}
 				}
 			}
-			if (free) {
+			if (busy) {
 				healDueTime = null;
 				TryCloseRender ();
 			}
