@@ -75,94 +75,94 @@ public class NewSkillManager : SingletonBehaviour<NewSkillManager>
         {
             case "ZhiLiaoBo":
                 {
-                    var _gameObj = new NewSkillCureWave(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillCureWave(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "JiaSuXie":
                 {
-                    var _gameObj = new NewSkillSpeedShoe(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillSpeedShoe(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "JinZhongZhao":
                 {
-                    var _gameObj = new NewSkillJinZhongZhao(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillJinZhongZhao(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "ZhiLiaoBoPassive":
                 {
-                    var _gameObj = new NewSkillCurlWavePassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillCurlWavePassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "AttackPassive":
                 {
-                    var _gameObj = new NewSkillAttackMulPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillAttackMulPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "AttackXixue":
                 {
-                    var _gameObj = new NewSkillAttackAbsorbHpPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillAttackAbsorbHpPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "SpeedPassive":
                 {
-                    var _gameObj = new NewSkillSpeedPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillSpeedPassive(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "BianBianFu":
                 {
-                    var _gameObj = new NewSkillChangeIntoBat(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillChangeIntoBat(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "ExitBianFu":
                 {
-                    var _gameObj = new NewSkillExitFromBat(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillExitFromBat(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.Passive, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "HuoYanDun":
                 {
-                    var _gameObj = new NewSkillFireArmor(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillFireArmor(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "BingXiang":
                 {
-                    var _gameObj = new NewSkillIceBox(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchPlayer, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillIceBox(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchPlayer, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "MoFaDan":
                 {
-                    var _gameObj = new NewSkillShoot(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillShoot(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             case "YunXuan":
                 {
-                    var _gameObj = new NewSkillStun(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
-                    _gameObj.skData = skData;
-                    _gameObj.levelData = levelData;
-                    return _gameObj;
+                    var skill = new NewSkillStun(id, subAvatarNM, instanceId, subTag, data, tp.HasValue ? tp.Value : NewSkillTriggerType.TouchMonster, canSwap);
+                    skill.skData = skData;
+                    skill.levelData = levelData;
+                    return skill;
                 }
             default:
                 break;
