@@ -175,12 +175,12 @@ public class NewSkillManager : SingletonBehaviour<NewSkillManager>
     /// </summary>
     public NewSkillBase GenerateSkill(string name, long id, string subAvatarNM, int instanceId, string subTag = "", SkillData skData = null, SkillLevel levelData = null, NewSkillTriggerType? tp = null, bool canSwap = false)
     {
-        foreach (SkillDesc data in skillPrefabTemplate)
+        foreach (SkillDesc desc in skillPrefabTemplate)
         {
-            if (data.name == name)
+            if (desc.name == name)
             {
                 //AI需要生成新技能的话用这个方法
-                return GenNewSkillBase(name, id, subAvatarNM, instanceId, subTag, skData, levelData, data.data, tp, canSwap);
+                return GenNewSkillBase(name, id, subAvatarNM, instanceId, subTag, skData, levelData, desc.data, tp, canSwap);
             }
         }
         return null;
