@@ -26,35 +26,35 @@ namespace Newtonsoft.Json.Utilities
       if (this._store == null)
         return this.AddValue(key);
 
-      TValue obj;
-      if (!this._store.TryGetValue(key, out obj))
+      TValue value;
+      if (!this._store.TryGetValue(key, out value))
         return this.AddValue(key);
 
-      return obj;
+      return value;
     }
 
     private TValue AddValue(TKey key)
     {
       // The creator runs outside the lock, so it may run twice for one key. The first stored value
       // is returned.
-      TValue local1 = this._creator(key);
+      TValue value = this._creator(key);
       lock (this._lock)
       {
         if (this._store == null)
         {
           this._store = new Dictionary<TKey, TValue>();
-          this._store[key] = local1;
+          this._store[key] = value;
         }
         else
         {
-          TValue obj;
-          if (this._store.TryGetValue(key, out obj))
-            return obj;
-          Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>((IDictionary<TKey, TValue>) this._store);
-          dictionary[key] = local1;
-          this._store = dictionary;
+          TValue checkValue;
+          if (this._store.TryGetValue(key, out checkValue))
+            return checkValue;
+          Dictionary<TKey, TValue> newStore = new Dictionary<TKey, TValue>((IDictionary<TKey, TValue>) this._store);
+          newStore[key] = value;
+          this._store = newStore;
         }
-        return local1;
+        return value;
       }
     }
   }
