@@ -50,7 +50,7 @@ namespace Newtonsoft.Json.Utilities
           TValue checkValue;
           if (this._store.TryGetValue(key, out checkValue))
             return checkValue;
-          Dictionary<TKey, TValue> newStore = new Dictionary<TKey, TValue>((IDictionary<TKey, TValue>) this._store);
+          Dictionary<TKey, TValue> newStore = new Dictionary<TKey, TValue>(this._store);
           newStore[key] = value;
           this._store = newStore;
         }
