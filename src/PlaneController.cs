@@ -290,9 +290,9 @@ public class PlaneController : LitBehaviour
         // Starts at initRelativePos from the target, 40 below by default, and moves to
         // targetRelativePos over fly_time.
         transform.position = targetInitPos + initRelativePos;
-        Vector3 from = targetInitPos + targetRelativePos;
+        Vector3 destination = targetInitPos + targetRelativePos;
         iTween.Defaults.isLocal = false;
-        iTween.MoveTo(this.gameObject, from, fly_time);
+        iTween.MoveTo(this.gameObject, destination, fly_time);
         // The box and HUD appear at 60% of the flight, before the plane arrives.
         WaitFor(fly_time * 0.6F, delegate()
         {
@@ -326,9 +326,9 @@ public class PlaneController : LitBehaviour
      // 飞机返回
      private void Hint()
     {
-        Vector3 from = targetInitPos + initRelativePos;
+        Vector3 destination = targetInitPos + initRelativePos;
         iTween.Defaults.isLocal = false;
-        iTween.MoveTo(this.gameObject, from, fly_time);
+        iTween.MoveTo(this.gameObject, destination, fly_time);
     }
 
     public float GetTotalTime()
