@@ -267,7 +267,7 @@ public class PlaneController : LitBehaviour
         ci = null;
         // The plane starts flying back after 1 s and is pooled at fly_time + 1 s, once that return
         // tween is over.
-        WaitFor(1F, Hint);
+        WaitFor(1F, FlyBack);
         if (OnPlaneReturn != null)
         {
             OnPlaneReturn();
@@ -324,7 +324,7 @@ public class PlaneController : LitBehaviour
     }
 
      // 飞机返回
-     private void Hint()
+     private void FlyBack()
     {
         Vector3 destination = targetInitPos + initRelativePos;
         iTween.Defaults.isLocal = false;
