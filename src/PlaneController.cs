@@ -314,8 +314,7 @@ public class PlaneController : LitBehaviour
         {
             return;
         }
-        Vector3 pos = new Vector3(-0.35F, -0.5F, 0);
-        circel.transform.localPosition = pos;
+        circel.transform.localPosition = new Vector3(-0.35F, -0.5F, 0);
         UpdateUI();
         UpdateUIInfo();
         uiInfo.SetActive(true);
