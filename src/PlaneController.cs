@@ -267,7 +267,7 @@ public class PlaneController : LitBehaviour
         ci = null;
         // The plane starts flying back after 1 s and is pooled at fly_time + 1 s, once that return
         // tween is over.
-        WaitFor(1F, Hint);
+        WaitFor(1F, FlyBack);
         if (OnPlaneReturn != null)
         {
             OnPlaneReturn();
@@ -290,9 +290,9 @@ public class PlaneController : LitBehaviour
         // Starts at initRelativePos from the target, 40 below by default, and moves to
         // targetRelativePos over fly_time.
         transform.position = targetInitPos + initRelativePos;
-        Vector3 from = targetInitPos + targetRelativePos;
+        Vector3 destination = targetInitPos + targetRelativePos;
         iTween.Defaults.isLocal = false;
-        iTween.MoveTo(this.gameObject, from, fly_time);
+        iTween.MoveTo(this.gameObject, destination, fly_time);
         // The box and HUD appear at 60% of the flight, before the plane arrives.
         WaitFor(fly_time * 0.6F, delegate()
         {
@@ -314,8 +314,7 @@ public class PlaneController : LitBehaviour
         {
             return;
         }
-        Vector3 pos = new Vector3(-0.35F, -0.5F, 0);
-        circel.transform.localPosition = pos;
+        circel.transform.localPosition = new Vector3(-0.35F, -0.5F, 0);
         UpdateUI();
         UpdateUIInfo();
         uiInfo.SetActive(true);
@@ -324,11 +323,11 @@ public class PlaneController : LitBehaviour
     }
 
      // 飞机返回
-     private void Hint()
+     private void FlyBack()
     {
-        Vector3 from = targetInitPos + initRelativePos;
+        Vector3 destination = targetInitPos + initRelativePos;
         iTween.Defaults.isLocal = false;
-        iTween.MoveTo(this.gameObject, from, fly_time);
+        iTween.MoveTo(this.gameObject, destination, fly_time);
     }
 
     public float GetTotalTime()
