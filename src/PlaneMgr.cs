@@ -23,15 +23,15 @@ public class PlaneMgr
         {
             return null;
         }
-        GameObject obj = ObjectPool.Instance.GetGameObject(prefab, Vector3.zero, new Quaternion());
-        if (obj == null)
+        GameObject plane = ObjectPool.Instance.GetGameObject(prefab, Vector3.zero, new Quaternion());
+        if (plane == null)
         {
             return null;
         }
         // Every plane is turned to 120 degrees around Y, whatever the target's facing.
-        obj.transform.localRotation = Quaternion.Euler(0, 120, 0);
+        plane.transform.localRotation = Quaternion.Euler(0, 120, 0);
 
-        PlaneController controller = obj.GetComponent<PlaneController>();
+        PlaneController controller = plane.GetComponent<PlaneController>();
         return controller.init(target);
     }
 
@@ -68,12 +68,11 @@ public class PlaneMgr
     {
         try
         {
-            String name2 = name;
-            if (!playerCandy.ContainsKey(name2))
+            if (!playerCandy.ContainsKey(name))
             {
                 return 0;
             }
-            return playerCandy[name2].GetCandyCount();
+            return playerCandy[name].GetCandyCount();
         }
         catch (Exception e)
         {
@@ -85,8 +84,7 @@ public class PlaneMgr
     /// Total score is the candy the character is carrying plus the candy planes have moved, e.g. 30
     /// + 50 = 80. The carried part is 0 when the character or its inventory cannot be found.
     /// </summary>
-    public int GetAllCandy(String _name){
-        String name = _name;
+    public int GetAllCandy(String name){
         CharacterCast cast = CharacterArray.GetCast(name);
         int carry = 0;
         if (cast == null || cast.character == null || cast.character.characterInventory == null)
