@@ -160,11 +160,10 @@ public class RankCtrl : MonoBehaviour
         if (PlaneMgr.Inst == null)
             return;
         //计算糖果
-        string name2 = rankInfo.m_name;
         // The back bar is all candy and the front bar is only plane-moved candy, so the front bar
         // is the shorter one while Money is not negative.
-        sp_bgColor.width = (int)(PlaneMgr.Inst.GetAllCandy(name2) * candy_factor);
-        sp_foreColor.width = (int)(PlaneMgr.Inst.GetCandyCount(name2) * candy_factor);
+        sp_bgColor.width = (int)(PlaneMgr.Inst.GetAllCandy(rankInfo.m_name) * candy_factor);
+        sp_foreColor.width = (int)(PlaneMgr.Inst.GetCandyCount(rankInfo.m_name) * candy_factor);
         if (rankInfo.rank == 9)
         {
             gRank.Find("s_rank").gameObject.SetActive(false);
@@ -189,9 +188,9 @@ public class RankCtrl : MonoBehaviour
 
     public void ChangeRank()
     {
-        Transform icon = transform.Find("btn_change");
+        Transform button = transform.Find("btn_change");
         Showing = !Showing;
-        Transform arrow = icon.Find("icon");
+        Transform arrow = button.Find("icon");
         if (Showing)
             arrow.SetLocalEulerAnglesZ(180);
         else
