@@ -22,15 +22,15 @@ public class ReporterGUI : MonoBehaviour
 	void Update()
 	{
 		m_iFrames++;
-		float iNowTime = Time.realtimeSinceStartup;
+		float fNowTime = Time.realtimeSinceStartup;
 		
 		// Recomputes after half a second of real time; 31 frames in 0.52 s gives 59.6.
-		if (iNowTime > m_dFastInterval + m_fFPSUpdateInterval)
+		if (fNowTime > m_dFastInterval + m_fFPSUpdateInterval)
 		{
 			//更新间隔：根据相隔的时间，和总共的帧数，计算FPS
-			m_fCurrFPS = (float)(m_iFrames/(iNowTime - m_dFastInterval));
+			m_fCurrFPS = (float)(m_iFrames/(fNowTime - m_dFastInterval));
 			m_iFrames = 0;
-			m_dFastInterval = iNowTime;
+			m_dFastInterval = fNowTime;
 		}
 
 	}
