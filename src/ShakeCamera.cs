@@ -10,10 +10,9 @@ public class ShakeCamera : MonoBehaviour
         var op = GameManager.orbit;
         if (op)
         {
-            var gameObj = op.gameObject;
             // Each call adds a separate component. Stacked shakes all write ShakeVal.y, and the
             // last one to update wins.
-            var shakeCamera = gameObj.AddComponent<ShakeCamera>();
+            var shakeCamera = op.gameObject.AddComponent<ShakeCamera>();
             shakeCamera.Magnitude = magnitude;
             shakeCamera.Duration = duration;
             return shakeCamera;

@@ -44,8 +44,7 @@ public class ShowRewardsInfo : MonoBehaviour
             gScore = scores[scores.Count - 1];
         }
 
-        string str = string.Format("你名列第[DCFF00FF]{0}[-]，获得了[DCFF00FF]{1}[-]积分！", index + 1, gScore);
-        l_rankInfo.text = str;
+        l_rankInfo.text = string.Format("你名列第[DCFF00FF]{0}[-]，获得了[DCFF00FF]{1}[-]积分！", index + 1, gScore);
         l_score.text = string.Format("{0}/{1}", gScore, totalScore);
         // With gScore 500 and totalScore 2000 the bar fills to 0.25.
         targetProgress = (float)gScore / totalScore;

@@ -8,8 +8,7 @@ public static class SystemTime
         {
             long newTime = System.DateTime.Now.Ticks;
             // DateTime ticks are 100 ns each, so multiplying by 1e-7 gives seconds.
-            double backTime = newTime * 0.0000001;
-            return backTime;
+            return newTime * 0.0000001;
         }
     }
 

@@ -24,8 +24,6 @@ public static class UIUitls
 
         // Activated even when fading out, so the fade is visible.
         go.SetActive(true);
-        TweenAlpha t1 = TweenAlpha.Begin(go, duration, toAlpha);
-
-        return t1;
+        return TweenAlpha.Begin(go, duration, toAlpha);
     }
 }
