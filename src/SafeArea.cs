@@ -30,14 +30,14 @@ public class SafeArea : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        bool trigger = true;
+        bool ignore = true;
         for(int i=0; i< AbleTag.Length; i++)
         {
             if(col.gameObject.CompareTag(AbleTag[i]))
-                trigger = false;
+                ignore = false;
         }
 
-        if (!trigger)
+        if (!ignore)
         {
             AICharacterController ai = col.gameObject.GetComponent<AICharacterController>();
             if (ai)
@@ -63,14 +63,14 @@ public class SafeArea : MonoBehaviour
 
     void OnTriggerExit(Collider col)
     {
-        bool trigger = true;
+        bool ignore = true;
         for (int i = 0; i < AbleTag.Length; i++)
         {
             if (col.gameObject.CompareTag(AbleTag[i]))
-                trigger = false;
+                ignore = false;
         }
 
-        if (!trigger)
+        if (!ignore)
         {
             AICharacterController ai = col.gameObject.GetComponent<AICharacterController>();
             if (ai)
@@ -84,8 +84,8 @@ public class SafeArea : MonoBehaviour
 
             CharacterSystem target = col.transform.GetComponent<CharacterSystem>();
             // Ends every skill that matches both the character's tag and this zone's tag.
-            List<NewSkillBase> skill = SingletonBehaviour<NewSkillManager>.GetInstance().GetSkillBaseByTagAndSubTag(target.selfTag, selfTag);
-            foreach (NewSkillBase skillItem in skill)
+            List<NewSkillBase> skills = SingletonBehaviour<NewSkillManager>.GetInstance().GetSkillBaseByTagAndSubTag(target.selfTag, selfTag);
+            foreach (NewSkillBase skillItem in skills)
             {
                 skillItem.OnDeath();
             }
