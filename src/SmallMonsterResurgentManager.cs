@@ -25,10 +25,10 @@ public class SmallMonsterResurgentManager : MonoBehaviour {
 			{
 				for(int i=0;i<m_lists.Count;i++)
 				{
-					SmallMonsterResurgent _a = m_lists[i];
-					if(!m_occupyLists.Contains(_a))
+					SmallMonsterResurgent _nonOccupy = m_lists[i];
+					if(!m_occupyLists.Contains(_nonOccupy))
 					{
-						_resurgent = _a;
+						_resurgent = _nonOccupy;
 						break;
 					}
 				}
