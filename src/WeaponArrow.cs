@@ -19,11 +19,11 @@ public class WeaponArrow : ItemInventory
             GameObject go = Instantiate(Missle, bulletInitPos, Quaternion.identity);            
             go.transform.forward = owner.transform.forward;
 
-            ArrowBullet w = go.GetComponent<ArrowBullet>();
-            if (w != null)
+            ArrowBullet arrow = go.GetComponent<ArrowBullet>();
+            if (arrow != null)
             {
-                w.damage = Damage;
-                w.InitData(owner, target);
+                arrow.damage = Damage;
+                arrow.InitData(owner, target);
             }
         }
     }

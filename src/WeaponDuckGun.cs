@@ -26,12 +26,12 @@ public class WeaponDuckGun :ItemInventory
         {
             // Fan step and half-width: 3 bullets over 30 degrees fire at -15, 0 and +15 of the
             // yaw.
-            float angleInder = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.bullets.Count - 1);
+            float angleStep = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.bullets.Count - 1);
             float addAngle = baseArgs.bullets.Count > 1 ? baseArgs.fireAreaAngle * 0.5f : 0f;
             for (int i = 0; i < baseArgs.bullets.Count; i++)
             {
                 Vector3 rotate = Owner.transform.rotation.eulerAngles;
-                Quaternion q = Quaternion.AngleAxis(angleInder * i + rotate.y - addAngle, Owner.transform.up);
+                Quaternion q = Quaternion.AngleAxis(angleStep * i + rotate.y - addAngle, Owner.transform.up);
                 GameObject missle = baseArgs.bullets[i];
                 GameObject bullet = ObjectPool.Instance.GetGameObject(missle, bulletInitPos,q, false);
 
@@ -41,12 +41,12 @@ public class WeaponDuckGun :ItemInventory
         }
         else
         {          
-            float angleInder = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.enemyBullets.Count - 1);
+            float angleStep = baseArgs.fireAreaAngle / Mathf.Max(1, baseArgs.enemyBullets.Count - 1);
             float addAngle = baseArgs.enemyBullets.Count > 1 ? baseArgs.fireAreaAngle * 0.5f : 0f;
             for (int i = 0; i < baseArgs.enemyBullets.Count; i++)
             {
                 Vector3 rotate = Owner.transform.rotation.eulerAngles;
-                Quaternion q = Quaternion.AngleAxis(angleInder * i + rotate.y - addAngle, Owner.transform.up);
+                Quaternion q = Quaternion.AngleAxis(angleStep * i + rotate.y - addAngle, Owner.transform.up);
                 GameObject missle = baseArgs.enemyBullets[i];
                 GameObject bullet = ObjectPool.Instance.GetGameObject(missle, bulletInitPos,q,false);
 

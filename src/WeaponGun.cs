@@ -38,12 +38,12 @@ public class WeaponGun : ItemInventory
         // Spread width includes the level's extra angle; a single bullet fires straight along the
         // owner's yaw.
         float addAngle = args.bulletNumber > 1 ? (fireAreaAngle + args.fireAreaAngleAddition) * 0.5f : 0f;
-        float angleInder = (fireAreaAngle + args.fireAreaAngleAddition) / args.bulletNumber;
+        float angleStep = (fireAreaAngle + args.fireAreaAngleAddition) / args.bulletNumber;
                
         for(int i = 0; i < args.bulletNumber; i++)
         {
             Vector3 rotate = owner.transform.rotation.eulerAngles;
-            Quaternion q = Quaternion.AngleAxis(angleInder * i + rotate.y - addAngle, owner.transform.up);
+            Quaternion q = Quaternion.AngleAxis(angleStep * i + rotate.y - addAngle, owner.transform.up);
              GameObject bullet = ObjectPool.Instance.GetGameObject(Missle, bulletInitPos, q,false);
              // Bullet tag is derived from the system object's tag plus "Bullet".
              bullet.tag = system.gameObject.tag +"Bullet";

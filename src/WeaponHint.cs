@@ -32,23 +32,23 @@ public class WeaponHint : MonoBehaviour
 
     public void ShowHint(HintCornerAzimuth azimuth, Vector3 position, string name, string content)
     {
-        UISprite csl = GetAzimuthCorner(azimuth);
+        UISprite arrow = GetAzimuthCorner(azimuth);
         // With no matching arrow the position is used unshifted and no arrow shows.
-        if (csl)
+        if (arrow)
         {
             // Shift by the arrow's size so the panel sits beside it; a LeftUp arrow 20 wide adds
             // 20 to x.
             switch (azimuth)
             {
                 case HintCornerAzimuth.LeftUp:
-                    position.x += csl.localSize.x;
+                    position.x += arrow.localSize.x;
                     break;
                 case HintCornerAzimuth.DownLeft:
-                    position.y += csl.localSize.y;
+                    position.y += arrow.localSize.y;
                     break;
             }
 
-            csl.gameObject.SetActive(true);
+            arrow.gameObject.SetActive(true);
         }
 
         m_name.text = name;
