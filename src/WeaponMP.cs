@@ -23,7 +23,7 @@ public class WeaponMP : MonoBehaviour {
         for (int i = 0; i < _ccs.Count;i++){
             CharacterCast _cc = _ccs[i];
             GameObject _gameObject = _cc.m_object;
-            CharacterSystem _status = _gameObject.gameObject.GetComponent<CharacterSystem>();
+            CharacterSystem _character = _gameObject.gameObject.GetComponent<CharacterSystem>();
             // A monster returns at once, so no one picks up this frame, even a later non-monster.
             if (_gameObject.gameObject.CompareTag("Monster")) 
             {
@@ -33,7 +33,7 @@ public class WeaponMP : MonoBehaviour {
 				// An empty WeaponArray still uses up the pickup without giving an item.
 				if (WeaponArray.Length > 0)
 				{
-					PickUpItem(_status);
+					PickUpItem(_character);
 				}
                 bComplete = true;
                 break;
@@ -46,7 +46,7 @@ public class WeaponMP : MonoBehaviour {
         }
     }
 		
-	private void PickUpItem(CharacterSystem _status)
+	private void PickUpItem(CharacterSystem _character)
 	{
 		MainUI.Instance.m_hud.Add("Purchase success", Color.green, 2);
 		
@@ -61,7 +61,7 @@ public class WeaponMP : MonoBehaviour {
 			int _itemIndex = Random.Range(0,WeaponArray.Length);
 			_itemIndex = 	WeaponArray[_itemIndex];
 
-			_animation.BeginAnimation(MainUI.Instance.Center.transform.position, MainUI.Instance.m_primaryWeapon.transform.position, BuyItemAnimation, _itemIndex,_status.characterInventory);
+			_animation.BeginAnimation(MainUI.Instance.Center.transform.position, MainUI.Instance.m_primaryWeapon.transform.position, BuyItemAnimation, _itemIndex,_character.characterInventory);
 		}
 	}
 
