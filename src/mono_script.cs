@@ -19,8 +19,8 @@ public class WeaponMineGun : ItemInventory
         base.WeaponAttack(owner);
 
 		MineBullet minebullet = CreateMine(Quaternion.identity);
-        WeaponLevelArgs bullet = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
-        minebullet.InitData(bullet, owner, target, true);
+        WeaponLevelArgs args = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
+        minebullet.InitData(args, owner, target, true);
 
         AudioController.Play("zhadanqiang" , transform.position , transform.parent);
 	}
@@ -39,10 +39,10 @@ public class WeaponMineGun : ItemInventory
 			Quaternion rot = Quaternion.AngleAxis(ang * i + ownerRodAng.y, Owner.transform.up);
 
 			MineBullet minebullet = CreateMine(rot);
-			WeaponLevelArgs bullet = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
+			WeaponLevelArgs args = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
             // The ring mines pass false as the last argument, where the normal single shot passes
             // true.
-            minebullet.InitData(bullet, Owner, target, false);
+            minebullet.InitData(args, Owner, target, false);
 		}
 
         AudioController.Play("zhadanqiang" , transform.position , transform.parent);
@@ -107,10 +107,10 @@ public class WeaponMineGun : ItemInventory
 		
 		// Fury always uses the last level entry. It is cloned so that overriding attackSpeed does
 		// not change the shared entry in LevelArgs.
-		MineGunLevelArgs furybullet = LevelArgs [LevelArgs.Count - 1];
-		MineGunLevelArgs bullet = (MineGunLevelArgs)furybullet.Clone ();
-		bullet.attackSpeed = furyArgs.attackSpeed;
-		return bullet;
+		MineGunLevelArgs args = LevelArgs [LevelArgs.Count - 1];
+		MineGunLevelArgs tempArgs = (MineGunLevelArgs)args.Clone ();
+		tempArgs.attackSpeed = furyArgs.attackSpeed;
+		return tempArgs;
 	}
 }
 
@@ -145,11 +145,11 @@ public class WeaponShotgun : ItemInventory
 			Vector3 ownerRodAng = owner.transform.rotation.eulerAngles;
 			Quaternion rot = Quaternion.AngleAxis(angAdd * (i - (fireBulletNumber - 1) * 0.5f) + ownerRodAng.y, owner.transform.up);
 
-			var obj = GameObject.Instantiate(Missle, bulletInitPos, rot);
+			var bullet = GameObject.Instantiate(Missle, bulletInitPos, rot);
 			// The bullet tag is built from the owning system's tag, for example "Player" becomes
 			// "PlayerBullet".
-			obj.tag = system.gameObject.tag + "Bullet";
-			MissileBase miss = obj.GetComponent<MissileBase>();
+			bullet.tag = system.gameObject.tag + "Bullet";
+			MissileBase miss = bullet.GetComponent<MissileBase>();
 			if (miss)
 			{
 				miss.Owner = owner;
@@ -173,11 +173,11 @@ public class YuFaZhang : ItemInventory
 
         if (Missle)
         {
-            GameObject obj = GameObject.Instantiate(Missle, bulletInitPos, Quaternion.identity);
+            GameObject bullet = GameObject.Instantiate(Missle, bulletInitPos, Quaternion.identity);
             // Faces the projectile along the owner's forward direction. YuQiang.InitData can still
             // turn it toward a target afterwards.
-            obj.transform.forward = owner.transform.forward;
-            YuQiang miss = obj.GetComponent<YuQiang>();
+            bullet.transform.forward = owner.transform.forward;
+            YuQiang miss = bullet.GetComponent<YuQiang>();
             if (miss)
             {
                 miss.damage = Damage;
@@ -307,8 +307,8 @@ public class YuQiang : MonoBehaviour
 		}
 
 		if (explosive) {
-			var t = GameObject.Instantiate (explosive, transform.position, transform.rotation);
-			Destroy (t, 2f);
+			var explosion = GameObject.Instantiate (explosive, transform.position, transform.rotation);
+			Destroy (explosion, 2f);
 		}
 
 		var damageManager = other.gameObject.GetComponent <DamageManager> ();
@@ -342,8 +342,8 @@ public class YuQiang : MonoBehaviour
 			return false;
 		}
 
-		bool b = other.CompareTag ("Player") || other.CompareTag ("Enemy") || other.CompareTag ("DamageObj") || other.CompareTag("Monster");
-		if (!b) {
+		bool hittable = other.CompareTag ("Player") || other.CompareTag ("Enemy") || other.CompareTag ("DamageObj") || other.CompareTag("Monster");
+		if (!hittable) {
 			return false;
 		}
 		return true;
@@ -461,11 +461,11 @@ public class GoldResurgentManager : MonoBehaviour
                 //遍历找下一个可以用的出生点
                 for (int i = 0; i < m_lists.Count; ++i)
                 {
-                    var resurgent_1 = m_lists[i];
+                    var nonOccupy = m_lists[i];
 
-                    if (!m_occupyLists.Contains(resurgent_1))
+                    if (!m_occupyLists.Contains(nonOccupy))
                     {
-                        resurgent = resurgent_1;
+                        resurgent = nonOccupy;
                         break;
                     }
                 }
@@ -535,8 +535,8 @@ public class HeartMp : MonoBehaviour
             AudioController.Play("recover" );
         }
 		if (SFX) {
-			GameObject obj = GameObject.Instantiate(SFX, other.transform.position, Quaternion.identity);
-			obj.transform.parent = other.transform;
+			GameObject effect = GameObject.Instantiate(SFX, other.transform.position, Quaternion.identity);
+			effect.transform.parent = other.transform;
 		}
 	}
 
@@ -928,10 +928,10 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
 				if ((v.flag & EffDescItem.OverridePrpFlag.OVERRIDE_SCALE) != 0)
 				{
 					//only use scale for particle system
-					var tempArr = eff.GetComponentsInChildren<ParticleSystem>();
+					var particleSystems = eff.GetComponentsInChildren<ParticleSystem>();
 					// With particle systems present, scaling goes through ParticleScale using only
 					// the x component. Otherwise the transform's localScale is set directly.
-					if (tempArr == null || tempArr.Length <= 0)
+					if (particleSystems == null || particleSystems.Length <= 0)
 					{
 						eff.transform.localScale = v.localScale;
 					}
