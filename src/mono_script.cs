@@ -366,15 +366,15 @@ public class GoldMp : MonoBehaviour
 	private void OnTriggerEnter (Collider other)
 	{
 		var go = other.gameObject;
-		var status = go.GetComponent<CharacterInventory> ();
+		var inventory = go.GetComponent<CharacterInventory> ();
 		// Only non-Monster objects with a CharacterInventory can collect the coin.
-		if (go.CompareTag ("Monster") || status == null)
+		if (go.CompareTag ("Monster") || inventory == null)
 		{
 			return;
 		}
 		// Money is granted and the coin is deactivated before the sound and fury updates. Once it
 		// is inactive, no further trigger events reach this coin.
-		AnimationEnd (status);
+		AnimationEnd (inventory);
 
         if (MainUI.Instance && MainUI.Instance.playerManager &&
             go.CompareTag(MainUI.Instance.playerManager.character.gameObject.tag))
@@ -382,17 +382,17 @@ public class GoldMp : MonoBehaviour
 			AudioController.Play("Coin");
         }
 
-		if (status) {
+		if (inventory) {
 			// Fury is raised by PerFuryValue and capped at MaxFuryValue.
-			status.furyValue = Mathf.Min (status.furyValue + status.PerFuryValue, status.MaxFuryValue);
+			inventory.furyValue = Mathf.Min (inventory.furyValue + inventory.PerFuryValue, inventory.MaxFuryValue);
 		}
 	}
  
 	//Kill ComestiblesState
-	public void AnimationEnd (CharacterInventory status)
+	public void AnimationEnd (CharacterInventory inventory)
 	{
-		status.Money += m_value;
-		status.characterSystem.characterStatus.PickUpCandy();
+		inventory.Money += m_value;
+		inventory.characterSystem.characterStatus.PickUpCandy();
 
 		m_active = false;
 		isGoldMp = false;
@@ -523,12 +523,12 @@ public class HeartMp : MonoBehaviour
 	private void OnTriggerEnter (Collider other)
 	{
 		var go = other.gameObject;
-		var status = go.GetComponent<CharacterInventory> ();
-		if (go.CompareTag ("Monster") || status == null)
+		var inventory = go.GetComponent<CharacterInventory> ();
+		if (go.CompareTag ("Monster") || inventory == null)
 		{
 			return;
 		}
-		AnimationEnd (status);
+		AnimationEnd (inventory);
         if (MainUI.Instance && MainUI.Instance.playerManager &&
             go.CompareTag(MainUI.Instance.playerManager.character.gameObject.tag))
         {
@@ -541,11 +541,11 @@ public class HeartMp : MonoBehaviour
 	}
 
 	//Kill ComestiblesState
-	public void AnimationEnd (CharacterInventory status)
+	public void AnimationEnd (CharacterInventory inventory)
 	{
 		// Restores a fraction of max HP, truncated to an int. With HPmax 100 and m_value 0.3 this
 		// adds 30. No cap is applied here.
-		status.characterSystem.characterStatus.HP +=(int)( status.characterSystem.characterStatus.HPmax * m_value);
+		inventory.characterSystem.characterStatus.HP +=(int)( inventory.characterSystem.characterStatus.HPmax * m_value);
 		m_active = false;
 		isHeartMp = false;
 		gameObject.SetActive (false);
