@@ -19,8 +19,8 @@ public class WeaponMineGun : ItemInventory
         base.WeaponAttack(owner);
 
 		MineBullet minebullet = CreateMine(Quaternion.identity);
-        WeaponLevelArgs bullet = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
-        minebullet.InitData(bullet, owner, target, true);
+        WeaponLevelArgs args = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
+        minebullet.InitData(args, owner, target, true);
 
         AudioController.Play("zhadanqiang" , transform.position , transform.parent);
 	}
@@ -39,10 +39,10 @@ public class WeaponMineGun : ItemInventory
 			Quaternion rot = Quaternion.AngleAxis(ang * i + ownerRodAng.y, Owner.transform.up);
 
 			MineBullet minebullet = CreateMine(rot);
-			WeaponLevelArgs bullet = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
+			WeaponLevelArgs args = (bFury) ? GetFuryArgs() : GetLevelArgs(level);
             // The ring mines pass false as the last argument, where the normal single shot passes
             // true.
-            minebullet.InitData(bullet, Owner, target, false);
+            minebullet.InitData(args, Owner, target, false);
 		}
 
         AudioController.Play("zhadanqiang" , transform.position , transform.parent);
@@ -107,10 +107,10 @@ public class WeaponMineGun : ItemInventory
 		
 		// Fury always uses the last level entry. It is cloned so that overriding attackSpeed does
 		// not change the shared entry in LevelArgs.
-		MineGunLevelArgs furybullet = LevelArgs [LevelArgs.Count - 1];
-		MineGunLevelArgs bullet = (MineGunLevelArgs)furybullet.Clone ();
-		bullet.attackSpeed = furyArgs.attackSpeed;
-		return bullet;
+		MineGunLevelArgs args = LevelArgs [LevelArgs.Count - 1];
+		MineGunLevelArgs tempArgs = (MineGunLevelArgs)args.Clone ();
+		tempArgs.attackSpeed = furyArgs.attackSpeed;
+		return tempArgs;
 	}
 }
 
@@ -145,11 +145,11 @@ public class WeaponShotgun : ItemInventory
 			Vector3 ownerRodAng = owner.transform.rotation.eulerAngles;
 			Quaternion rot = Quaternion.AngleAxis(angAdd * (i - (fireBulletNumber - 1) * 0.5f) + ownerRodAng.y, owner.transform.up);
 
-			var obj = GameObject.Instantiate(Missle, bulletInitPos, rot);
+			var bullet = GameObject.Instantiate(Missle, bulletInitPos, rot);
 			// The bullet tag is built from the owning system's tag, for example "Player" becomes
 			// "PlayerBullet".
-			obj.tag = system.gameObject.tag + "Bullet";
-			MissileBase miss = obj.GetComponent<MissileBase>();
+			bullet.tag = system.gameObject.tag + "Bullet";
+			MissileBase miss = bullet.GetComponent<MissileBase>();
 			if (miss)
 			{
 				miss.Owner = owner;
@@ -173,11 +173,11 @@ public class YuFaZhang : ItemInventory
 
         if (Missle)
         {
-            GameObject obj = GameObject.Instantiate(Missle, bulletInitPos, Quaternion.identity);
+            GameObject bullet = GameObject.Instantiate(Missle, bulletInitPos, Quaternion.identity);
             // Faces the projectile along the owner's forward direction. YuQiang.InitData can still
             // turn it toward a target afterwards.
-            obj.transform.forward = owner.transform.forward;
-            YuQiang miss = obj.GetComponent<YuQiang>();
+            bullet.transform.forward = owner.transform.forward;
+            YuQiang miss = bullet.GetComponent<YuQiang>();
             if (miss)
             {
                 miss.damage = Damage;
@@ -307,8 +307,8 @@ public class YuQiang : MonoBehaviour
 		}
 
 		if (explosive) {
-			var t = GameObject.Instantiate (explosive, transform.position, transform.rotation);
-			Destroy (t, 2f);
+			var explosion = GameObject.Instantiate (explosive, transform.position, transform.rotation);
+			Destroy (explosion, 2f);
 		}
 
 		var damageManager = other.gameObject.GetComponent <DamageManager> ();
@@ -342,8 +342,8 @@ public class YuQiang : MonoBehaviour
 			return false;
 		}
 
-		bool b = other.CompareTag ("Player") || other.CompareTag ("Enemy") || other.CompareTag ("DamageObj") || other.CompareTag("Monster");
-		if (!b) {
+		bool hittable = other.CompareTag ("Player") || other.CompareTag ("Enemy") || other.CompareTag ("DamageObj") || other.CompareTag("Monster");
+		if (!hittable) {
 			return false;
 		}
 		return true;
@@ -366,15 +366,15 @@ public class GoldMp : MonoBehaviour
 	private void OnTriggerEnter (Collider other)
 	{
 		var go = other.gameObject;
-		var status = go.GetComponent<CharacterInventory> ();
+		var inventory = go.GetComponent<CharacterInventory> ();
 		// Only non-Monster objects with a CharacterInventory can collect the coin.
-		if (go.CompareTag ("Monster") || status == null)
+		if (go.CompareTag ("Monster") || inventory == null)
 		{
 			return;
 		}
 		// Money is granted and the coin is deactivated before the sound and fury updates. Once it
 		// is inactive, no further trigger events reach this coin.
-		AnimationEnd (status);
+		AnimationEnd (inventory);
 
         if (MainUI.Instance && MainUI.Instance.playerManager &&
             go.CompareTag(MainUI.Instance.playerManager.character.gameObject.tag))
@@ -382,17 +382,17 @@ public class GoldMp : MonoBehaviour
 			AudioController.Play("Coin");
         }
 
-		if (status) {
+		if (inventory) {
 			// Fury is raised by PerFuryValue and capped at MaxFuryValue.
-			status.furyValue = Mathf.Min (status.furyValue + status.PerFuryValue, status.MaxFuryValue);
+			inventory.furyValue = Mathf.Min (inventory.furyValue + inventory.PerFuryValue, inventory.MaxFuryValue);
 		}
 	}
  
 	//Kill ComestiblesState
-	public void AnimationEnd (CharacterInventory status)
+	public void AnimationEnd (CharacterInventory inventory)
 	{
-		status.Money += m_value;
-		status.characterSystem.characterStatus.PickUpCandy();
+		inventory.Money += m_value;
+		inventory.characterSystem.characterStatus.PickUpCandy();
 
 		m_active = false;
 		isGoldMp = false;
@@ -461,11 +461,11 @@ public class GoldResurgentManager : MonoBehaviour
                 //遍历找下一个可以用的出生点
                 for (int i = 0; i < m_lists.Count; ++i)
                 {
-                    var resurgent_1 = m_lists[i];
+                    var nonOccupy = m_lists[i];
 
-                    if (!m_occupyLists.Contains(resurgent_1))
+                    if (!m_occupyLists.Contains(nonOccupy))
                     {
-                        resurgent = resurgent_1;
+                        resurgent = nonOccupy;
                         break;
                     }
                 }
@@ -523,29 +523,29 @@ public class HeartMp : MonoBehaviour
 	private void OnTriggerEnter (Collider other)
 	{
 		var go = other.gameObject;
-		var status = go.GetComponent<CharacterInventory> ();
-		if (go.CompareTag ("Monster") || status == null)
+		var inventory = go.GetComponent<CharacterInventory> ();
+		if (go.CompareTag ("Monster") || inventory == null)
 		{
 			return;
 		}
-		AnimationEnd (status);
+		AnimationEnd (inventory);
         if (MainUI.Instance && MainUI.Instance.playerManager &&
             go.CompareTag(MainUI.Instance.playerManager.character.gameObject.tag))
         {
             AudioController.Play("recover" );
         }
 		if (SFX) {
-			GameObject obj = GameObject.Instantiate(SFX, other.transform.position, Quaternion.identity);
-			obj.transform.parent = other.transform;
+			GameObject effect = GameObject.Instantiate(SFX, other.transform.position, Quaternion.identity);
+			effect.transform.parent = other.transform;
 		}
 	}
 
 	//Kill ComestiblesState
-	public void AnimationEnd (CharacterInventory status)
+	public void AnimationEnd (CharacterInventory inventory)
 	{
 		// Restores a fraction of max HP, truncated to an int. With HPmax 100 and m_value 0.3 this
 		// adds 30. No cap is applied here.
-		status.characterSystem.characterStatus.HP +=(int)( status.characterSystem.characterStatus.HPmax * m_value);
+		inventory.characterSystem.characterStatus.HP +=(int)( inventory.characterSystem.characterStatus.HPmax * m_value);
 		m_active = false;
 		isHeartMp = false;
 		gameObject.SetActive (false);
@@ -928,10 +928,10 @@ public class CommonParam : SingletonBehaviour<CommonParam> {
 				if ((v.flag & EffDescItem.OverridePrpFlag.OVERRIDE_SCALE) != 0)
 				{
 					//only use scale for particle system
-					var tempArr = eff.GetComponentsInChildren<ParticleSystem>();
+					var particleSystems = eff.GetComponentsInChildren<ParticleSystem>();
 					// With particle systems present, scaling goes through ParticleScale using only
 					// the x component. Otherwise the transform's localScale is set directly.
-					if (tempArr == null || tempArr.Length <= 0)
+					if (particleSystems == null || particleSystems.Length <= 0)
 					{
 						eff.transform.localScale = v.localScale;
 					}
