@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The player's character: start, spawn, move, dash, jump pad, death and respawn, save (issue 7).
+// The player's character: start, spawn, move, dash, jump pad, death and respawn, save.
 public class PlayerTests
 {
     // Holds the movement axis toward the arena's east edge (x = 60) until the fall below y = -10 kills.
