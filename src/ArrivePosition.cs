@@ -100,7 +100,6 @@ public class ArrivePosition : NewAIState {
     // moveEndTime is a deadline on the shared blackboard; passing it ends the move and clears the
     // shared attack info.
     if(this.aiBlackBoard.moveEndTime != null && 
-       this.aiBlackBoard.moveEndTime != null && 
        Time.realtimeSinceStartup > this.aiBlackBoard.moveEndTime.Value){
       ResetEndInfo();
       return false;

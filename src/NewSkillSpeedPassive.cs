@@ -85,7 +85,6 @@ public class NewSkillSpeedPassive : NewSkillGeneral
         foreach (var bufWithExpireTime in effExpreList)
         {
             if (bufWithExpireTime.expireTime != null &&
-                bufWithExpireTime.expireTime != null &&
                 bufWithExpireTime.expireTime < Time.realtimeSinceStartup)
             {
                 Singleton<BuffMgr>.GetInst().DelBuff(bufWithExpireTime.bufVal.index, bufWithExpireTime.bufVal.tag);

@@ -56,7 +56,7 @@ public class PlaneController : LitBehaviour
         UpdateUI();
         // The plane leaves once the target is gone, has been out of range longer than maxOutTime,
         // has stayed longer than stayTime, or has no candy left.
-        if (target == null || target == null || curOutTime > maxOutTime || curStayTime > this.stayTime ||
+        if (target == null || curOutTime > maxOutTime || curStayTime > this.stayTime ||
         !isEnoughCandy())
         {
             ReturnPlane();
@@ -207,7 +207,6 @@ public class PlaneController : LitBehaviour
         curOutTime = 0;
         curStayTime = 0;
         curUploadInterval = 0;
-        curUploadInterval = 0;
         // The range check measures from this position, not from the plane.
         targetInitPos = target.transform.position;
         this.target = target;
@@ -296,7 +295,7 @@ public class PlaneController : LitBehaviour
         // The box and HUD appear at 60% of the flight, before the plane arrives.
         WaitFor(fly_time * 0.6F, delegate()
         {
-            if (target == null || target == null)
+            if (target == null)
             {
                 ReturnPlane();
             }
