@@ -19,7 +19,7 @@ namespace Lit.BT
                 return BTResult.Failure;
             }
 
-            int runningNodeAmount = 0;
+            int failedNodeAmount = 0;
             int successNodeAmount = 0;
             for (int i = 0; i < children.Count; ++i)
             {
@@ -29,7 +29,7 @@ namespace Lit.BT
                 if (nodeResult == BTResult.Failure)
                 {
                     // Counts failed children.
-                    runningNodeAmount++;
+                    failedNodeAmount++;
                 }
                 else if (nodeResult == BTResult.Success)
                 {
@@ -37,7 +37,7 @@ namespace Lit.BT
                 }
             }
             //一旦发现有节点失败，就直接返回失败
-            if (runningNodeAmount > 0)
+            if (failedNodeAmount > 0)
             {
                 return BTResult.Failure;
             }

@@ -20,7 +20,7 @@ namespace Lit.BT
                 return BTResult.Failure;
             }
 
-            int runningNodeAmount = 0;
+            int failedNodeAmount = 0;
             for (int i = 0; i < children.Count; ++i)
             {
                 BTResult nodeResult = children[i].Tick();
@@ -28,11 +28,11 @@ namespace Lit.BT
                 {
                     // Counts failed children. Example: three children with two failures still
                     // returns Running.
-                    runningNodeAmount++;
+                    failedNodeAmount++;
                 }
             }
             //都失败，才是失败
-            if (runningNodeAmount == children.Count)
+            if (failedNodeAmount == children.Count)
             {
                 return BTResult.Failure;
             }
