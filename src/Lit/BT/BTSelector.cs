@@ -25,10 +25,10 @@ namespace Lit.BT
 
             // Resumes at the child that was Running last tick, so the children before it are
             // skipped in this pass.
-            int tmp = runingNodeIndex;
+            int startIndex = runingNodeIndex;
             // Reset first, so a pass ending in Failure starts again from child 0.
             runingNodeIndex = 0;
-            for (int i = tmp; i < children.Count; ++i)
+            for (int i = startIndex; i < children.Count; ++i)
             {
                 BTResult nodeResult = children[i].Tick();
 

@@ -20,9 +20,9 @@ namespace Lit.BT
             // Starts as Success, so a pass in which every child succeeds returns Success.
             BTResult res = BTResult.Success;
             // Resumes at the child that was Running last tick, so earlier children are not re-run.
-            int tmp = runingNodeIndex;
+            int startIndex = runingNodeIndex;
             runingNodeIndex = 0;
-            for (int i = tmp; i < children.Count; ++i)
+            for (int i = startIndex; i < children.Count; ++i)
             {
                 BTResult nodeResult = children[i].Tick();
 
