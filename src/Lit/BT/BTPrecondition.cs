@@ -15,8 +15,7 @@ namespace Lit.BT
         /// </summary>
         public override BTResult Tick()
         {
-            bool isFinish = Check();
-            return isFinish ? BTResult.Success : BTResult.Failure;
+            return Check() ? BTResult.Success : BTResult.Failure;
         }
     }
 }
