@@ -39,7 +39,7 @@ public class HeroDie : CharacterDie
 						int i = Random.Range (0, ItemDropAfterDead.Length);
 						if (ItemDropAfterDead [i] != null) {
 						
-								GameObject gameObj = (GameObject)GameObject.Instantiate (ItemDropAfterDead [i], gameObject.transform.position + Vector3.up * 2, gameObject.transform.rotation);
+								GameObject gameObj = GameObject.Instantiate (ItemDropAfterDead [i], gameObject.transform.position + Vector3.up * 2, gameObject.transform.rotation);
 								if (gameObj.GetComponent<Rigidbody>()) {
 										gameObj.GetComponent<Rigidbody>().AddForce ((-transform.forward + Vector3.up) * dropForce);
 										gameObj.GetComponent<Rigidbody>().AddTorque ((-transform.forward + Vector3.up) * dropTorque);
@@ -51,7 +51,7 @@ public class HeroDie : CharacterDie
 						for (int i=0; i<ItemDropAfterDead.Length; i++) {
 								GameObject item = ItemDropAfterDead [i];
 								if (item != null) {
-										GameObject gameObj = (GameObject)Instantiate (item, gameObject.transform.position + Vector3.up * 2+ new Vector3 (ItemSize * i, 0, 0), gameObject.transform.rotation);
+										GameObject gameObj = Instantiate (item, gameObject.transform.position + Vector3.up * 2+ new Vector3 (ItemSize * i, 0, 0), gameObject.transform.rotation);
 										if (gameObj.GetComponent<Rigidbody> ()) {
 												gameObj.GetComponent<Rigidbody> ().AddForce ((-transform.forward + Vector3.up) * dropForce);
 												gameObj.GetComponent<Rigidbody> ().AddTorque ((-transform.forward + Vector3.up) * dropTorque);

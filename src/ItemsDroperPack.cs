@@ -27,7 +27,7 @@ public class ItemsDroperPack : MonoBehaviour
             {
                 // Spawned one unit up and ItemSize apart on world x: with ItemSize 5, item 2 sits
                 // 10 units over.
-                GameObject itemObj = (GameObject)Instantiate(Item, gameObject.transform.position + Vector3.up + new Vector3(ItemSize * i, 0, 0), Random.rotation);
+                GameObject itemObj = Instantiate(Item, gameObject.transform.position + Vector3.up + new Vector3(ItemSize * i, 0, 0), Random.rotation);
                 if (itemObj.GetComponent<Rigidbody>())
                 {
                     // Force is cast to int, so with 50 each axis draws an integer from -50 to 49.

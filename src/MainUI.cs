@@ -159,7 +159,7 @@ public class MainUI : MonoBehaviour
         skillManage = (SkillManager)FindObjectOfType(typeof(SkillManager));
 
         // One weapon hint is created per MainUI and kept hidden until needed.
-        GameObject weaponHint = GameObject.Instantiate(m_weaponHintPrefab) as GameObject;
+        GameObject weaponHint = GameObject.Instantiate(m_weaponHintPrefab);
         m_weaponHint = weaponHint.GetComponent<WeaponHint>();
         weaponHint.SetActive(false);
     }

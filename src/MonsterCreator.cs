@@ -20,7 +20,7 @@ public class MonsterCreator : MonoBehaviour
         if (m_passTime < RespawnTime)
             return;
         m_passTime = 0;
-        GameObject go = (GameObject)Instantiate(Prefab, transform.position, transform.rotation);
+        GameObject go = Instantiate(Prefab, transform.position, transform.rotation);
         go.GetComponent<MonsterCast>().BindCreator(this);
         // Set now rather than at the monster's Start, so no second one spawns in between.
         m_exist = true;
