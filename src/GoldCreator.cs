@@ -15,9 +15,9 @@ public class GoldCreator : MonoBehaviour
         m_passTime = TickTime;
 
         GoldMp[] golds = this.gameObject.GetComponentsInChildren<GoldMp>();
-        foreach (GoldMp t in golds)
+        foreach (GoldMp gold in golds)
         {
-            t.creator = this;
+            gold.creator = this;
         }
     }
 
@@ -47,8 +47,7 @@ public class GoldCreator : MonoBehaviour
             m_passTime = 0;
             for (int i = 0; i < lostGolds.Count; ++i)
             {
-                GoldMp t = lostGolds[i];
-                t.Recover();
+                lostGolds[i].Recover();
             }
             lostGolds.Clear();
         }

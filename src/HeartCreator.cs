@@ -17,9 +17,9 @@ public class HeartCreator : MonoBehaviour
     {
         m_passTime = TickTime;
         hearts = GetComponentsInChildren<HeartMp>();
-        foreach (HeartMp t in hearts)
+        foreach (HeartMp heart in hearts)
         {
-            t.creator = this;
+            heart.creator = this;
         }
     }
 
@@ -39,10 +39,10 @@ public class HeartCreator : MonoBehaviour
         if (m_passTime >= TickTime)
         {
             m_passTime = 0;
-            foreach (HeartMp t in hearts)
+            foreach (HeartMp heart in hearts)
             {
-                if (!t.isActive())
-                    t.Recover();
+                if (!heart.isActive())
+                    heart.Recover();
             }
         }
     }
