@@ -78,8 +78,7 @@ public class GoldPickup : MonoBehaviour
 
 
 
-        var hpVec3 = To.gameObject.transform.position;
-        args.Add("position", hpVec3);
+        args.Add("position", To.gameObject.transform.position);
 
 
         gameObject.transform.parent.position = From.transform.position;
