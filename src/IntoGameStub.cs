@@ -20,6 +20,6 @@ public class IntoGameStub : MonoBehaviour {
         mainloop.AddComponent<MainLoop>();
 
         // uiSetting must be assigned in the inspector, or Instantiate fails.
-        GameObject go = GameObject.Instantiate(uiSetting);
+        GameObject.Instantiate(uiSetting);
     }
 }
