@@ -244,16 +244,16 @@ public class ItemInventory : MonoBehaviour
     //设置子弹的初始级别--设置子弹的大小
     public void ResetScale(int MaxDamage, int MinDamage, int CurDamage)
     {
-        // With MaxScale 3.2, MinScale 1.2, damage range 0..100 and CurDamage 50, x = 2/100*50 +
+        // With MaxScale 3.2, MinScale 1.2, damage range 0..100 and CurDamage 50, scale = 2/100*50 +
         // 1.2 = 2.2.
-        float x = (MaxScale - MinScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinScale;
-        transform.localScale = new Vector3(x, x, x);
+        float scale = (MaxScale - MinScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinScale;
+        transform.localScale = new Vector3(scale, scale, scale);
 
         //设置子弹发射粒子系统的大小
-        float x1 = (MaxSFXScale - MinSFXScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinSFXScale;
+        float sfxSize = (MaxSFXScale - MinSFXScale) * 1 / (MaxDamage - MinDamage) * (CurDamage - MinDamage) + MinSFXScale;
         if (sfx)
         {
-            sfx.startSize = x1;
+            sfx.startSize = sfxSize;
         }
 
         //大小变化的动画效果
