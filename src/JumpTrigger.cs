@@ -24,11 +24,11 @@ public class Jumper : MonoBehaviour
     }
     void FixedUpdate()
     {
-        RaycastHit info;
-        bool onGround = Physics.Raycast(transform.position, -Vector3.up, out info, 0.9f);
+        RaycastHit hit;
+        bool onGround = Physics.Raycast(transform.position, -Vector3.up, out hit, 0.9f);
         // jumping is false on the first step, so ground touched at take-off does not end the jump.
         // The jump ends on timeout or on landing on a GroundCol collider.
-        if (dt > _info.time || (jumping && onGround && info.transform.tag.Equals("GroundCol")))
+        if (dt > _info.time || (jumping && onGround && hit.transform.tag.Equals("GroundCol")))
         {
             // Removing this component is also what lets CanJump accept the object again.
             Destroy(this);
