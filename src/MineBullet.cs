@@ -130,9 +130,9 @@ public class MineBullet : BulletBase
     {
         if (Explosive)
         {
-            GameObject obj = Instantiate(Explosive, transform.position, transform.rotation);           
+            GameObject explosion = Instantiate(Explosive, transform.position, transform.rotation);           
             MineGunLevelArgs levelArgs = LevelArgs as MineGunLevelArgs;
-            AOEAttenuationDamage aoe = obj.GetComponent<AOEAttenuationDamage>();
+            AOEAttenuationDamage aoe = explosion.GetComponent<AOEAttenuationDamage>();
             aoe.radius = levelArgs.explosionRange;
             aoe.ApplyDamage(levelArgs.damage, gameObject, Owner);
             AudioController.Play("explode");
