@@ -58,11 +58,11 @@ public class MonsterArray : MonoBehaviour
             float dis = Vector3.Distance(_player.transform.position, m_item.gameObject.transform.position);
             if (dis <= _dis)
             {                
-                Vector3 targetdir = _player.transform.rotation * Vector3.forward;
+                Vector3 forward = _player.transform.rotation * Vector3.forward;
                 Vector3 vto = m_item.gameObject.transform.position - _player.transform.position;
                 // Dot of unit vectors clamped by Acos gives 0 to 180 degrees, so _angle is a
                 // half-angle from facing, e.g. 45 means a 90 degree cone.
-                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(targetdir.normalized, vto.normalized), -1f, 1f)) * Mathf.Rad2Deg;
+                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(forward.normalized, vto.normalized), -1f, 1f)) * Mathf.Rad2Deg;
                 if (angle <= _angle)
                 {
                     lst.Add(m_item);
