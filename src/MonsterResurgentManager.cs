@@ -11,26 +11,26 @@ public class MonsterResurgentManager : MonoBehaviour
 
     public static Vector3 GetRandomResurgent()
     {
-        Vector3 v = Vector3.zero;
+        Vector3 position = Vector3.zero;
 
         if (m_lists.Count > 0) {
 
             // Picks a random point; if it is taken, falls back to the first free one in list
             // order.
-            MonsterResurgent r = m_lists[UnityEngine.Random.Range(0, m_lists.Count)];
-            if (m_occupyLists.Contains(r))
+            MonsterResurgent resurgent = m_lists[UnityEngine.Random.Range(0, m_lists.Count)];
+            if (m_occupyLists.Contains(resurgent))
             {
                 for (int i = 0; i < m_lists.Count; i++)
                 {
                     MonsterResurgent m_item = m_lists[i];
                     if (!m_occupyLists.Contains(m_item))
                     {
-                        r = m_item;
+                        resurgent = m_item;
                         break;
                     }
                 }
             }
-            m_occupyLists.Add(r);
+            m_occupyLists.Add(resurgent);
 
             // After every point has been used once the occupancy resets, so points are reused in
             // rounds.
@@ -40,9 +40,9 @@ public class MonsterResurgentManager : MonoBehaviour
             }
 
             // With no registered points the result is Vector3.zero.
-            v = r.m_position;
+            position = resurgent.m_position;
         }
-        return v;
+        return position;
     }
 
     public static void AddResurgent(MonsterResurgent _r)
