@@ -198,13 +198,13 @@ public class NewAIDesc
         AIBlackBoard bb = inData.target.GetComponent<AIBlackBoard>();
         GameObject lastAttackObj = bb.lastAttackObj;
         float? moveEndTime = bb.moveEndTime;
-        GameObject targetObject = GetTarget(inData.target, ActionType.Attack, (GameObject owner) =>
+        GameObject targetObject = GetTarget(inData.target, ActionType.Attack, (GameObject candidate) =>
         {
             // While moveEndTime lies ahead, the last target attacked is skipped, so the bot does
             // not turn straight back onto the same victim after breaking away.
             if(moveEndTime.HasValue)
             {
-                if(moveEndTime.HasValue && Time.realtimeSinceStartup < moveEndTime.Value && lastAttackObj && lastAttackObj == owner)
+                if(moveEndTime.HasValue && Time.realtimeSinceStartup < moveEndTime.Value && lastAttackObj && lastAttackObj == candidate)
                 {
                     return false;
                 }
@@ -215,7 +215,7 @@ public class NewAIDesc
             // target, blocks it.
             Vector3 inPos = new Vector3(inData.target.transform.position.x, inData.target.transform.position.y + 0.5f, inData.target.transform.position.z);
 
-            Vector3 outPos = new Vector3(owner.transform.position.x, owner.transform.position.y + 0.5f,owner.transform.position.z);
+            Vector3 outPos = new Vector3(candidate.transform.position.x, candidate.transform.position.y + 0.5f,candidate.transform.position.z);
 
             Vector3 dir = outPos - inPos;
 
@@ -233,18 +233,18 @@ public class NewAIDesc
 
             // A target counts as off-limits when it is invincible, in a safe area according to
             // either AICharacterController or AIBlackBoard, or fatting.
-            bool invincible = owner.GetComponent<DamageManager>().bInvincible;
-            if (owner.GetComponent<AICharacterController>() != null && invincible == false && owner.GetComponent<AICharacterController>().AtSafeArea)
+            bool invincible = candidate.GetComponent<DamageManager>().bInvincible;
+            if (candidate.GetComponent<AICharacterController>() != null && invincible == false && candidate.GetComponent<AICharacterController>().AtSafeArea)
             {
                 invincible = true;
             }
 
-            var ai = owner.GetComponent<AIBlackBoard>();
+            var ai = candidate.GetComponent<AIBlackBoard>();
             if(ai != null && invincible == false && ai.AtSafeArea)
             {
                 invincible = true;
             }
-            if (owner.GetComponent<CharacterStatus>().fatSwitch.isFatting == true)
+            if (candidate.GetComponent<CharacterStatus>().fatSwitch.isFatting == true)
             {
                 invincible = true;
             }
@@ -268,9 +268,9 @@ public class NewAIDesc
 
     public static TransitionOutContext IntoHitBubbleCheck(TransitionInData inData)
     {
-        GameObject targetObject = GetTarget(inData.target, ActionType.HitBubble, (GameObject owner) =>
+        GameObject targetObject = GetTarget(inData.target, ActionType.HitBubble, (GameObject candidate) =>
         {
-            return owner.GetComponent<CharacterStatus>().fatSwitch.isFatting == true;
+            return candidate.GetComponent<CharacterStatus>().fatSwitch.isFatting == true;
         },false);
 
         TransitionOutContext outContext = RecycleObj<TransitionOutContext>.New();
@@ -579,9 +579,9 @@ public class NewAIDesc
 
     public static TransitionOutContext Global_IntoHitBubbleCheck(GameObject target)
     {
-        GameObject targetObject = GetTarget(target, ActionType.HitBubble, (GameObject owner) =>
+        GameObject targetObject = GetTarget(target, ActionType.HitBubble, (GameObject candidate) =>
         {
-            return owner.GetComponent<CharacterStatus>().fatSwitch.isFatting == true;
+            return candidate.GetComponent<CharacterStatus>().fatSwitch.isFatting == true;
         }, false);
 
         TransitionOutContext outContext = RecycleObj<TransitionOutContext>.New();
@@ -636,11 +636,11 @@ public class NewAIDesc
         AIBlackBoard bb = target.GetComponent<AIBlackBoard>();
         GameObject lastAttackObj = bb.lastAttackObj;
         float? moveEndTime = bb.moveEndTime;
-        GameObject targetObject = GetTarget(target, ActionType.Attack, (GameObject owner) =>
+        GameObject targetObject = GetTarget(target, ActionType.Attack, (GameObject candidate) =>
         {
             if (moveEndTime.HasValue)
             {
-                if (moveEndTime.HasValue && Time.realtimeSinceStartup < moveEndTime.Value && lastAttackObj && lastAttackObj == owner)
+                if (moveEndTime.HasValue && Time.realtimeSinceStartup < moveEndTime.Value && lastAttackObj && lastAttackObj == candidate)
                 {
                     return false;
                 }
@@ -648,7 +648,7 @@ public class NewAIDesc
 
             Vector3 inPos = new Vector3(target.transform.position.x, target.transform.position.y + 0.5f, target.transform.position.z);
 
-            Vector3 outPos = new Vector3(owner.transform.position.x, owner.transform.position.y + 0.5f, owner.transform.position.z);
+            Vector3 outPos = new Vector3(candidate.transform.position.x, candidate.transform.position.y + 0.5f, candidate.transform.position.z);
 
             Vector3 dir = outPos - inPos;
 
@@ -664,18 +664,18 @@ public class NewAIDesc
             }
 
 
-            bool invincible = owner.GetComponent<DamageManager>().bInvincible;
-            if (owner.GetComponent<AICharacterController>() != null && invincible == false && owner.GetComponent<AICharacterController>().AtSafeArea)
+            bool invincible = candidate.GetComponent<DamageManager>().bInvincible;
+            if (candidate.GetComponent<AICharacterController>() != null && invincible == false && candidate.GetComponent<AICharacterController>().AtSafeArea)
             {
                 invincible = true;
             }
 
-            var ai = owner.GetComponent<AIBlackBoard>();
+            var ai = candidate.GetComponent<AIBlackBoard>();
             if (ai != null && invincible == false && ai.AtSafeArea)
             {
                 invincible = true;
             }
-            if (owner.GetComponent<CharacterStatus>().fatSwitch.isFatting == true)
+            if (candidate.GetComponent<CharacterStatus>().fatSwitch.isFatting == true)
             {
                 invincible = true;
             }
