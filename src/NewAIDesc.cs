@@ -148,8 +148,7 @@ public class NewAIDesc
     public static TransitionTrigger GetTTrigger(ActionType aType)
     {
         var key = aType.ToString();
-        TransitionTrigger transitTrigger = AttributeManager.Instance.GetValue<TransitionTrigger>(key);
-        return transitTrigger;
+        return AttributeManager.Instance.GetValue<TransitionTrigger>(key);
     }
 
     /// <summary>
@@ -394,10 +393,8 @@ public class NewAIDesc
     static bool canArrive(GameObject target,Vector3 pos)
     {
         Vector3 tempVect = Vector3.zero;
-        Vector3 pos2 = pos;
 
-        bool fAtReach = target.GetComponent<NavCtrl>().GetPosInNav(pos2, out tempVect);
-        return fAtReach;
+        return target.GetComponent<NavCtrl>().GetPosInNav(pos, out tempVect);
     }
 
     /// <summary>
