@@ -544,8 +544,8 @@ public class NewAIDesc
             return attackMoveToContext;
         }
 
-        bool bValue = pManager.GetComponent<CharacterStatus>().isMovingCandy;
-        if(bValue == false)
+        bool isMovingCandy = pManager.GetComponent<CharacterStatus>().isMovingCandy;
+        if(isMovingCandy == false)
         {
             return null;
         }
