@@ -787,8 +787,8 @@ public class NewAIDesc
     {
         for (int i = 0; i < tranditionDesc.Count; i++)
         {
-            TransitionDesc d = tranditionDesc[i];
-            if (d.fromTag != fromStateTag || d.eventTrigger != etType)
+            TransitionDesc transition = tranditionDesc[i];
+            if (transition.fromTag != fromStateTag || transition.eventTrigger != etType)
             {
                 continue;
             }
@@ -802,7 +802,7 @@ public class NewAIDesc
 
 
 
-            TransitionOutContext TOC = d.condition(inData);
+            TransitionOutContext TOC = transition.condition(inData);
 
             if (TOC.flag == false)
             {
@@ -810,11 +810,11 @@ public class NewAIDesc
                 continue;
             }
 
-            NewAIState newState = Activator.CreateInstance(tag2Type[d.toTag]) as NewAIState;
+            NewAIState newState = Activator.CreateInstance(tag2Type[transition.toTag]) as NewAIState;
 
             newState.sm = sm;
-            newState.tag = d.toTag;
-            newState.priority = d.priority;
+            newState.tag = transition.toTag;
+            newState.priority = transition.priority;
 
             TransferData transferData = new TransferData();
             transferData._dict = data;
