@@ -68,9 +68,6 @@ public class AutoMP : MonoBehaviour
                 CharacterCast cast = bot.GetComponent<CharacterCast>();
                 // The cast name is kept in step with the status name.
                 cast.m_name = status.Name;
-                // Worked numbers: m_increaseLevel 2 gives 2/5 = 0, so the result is 1; a value of
-                // 10 gives 2.
-                int iAdd = m_increaseLevel / 5 > 0 ? (m_increaseLevel/5) : 1;
                 
                 m_passCount++;
                 status.ResetHP();

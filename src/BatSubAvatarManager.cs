@@ -46,7 +46,7 @@ public class BatSubAvatarManager : SubAvatarManager
         
 		if ( !String.IsNullOrEmpty(skillName2CastOnSwapIn))
 		{
-			NewSkillBase nsb = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, cs.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
+			SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, cs.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
 		}
 
 	}

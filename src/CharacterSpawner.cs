@@ -9,9 +9,8 @@ public class CharacterSpawner : MonoBehaviour {
 	public GameObject Spawn(GameObject CharacterSlected) {
 		if( CharacterSlected!= null && FindObjectsOfType(typeof(PlayerManager)).Length <= 0 ) {
 			string reset = PlayerPrefs.GetString("ResetEveryRound");
-			string saveTemp = PlayerPrefs.GetString("PlayerTemp");
+			string saveTemp = PlayerPrefs.GetString(PlayerSave.SaveKey);
 			GameObject player = null;
-			bool resurrection = false;
 			player = (GameObject)Instantiate(CharacterSlected, transform.position, Quaternion.identity);
 
             // The kill count comes from the rank of the default avatar name, not from the spawned
@@ -31,7 +30,7 @@ public class CharacterSpawner : MonoBehaviour {
                 // save exists.
                 if(reset != "True" ||  saveTemp != string.Empty) {
 					if(player.GetComponent<PlayerSave>()) {
-                        resurrection = player.GetComponent<PlayerSave>().Load();
+                        player.GetComponent<PlayerSave>().Load();
 					}
 				}
 

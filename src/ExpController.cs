@@ -120,7 +120,6 @@ public class ExpController : LitBehaviour
         var status = MainUI.Instance.playerManager.characterStatus;
         if (status == null) return;
         if (level <= 0 || level > status.levelExps.Count) return;
-        int weaponLevel = status.levelExps[level - 1].weaponLevel;
 
         var inv = MainUI.Instance.playerManager.GetComponent<CharacterInventory>();
         var weapon = inv.currentWeapon;

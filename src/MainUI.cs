@@ -220,8 +220,6 @@ public class MainUI : MonoBehaviour
         m_sv.gameObject.SetActive(false);
         m_svBg.gameObject.SetActive(false);
 
-        GameObject L = GameObject.Find("UI Root/Left");
-
         // Gun1 and Gun2 under the death panel fill m_gunItems in that order.
         for (int i = 1; i <= 2; i++)
         {

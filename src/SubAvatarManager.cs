@@ -228,7 +228,7 @@ public class SubAvatarManager : MonoBehaviour, AvatarSwapInf
 		
 		if(!String.IsNullOrEmpty(skillName2CastOnSwapIn) )
 		{
-		    NewSkillBase nsb = SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, cs.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
+		    SingletonBehaviour<NewSkillManager>.GetInst().GenerateSkill(skillName2CastOnSwapIn, cs.gameObject.GetInstanceID(), this.gameObject.name, instanceId);
 		}
 
 	}

@@ -20,8 +20,6 @@ public static class UIUitls
         // true fades to fully opaque, false to fully transparent.
         float toAlpha = state ? 1 : 0;
 
-        UIWidget widi = go.GetComponent<UIWidget>();
-
         // Activated even when fading out, so the fade is visible.
         go.SetActive(true);
         return TweenAlpha.Begin(go, duration, toAlpha);
