@@ -95,7 +95,7 @@ public class BulletBase : MonoBehaviour
     {
         if (Explosive)
         {
-            GameObject explosive = Instantiate(Explosive, transform.position, transform.rotation) as GameObject;
+            GameObject explosive = Instantiate(Explosive, transform.position, transform.rotation);
             ResetExplodeData(explosive);
             Destroy(explosive, 2);
         }

@@ -33,7 +33,7 @@ public class CharacterDie : MonoBehaviour {
 
     protected void PlayCandyBloodExplode() {
         if(candyExplodePrefab != null) {
-            GameObject go = GameObject.Instantiate(candyExplodePrefab) as GameObject;
+            GameObject go = GameObject.Instantiate(candyExplodePrefab);
             if(go != null) {
                 go.transform.position = this.transform.position;
                 Destroy(go, 2);

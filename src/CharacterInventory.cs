@@ -147,7 +147,7 @@ public class CharacterInventory : MonoBehaviour
                 anchor = slots[slotIdx].transform;
         }
 
-        currentWeapon = (GameObject)Instantiate(prefab, anchor.position, anchor.rotation);
+        currentWeapon = Instantiate(prefab, anchor.position, anchor.rotation);
         currentWeapon.name = prefab.name;
         currentWeapon.transform.parent = anchor;
         ItemEmbedSlot embed = anchor.GetComponent<ItemEmbedSlot>();

@@ -11,7 +11,7 @@ public class CharacterSpawner : MonoBehaviour {
 			string reset = PlayerPrefs.GetString("ResetEveryRound");
 			string saveTemp = PlayerPrefs.GetString(PlayerSave.SaveKey);
 			GameObject player = null;
-			player = (GameObject)Instantiate(CharacterSlected, transform.position, Quaternion.identity);
+			player = Instantiate(CharacterSlected, transform.position, Quaternion.identity);
 
             // The kill count comes from the rank of the default avatar name, not from the spawned
             // prefab.

@@ -247,7 +247,7 @@ public class CharacterStatus : DamageManager
         // MinDeltaCandyTime of the one before.
         MinPassTimeCandy = 0;
 
-        GameObject soundPlayer = (GameObject)GameObject.Instantiate(CandyPickupSFX,
+        GameObject soundPlayer = GameObject.Instantiate(CandyPickupSFX,
                 transform.position + new Vector3(0.0f, 0.3f, 0.0f), Quaternion.identity);
         soundPlayer.transform.parent = this.transform;
 
@@ -646,13 +646,13 @@ public class CharacterStatus : DamageManager
             // 升级特效
             if (LevelUpFx)
             {
-                var levelUpFxNow = (GameObject)GameObject.Instantiate(LevelUpFx,
+                var levelUpFxNow = GameObject.Instantiate(LevelUpFx,
                    this.gameObject.transform.position, Quaternion.identity);
                 levelUpFxNow.gameObject.transform.parent = this.gameObject.transform;
 
                 if (LevelUpFxRay != null)
                 {
-                    var levelUpFxRayNow = (GameObject)GameObject.Instantiate(LevelUpFxRay,
+                    var levelUpFxRayNow = GameObject.Instantiate(LevelUpFxRay,
                         this.gameObject.transform.position, Quaternion.identity);
 
                     levelUpFxRayNow.transform.localRotation = Quaternion.Euler(-90, 0, 0);
@@ -836,7 +836,7 @@ public class CharacterStatus : DamageManager
     {
         if (ParticleObject)
         {
-            GameObject particleInstance = (GameObject)Instantiate(ParticleObject, pos, transform.rotation);
+            GameObject particleInstance = Instantiate(ParticleObject, pos, transform.rotation);
             Destroy(particleInstance, 1.0f);
         }
         base.AddParticle(pos);
@@ -846,7 +846,7 @@ public class CharacterStatus : DamageManager
     {
         if (FloatingText)
         {
-            GameObject fTextObj = (GameObject)Instantiate(FloatingText, pos, transform.rotation);
+            GameObject fTextObj = Instantiate(FloatingText, pos, transform.rotation);
             FloatingText fText = fTextObj.GetComponent<FloatingText>();
             if (fText)
             {

@@ -32,7 +32,7 @@ namespace NorriLia
             }
             if (go == null)
             {
-                go = (GameObject)Instantiate(prefab, position, rotation);
+                go = Instantiate(prefab, position, rotation);
                 m_prefabOf[go.GetInstanceID()] = key;
             }
             go.transform.parent = underPool ? _Transform : null;
