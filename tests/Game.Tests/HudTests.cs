@@ -82,18 +82,15 @@ public class HudTests
     public void APooledPlanesRingFadesInAgainForItsNextCaller()
     {
         PlayerManager player = Arena.Start(100);
-        GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);   // a bot as AutoMP brings one in
-        bot.transform.position = new Vector3(45, 3, 20);
-        GoldMp[] coins = Object.FindObjectOfType<GoldCreator>().GetComponentsInChildren<GoldMp>();
-        foreach (GoldMp c in coins) c.transform.position = bot.transform.position;
+        GameObject bot = PlaneTests.BotWithMoney(new Vector3(45, 3, 20));
         Engine.Run(300);
-        PlaneController plane = Object.FindObjectsOfType<PlaneController>().Single(p => p.target == bot);
+        PlaneController plane = PlaneTests.PlaneOf(bot);
         GameObject ring = plane.transform.Find("CandyBox").gameObject;
         Assert.True(ring.activeSelf);
         bot.GetComponent<CharacterStatus>().Dead();
         Engine.Run(450);   // the plane is pooled and the coins are back
         Assert.False(plane.gameObject.activeSelf);
-        foreach (GoldMp c in coins) c.transform.position = player.transform.position;
+        PlaneTests.GiveCoins(player.gameObject);
         Engine.Run(150);
         UIEventListener.Press(GameObject.Find("btn_callPlane"));
         Engine.Run(61);   // the ring shows at 60% of the flight

@@ -6,14 +6,14 @@ using Xunit;
 public class PlaneTests
 {
     // The arena's three GoldCreator coins (10 Money each), laid at the feet of a character.
-    static void GiveCoins(GameObject to)
+    internal static void GiveCoins(GameObject to)
     {
         foreach (GoldMp c in Object.FindObjectOfType<GoldCreator>().GetComponentsInChildren<GoldMp>())
             c.transform.position = to.transform.position;
     }
 
     // A bot as AutoMP brings one in, with the arena's coins at its feet.
-    static GameObject BotWithMoney(Vector3 at)
+    internal static GameObject BotWithMoney(Vector3 at)
     {
         GameObject bot = (GameObject)Object.Instantiate(Object.FindObjectOfType<AutoMP>().mps[0]);
         bot.transform.position = at;
@@ -33,7 +33,7 @@ public class PlaneTests
         return PlaneOf(player.gameObject);
     }
 
-    static PlaneController PlaneOf(GameObject target)
+    internal static PlaneController PlaneOf(GameObject target)
     {
         return Object.FindObjectsOfType<PlaneController>().Single(p => p.target == target);
     }
