@@ -434,8 +434,6 @@ public class CharacterSystem : MonoBehaviour
     public void GoIntoBubble()
     {
         bFatStatus = true;
-        if (activeSubAvatar)
-            activeSubAvatar.SetActive(false);
     }
 
     /// <summary>

@@ -145,12 +145,13 @@ public class CombatTests
     }
 
     // Shot into its bubble, then bumped by the player: the victim dies, drops what its kind drops,
-    // scores for a monster and gives its experience to the player.
+    // scores for a monster, gives its experience to the player and goes, in an avatar form too.
     [Theory]
     [InlineData(typeof(AutoSmallMonster), 1, true)]   // EnemyDie
     [InlineData(typeof(AutoMonster), 1, true)]        // EnemyBossDie
     [InlineData(typeof(AutoMP), 0, false)]            // HeroDie of a bot with no candy
-    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops)
+    [InlineData(typeof(AutoMP), 0, false, "ji")]      // a bot that Mage's MoFaDan turned into ji
+    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops, string form = null)
     {
         Arena.Start(0);
         PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the gun's fury: a fan of fast bullets
@@ -158,6 +159,7 @@ public class CombatTests
         PlayerManager player = MainUI.Instance.playerManager;
         CharacterStatus victim = Spawn(spawner, player, 2);
         CharacterSystem body = victim.GetComponent<CharacterSystem>();
+        if (form != null) body.TryChangeAvatar(form, false);
         int before = Drops();
         Input.SetButton("Fire1", true);
         for (int i = 0; i < 400 && !body.IsDead; i++)
@@ -172,6 +174,8 @@ public class CombatTests
         Assert.Equal(score, MainUI.Instance.gameManager.Score);
         Assert.Equal(drops, Drops() > before);
         Assert.Equal(victim.EXPgive * victim.LEVEL, player.characterStatus.EXP);
+        Engine.Run(100);
+        Assert.False(victim);
     }
     // A bot steps on the mine a little before its lifetime ends; the lifetime blast comes first.
     // The next shot takes the same mine from the pool: it must lie its full lifetime again and show

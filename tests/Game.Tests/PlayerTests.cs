@@ -130,6 +130,25 @@ public class PlayerTests
         Assert.InRange(again.transform.position.x - at.x, 10f, 16f);
     }
 
+    // In the form of key I, the player walks up to Bob, who hits it into its bubble and bursts it with a
+    // touch: the body goes as in the plain form, and Gun1 on the death panel respawns the player with that gun.
+    [Fact]
+    public void ABubbleDeathInAnAvatarFormRemovesThePlayerAndGun1RespawnsIt()
+    {
+        PlayerManager p = Arena.Start(100);
+        Input.SetKey(KeyCode.I, true); Engine.Run(2); Input.SetKey(KeyCode.I, false);
+        Assert.Equal("emelieshou", p.character.subAvatarNM);
+        Engine.Run(548);
+        Input.SetAxis("Horizontal", 1); Engine.Run(146); Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", -1); Engine.Run(13); Input.SetAxis("Vertical", 0);
+        for (int i = 0; i < 400 && p; i++) Engine.Run(1);
+        Assert.False(p);
+        MainUI ui = MainUI.Instance;
+        UIEventListener.Press(ui.m_deadWeapons[0].gameObject);
+        Engine.Run(1);
+        Assert.Equal(ui.m_gunItems[0].name.text, ui.playerManager.inventory.weapon.Name);
+    }
+
     [Fact]
     public void TheDeathPanelOffersOnlyGunsWhoseLevelsItCanShow()
     {
