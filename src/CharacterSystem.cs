@@ -442,10 +442,7 @@ public class CharacterSystem : MonoBehaviour
     public bool FromBubbleToSpecialAvatar()
     {
         bFatStatus = false;
-        if (!activeSubAvatar)
-            return false;
-        activeSubAvatar.SetActive(true);
-        return true;
+        return activeSubAvatar;
     }
 
     public void FromBubbleToEnergyUp()
