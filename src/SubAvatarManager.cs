@@ -48,8 +48,8 @@ public class SubAvatarManager : MonoBehaviour, AvatarSwapInf
     public virtual bool bAvatarAttackable { get { return true; } }
     
     /// <summary>
-    /// Called through the onRemoveCharacter animation callback. It plays the death effect and then
-    /// removes the character.
+    /// Called by the Death clip's OnRemoveCharacter event, which reaches this script on the Animator's
+    /// object, so swap-in wires no callback for it. It plays the death effect and then removes the character.
     /// </summary>
     public void OnRemoveCharacter()
     {
@@ -215,10 +215,6 @@ public class SubAvatarManager : MonoBehaviour, AvatarSwapInf
 			avatarAnimCtrl.onAttackEnd = OnAttackEnd;
 			
 			avatarAnimCtrl.onSkillApply = OnSkillApply;
-			
-			avatarAnimCtrl.onHideBubbleSphere = OnHideBubbleSphere;
-			
-			avatarAnimCtrl.onRemoveCharacter = OnRemoveCharacter;
 			
 			avatarAnimCtrl.onSkillEnd = OnSkillEnd;
 		}

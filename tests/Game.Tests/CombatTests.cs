@@ -144,14 +144,35 @@ public class CombatTests
         return Object.FindObjectsOfType<CandyPickup>().Length + Object.FindObjectsOfType<PickupWeaponStar>().Length + Object.FindObjectsOfType<EnergyUpPickUp>().Length;
     }
 
+    // The worth of the candy lying in the arena.
+    static int Candy()
+    {
+        return Object.FindObjectsOfType<CandyPickup>().Sum(c => c.Value);
+    }
+
+    // Runs frames until the character goes, at most n: the most candy that fell in one frame, and the Money
+    // the character held before that frame.
+    internal static (int fell, int held) Drop(CharacterInventory inventory, int n)
+    {
+        (int fell, int held) drop = (0, inventory.Money);
+        for (int i = 0; i < n && inventory; i++)
+        {
+            int held = inventory.Money, lying = Candy();
+            Engine.Run(1);
+            if (Candy() - lying > drop.fell) drop = (Candy() - lying, held);
+        }
+        return drop;
+    }
+
     // Shot into its bubble, then bumped by the player: the victim dies, drops what its kind drops,
-    // scores for a monster, gives its experience to the player and goes, in an avatar form too.
+    // scores for a monster, gives its experience to the player and goes, in an avatar form too. Its candy drops once.
     [Theory]
     [InlineData(typeof(AutoSmallMonster), 1, true)]   // EnemyDie
     [InlineData(typeof(AutoMonster), 1, true)]        // EnemyBossDie
     [InlineData(typeof(AutoMP), 0, false)]            // HeroDie of a bot with no candy
     [InlineData(typeof(AutoMP), 0, false, "ji")]      // a bot that Mage's MoFaDan turned into ji
-    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops, string form = null)
+    [InlineData(typeof(AutoMP), 0, true, "xiongda", 30)]   // HeroDie of a bot with candy, in a base SubAvatarManager form
+    public void ABubbledVictimBumpedByThePlayerDiesAndDrops(System.Type spawner, int score, bool drops, string form = null, int money = 0)
     {
         Arena.Start(0);
         PlayerPrefs.SetFloat("Player(Clone)" + WeaponPrefsKey.LastFuryValue, 100);   // the gun's fury: a fan of fast bullets
@@ -160,6 +181,8 @@ public class CombatTests
         CharacterStatus victim = Spawn(spawner, player, 2);
         CharacterSystem body = victim.GetComponent<CharacterSystem>();
         if (form != null) body.TryChangeAvatar(form, false);
+        CharacterInventory inventory = victim.GetComponent<CharacterInventory>();
+        inventory.Money = money;
         int before = Drops();
         Input.SetButton("Fire1", true);
         for (int i = 0; i < 400 && !body.IsDead; i++)
@@ -174,8 +197,9 @@ public class CombatTests
         Assert.Equal(score, MainUI.Instance.gameManager.Score);
         Assert.Equal(drops, Drops() > before);
         Assert.Equal(victim.EXPgive * victim.LEVEL, player.characterStatus.EXP);
-        Engine.Run(100);
+        var drop = Drop(inventory, 100);
         Assert.False(victim);
+        Assert.Equal(drop.held, drop.fell);
     }
     // A bot steps on the mine a little before its lifetime ends; the lifetime blast comes first.
     // The next shot takes the same mine from the pool: it must lie its full lifetime again and show

@@ -131,18 +131,21 @@ public class PlayerTests
     }
 
     // In the form of key I, the player walks up to Bob, who hits it into its bubble and bursts it with a
-    // touch: the body goes as in the plain form, and Gun1 on the death panel respawns the player with that gun.
+    // touch: the body goes as in the plain form, its candy drops once, and Gun1 on the death panel respawns
+    // the player with that gun.
     [Fact]
     public void ABubbleDeathInAnAvatarFormRemovesThePlayerAndGun1RespawnsIt()
     {
         PlayerManager p = Arena.Start(100);
+        p.inventory.Money = 30;
         Input.SetKey(KeyCode.I, true); Engine.Run(2); Input.SetKey(KeyCode.I, false);
         Assert.Equal("emelieshou", p.character.subAvatarNM);
         Engine.Run(548);
         Input.SetAxis("Horizontal", 1); Engine.Run(146); Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Vertical", -1); Engine.Run(13); Input.SetAxis("Vertical", 0);
-        for (int i = 0; i < 400 && p; i++) Engine.Run(1);
+        var drop = CombatTests.Drop(p.inventory, 400);
         Assert.False(p);
+        Assert.Equal(drop.held, drop.fell);
         MainUI ui = MainUI.Instance;
         UIEventListener.Press(ui.m_deadWeapons[0].gameObject);
         Engine.Run(1);
