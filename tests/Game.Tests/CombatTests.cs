@@ -159,7 +159,8 @@ public class CombatTests
         {
             int held = inventory.Money, lying = Candy();
             Engine.Run(1);
-            if (Candy() - lying > drop.fell) drop = (Candy() - lying, held);
+            int fell = Candy() - lying;
+            if (fell > drop.fell) drop = (fell, held);
         }
         return drop;
     }
